@@ -129,7 +129,7 @@ public class HintManager : MonoBehaviour
         }
 
         // 특정 체크포인트를 지나면 힌트 버튼이 활성화되는 조건 추가
-        if (ActivateAtCheckpoint != CheckPoints.none)
+        if (ActivateAtCheckpoint != CheckPoints.SelectCheckpoint)
         {
             if (!GameManager.instance.checkPoints.Contains(ActivateAtCheckpoint.ToString()))
             {

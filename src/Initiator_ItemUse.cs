@@ -87,7 +87,7 @@ public class Initiator_ItemUse : MonoBehaviour {
 
 
         //SAVE THE CHECKPOINT FOR THIS ITEM USE?
-        if (itemsToBeUsed[itemID].checkpointToSave != CheckPoints.NoCheckpoint)
+        if (itemsToBeUsed[itemID].checkpointToSave != CheckPoints.SelectCheckpoint)
         {
             //IF THE CHECKPOINT DOESNT CONTAIN WHAT WE TRIED TO SAVE
             if (!GameManager.instance.checkPoints.Contains(id))

@@ -52,13 +52,13 @@ public class SmartSave : MonoBehaviour {
         }
 
         //DEACTIVATE GAMEOBJECT IF CONTAINS CHECKPOINT
-        if (deactivateAtCheckpoint != CheckPoints.NoCheckpoint && GameManager.instance.checkPoints.Contains(deactivateAtCheckpoint.ToString()))
+        if (deactivateAtCheckpoint != CheckPoints.SelectCheckpoint && GameManager.instance.checkPoints.Contains(deactivateAtCheckpoint.ToString()))
         {
             gameObject.SetActive(false);
         }
 
         //DEACTIVATE GAMEOBJECT IF DOESNT CONTAIN CHECKPOINT
-        else if (activateAtCheckpoint != CheckPoints.NoCheckpoint && !GameManager.instance.checkPoints.Contains(activateAtCheckpoint.ToString()))
+        else if (activateAtCheckpoint != CheckPoints.SelectCheckpoint && !GameManager.instance.checkPoints.Contains(activateAtCheckpoint.ToString()))
         {
             gameObject.SetActive(false);
         }

@@ -1,0 +1,140 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace Play
+{
+    /// <summary>
+    /// The start: Unity's own part, the host's. It builds scene 0, runs the frames and takes typed
+    /// commands, one a line: tap NAME, wait SECONDS, send NAME MESSAGE [ARG], show, quit.
+    /// </summary>
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string save = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".game-save");
+            for (int i = 0; i + 1 < args.Length; i++)
+                if (args[i] == "--save")
+                    save = args[i + 1];
+
+            Start(save);
+            Console.WriteLine("scene " + SceneManager.GetActiveScene().buildIndex + " (" + SceneManager.GetActiveScene().name + ")");
+
+            string line;
+            while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0)
+                    continue;
+                try
+                {
+                    if (!Command(words))
+                        break;
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("error: " + e.Message);
+                }
+            }
+            Console.WriteLine(Engine.QuitRequested ? "the game quit" : "bye");
+            return 0;
+        }
+
+        /// <summary>Sets up a fresh engine with the given save folder and loads build index 0.</summary>
+        public static void Start(string saveFolder)
+        {
+            Engine.Reset();
+            Directory.CreateDirectory(saveFolder);
+            Application.persistentDataPath = saveFolder;
+            Engine.SceneBuilder = SceneBuilder.Build;
+            Engine.LoadScene(0);
+        }
+
+        static bool Command(string[] words)
+        {
+            switch (words[0])
+            {
+                case "tap":
+                    Console.WriteLine(Tap(words[1]) ? "tapped " + words[1] : "nothing to tap: " + words[1]);
+                    Engine.Step();
+                    return true;
+                case "wait":
+                    Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
+                    Console.WriteLine("waited " + words[1] + " s, scene " + SceneManager.GetActiveScene().buildIndex);
+                    return true;
+                case "send":
+                    GameObject target = Engine.Find(words[1]);
+                    int taken = target == null ? 0 : Engine.SendMessage(target, words[2], words.Skip(3).ToArray<object>());
+                    Console.WriteLine(taken > 0 ? "sent " + words[2] + " to " + words[1] : "no receiver for " + words[2] + " on " + words[1]);
+                    Engine.Step();
+                    return true;
+                case "show":
+                    Show();
+                    return true;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("commands: tap NAME | wait SECONDS | send NAME MESSAGE [ARG] | show | quit");
+                    return true;
+            }
+        }
+
+        /// <summary>
+        /// A touch on an object: like a real one it reaches only an active object whose Graphic, if
+        /// it has one, takes raycasts. It runs the Button's onClick, or else the EventTrigger's
+        /// pointer down, up and click calls, and it presses the mouse for the next frame.
+        /// </summary>
+        public static bool Tap(string name)
+        {
+            GameObject go = Engine.Find(name);
+            if (go == null || !go.activeInHierarchy)
+                return false;
+            Graphic graphic = go.GetComponent<Graphic>();
+            if (graphic != null && (!graphic.raycastTarget || !graphic.enabled))
+                return false;
+            Input.Press(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+            Button button = go.GetComponent<Button>();
+            if (button != null && button.enabled)
+            {
+                button.onClick.Invoke();
+                return true;
+            }
+            EventTrigger trigger = go.GetComponent<EventTrigger>();
+            if (trigger == null || !trigger.enabled)
+                return false;
+            foreach (EventTriggerType type in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
+                foreach (EventTrigger.Entry entry in trigger.triggers.Where(e => e.eventID == type).ToList())
+                    entry.callback.Invoke();
+            return true;
+        }
+
+        public static void Show()
+        {
+            Scene scene = SceneManager.GetActiveScene();
+            Console.WriteLine("scene: " + scene.buildIndex + " (" + scene.name + "), time scale " + Time.timeScale);
+            GameManager gm = GameManager.instance;
+            if (gm != null)
+            {
+                Console.WriteLine("systemInfo: " + string.Join(", ", gm.systemInfo.Select(p => p.Key + "=" + p.Value)));
+                Console.WriteLine("volume: " + string.Join(", ", gm.volume.Select(p => p.Key + "=" + p.Value)));
+                Console.WriteLine("unlocked: " + string.Join(", ", gm.scenesUnlocked));
+                Console.WriteLine("inventory: " + string.Join(", ", gm.inventory.Select(p => "item " + p.Key + " in slot " + p.Value)));
+                Console.WriteLine("checkpoints: " + string.Join(", ", gm.checkPoints));
+                Console.WriteLine("hintID: " + gm.hintID + (gm.dialogueActive ? ", dialogue active" : ""));
+            }
+            foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
+            {
+                Animator anim = go.GetComponent<Animator>();
+                if (go.tag.StartsWith("Panel") && anim != null)
+                    Console.WriteLine("panel " + go.name + (anim.GetBool("fadeIn") ? ": open" : ": closed"));
+                Text text = go.GetComponent<Text>();
+                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && text.canvasRenderer.GetAlpha() > 0)
+                    Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / "));
+            }
+        }
+    }
+}
