@@ -128,13 +128,27 @@ namespace Play
             }
             foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
             {
-                Animator anim = go.GetComponent<Animator>();
-                if (go.tag.StartsWith("Panel") && anim != null)
-                    Console.WriteLine("panel " + go.name + (anim.GetBool("fadeIn") ? ": open" : ": closed"));
+                if (go.tag.StartsWith("Panel") && go.GetComponent<Animator>() != null)
+                    Console.WriteLine("panel " + go.name + (Open(go) ? ": open" : ": closed"));
                 Text text = go.GetComponent<Text>();
-                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && text.canvasRenderer.GetAlpha() > 0)
+                if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && text.canvasRenderer.GetAlpha() > 0 && Shown(go.transform))
                     Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / "));
             }
+        }
+
+        /// <summary>A panel shows while its animator holds one of its open flags.</summary>
+        static bool Open(GameObject panel)
+        {
+            Animator anim = panel.GetComponent<Animator>();
+            return anim.GetBool("fadeIn") || anim.GetBool("justShowHint") || anim.GetBool("noInternet");
+        }
+
+        static bool Shown(Transform t)
+        {
+            for (; t != null; t = t.parent)
+                if (t.tag.StartsWith("Panel") && t.GetComponent<Animator>() != null && !Open(t.gameObject))
+                    return false;
+            return true;
         }
     }
 }
