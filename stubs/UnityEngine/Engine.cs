@@ -70,6 +70,21 @@ namespace UnityEngine
             FlushLifecycle();
         }
 
+        /// <summary>Adds objects as a scene load does: their Awake and OnEnable run once all are made.</summary>
+        public static void Build(Action build)
+        {
+            building++;
+            try
+            {
+                build();
+            }
+            finally
+            {
+                building--;
+            }
+            FlushLifecycle();
+        }
+
         internal static void RequestScene(int index)
         {
             pendingScene = index;

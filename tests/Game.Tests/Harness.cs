@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -27,9 +29,44 @@ namespace Game.Tests
             Engine.Step();
         }
 
+        /// <summary>Starts the game and goes through the loading scene to a level, as the chapter
+        /// select does, with that chapter's starting items.</summary>
+        public static void Level(int index)
+        {
+            Boot();
+            GameManager.instance.sceneToOpen = index;
+            GameManager.instance.ResetInventory = true;
+            AudioPlayer.instance.ResetAllAudio();
+            SceneManager.LoadScene(15);
+            for (int i = 0; i < 1000 && SceneManager.GetActiveScene().buildIndex != index; i++)
+                Engine.Step();
+            Assert.Equal(index, SceneManager.GetActiveScene().buildIndex);
+            Engine.Step();
+        }
+
+        /// <summary>Adds a level's story objects as its scene would hold them: Awake runs once all are made.</summary>
+        public static void Story(Action build)
+        {
+            Engine.Build(build);
+        }
+
         public static void Wait(float seconds)
         {
             Engine.Run(seconds);
+        }
+
+        /// <summary>Runs the frames and returns the build indexes of the scenes loaded meanwhile.</summary>
+        public static List<int> ScenesWithin(float seconds)
+        {
+            List<int> scenes = new List<int>();
+            for (int i = 0; i < (int)Math.Round(seconds / Engine.FrameStep); i++)
+            {
+                Engine.Step();
+                int index = SceneManager.GetActiveScene().buildIndex;
+                if (scenes.Count == 0 || scenes[scenes.Count - 1] != index)
+                    scenes.Add(index);
+            }
+            return scenes;
         }
 
         public static GameObject Find(string name)
