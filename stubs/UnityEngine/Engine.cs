@@ -170,9 +170,13 @@ namespace UnityEngine
             return value;
         }
 
-        /// <summary>The live objects: the first active one of a name, else an inactive one.</summary>
+        /// <summary>The first active live object of a name, else an inactive one; "Parent/Child"
+        /// finds a child under the named object.</summary>
         public static GameObject Find(string name)
         {
+            int slash = name.IndexOf('/');
+            if (slash > 0)
+                return Find(name.Substring(0, slash))?.transform.Find(name.Substring(slash + 1))?.gameObject;
             return objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy)
                 ?? objects.FirstOrDefault(o => !o.destroyed && o.name == name);
         }
