@@ -69,8 +69,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -274,19 +272,7 @@ namespace UnityEngine
             }
         }
 
-        public Transform root => parentTransform == null ? this : parentTransform.root;
-
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
-        public void SetParent(Transform newParent)
-        {
-            parent = newParent;
-        }
+        internal Transform root => parentTransform == null ? this : parentTransform.root;
 
         public Vector3 position
         {
@@ -344,7 +330,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public SpaceAttribute() { }
         public SpaceAttribute(float height) { }
     }
 
