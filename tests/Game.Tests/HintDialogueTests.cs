@@ -118,7 +118,9 @@ namespace Game.Tests
             Assert.True(Harness.Tap("DialogueBg"));
             Assert.Equal("Did you hear that?", Line("DialogueText"));
             Assert.False(Harness.Tap("DialogueBg"));
-            Harness.Wait(4.05f);
+            Harness.Wait(3.9f);
+            Assert.DoesNotContain("FirstDialogueDone", GameManager.instance.checkPoints);
+            Harness.Wait(0.15f);
             Assert.Contains("FirstDialogueDone", GameManager.instance.checkPoints);
             Assert.Equal(1, GameManager.instance.hintID);
             Assert.True(GameManager.instance.dialogueActive);
@@ -132,6 +134,7 @@ namespace Game.Tests
             starter.InitiateDialogueAndActivateCollider();
             Assert.Equal("マックス", Line("Name"));
             Assert.Equal("先に進まないと。", Line("DialogueText"));
+            Assert.Equal("Japanese font", Harness.Find("DialogueText").GetComponent<Text>().font.name);
             Harness.Wait(4.2f);
             Assert.False(starter.GetComponent<Collider2D>().enabled);
             Harness.Wait(0.1f);
@@ -147,6 +150,52 @@ namespace Game.Tests
             Assert.Single(GameManager.instance.checkPoints.FindAll(c => c == "FirstDialogueDone"));
             tester.ShowDialogue();
             Assert.Equal("We have to keep going.", Line("DialogueText"));
+        }
+
+        // A line with two tags takes the later one; a unit with checkpoint 0 saves nothing; a unit
+        // without the current language's text keeps the previous lines.
+        [Fact]
+        public void DialogueRulesForCheckpointsTagsAndMissingTexts()
+        {
+            Harness.Level(4);
+            SmartUtilities smart = null;
+            Harness.Story(() =>
+            {
+                smart = new GameObject("Story").AddComponent<SmartUtilities>();
+                smart.dialogue = true;
+            });
+            Harness.Find("DialogueManager").GetComponent<DialogueList>().dialogueUnits.Add(
+                new DialogueUnit { textAssetENG = new TextAsset("[SpeakerKyle]Both [SpeakerDoc]of us.") });
+            int saved = GameManager.instance.checkPoints.Count;
+
+            smart.MasterInitiateDialogue(7);
+            Assert.Equal("Doctor", Line("Name"));
+            Assert.Equal("Doctor face", Harness.Find("FaceImage").GetComponent<Image>().sprite.name);
+            Assert.Equal("Both of us.", Line("DialogueText"));
+            Harness.Wait(4.5f);
+
+            GameManager.instance.systemInfo["language"] = 1;
+            smart.MasterInitiateDialogue(1);
+            Harness.Wait(4.5f);
+            Assert.Equal(saved, GameManager.instance.checkPoints.Count);
+            Assert.DoesNotContain("SelectCheckpoint", GameManager.instance.checkPoints);
+
+            smart.MasterInitiateDialogue(7);
+            Assert.Equal("先に進まないと。", Line("DialogueText"));
+        }
+
+        // With every unit done and no clearances, UpdateHintID keeps hintID and the button.
+        [Fact]
+        public void TheHintIdStaysOnTheLastStepWhenEveryStepIsDone()
+        {
+            Harness.Level(4);
+            Harness.Story(() => new GameObject("Saver").AddComponent<SmartSave>());
+            Harness.Wait(0.1f);
+            foreach (HintUnit unit in Harness.Find("HintManager").GetComponent<HintList>().hintUnits)
+                Harness.Send("Saver", "SaveCheckPoint", unit.checkpoint);
+            GameManager.instance.Load();
+            Assert.Equal(5, GameManager.instance.hintID);
+            Assert.False(Anim("HintButton").GetBool("fadeOut"));
         }
     }
 }
