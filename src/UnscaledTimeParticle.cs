@@ -22,6 +22,7 @@ public class UnscaledTimeParticle : MonoBehaviour {
         // Ignore non Realtime calls
         if (Time.timeScale > 0.001f)
         {
+            lastTime = Time.realtimeSinceStartup;
             return;
         }
 

@@ -17,7 +17,7 @@ namespace Game.Tests
         static Image Sparkle(int slot) => Slots.itemImages[slot].transform.Find("Sparkle").GetComponent<Image>();
 
         /// <summary>A story object near the player whose tap (its EventTrigger) calls SmartUtilities.</summary>
-        public static SmartUtilities Tappable(string name, System.Action<SmartUtilities> tap)
+        static SmartUtilities Tappable(string name, System.Action<SmartUtilities> tap)
         {
             GameObject go = new GameObject(name);
             go.AddComponent<SpriteRenderer>();
