@@ -10,7 +10,7 @@ namespace Play
 {
     /// <summary>
     /// The start: Unity's own part, the host's. It builds scene 0, runs the frames and takes typed
-    /// commands, one a line: tap NAME, wait SECONDS, send NAME MESSAGE [ARG], show, quit.
+    /// commands, one a line: tap NAME, wait SECONDS, send NAME MESSAGE [ARG], slide NAME VALUE, show, quit.
     /// </summary>
     public static class Program
     {
@@ -72,13 +72,21 @@ namespace Play
                     Console.WriteLine(taken > 0 ? "sent " + words[2] + " to " + words[1] : "no receiver for " + words[2] + " on " + words[1]);
                     Engine.Step();
                     return true;
+                case "slide":
+                    GameObject knob = Engine.Find(words[1]);
+                    Slider slider = knob != null && knob.activeInHierarchy ? knob.GetComponent<Slider>() : null;
+                    if (slider != null)
+                        slider.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture);
+                    Console.WriteLine(slider != null ? "slid " + words[1] + " to " + slider.value : "no slider: " + words[1]);
+                    Engine.Step();
+                    return true;
                 case "show":
                     Show();
                     return true;
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("commands: tap NAME | wait SECONDS | send NAME MESSAGE [ARG] | show | quit");
+                    Console.WriteLine("commands: tap NAME | wait SECONDS | send NAME MESSAGE [ARG] | slide NAME VALUE | show | quit");
                     return true;
             }
         }
@@ -126,10 +134,17 @@ namespace Play
                 Console.WriteLine("checkpoints: " + string.Join(", ", gm.checkPoints));
                 Console.WriteLine("hintID: " + gm.hintID + (gm.dialogueActive ? ", dialogue active" : ""));
             }
+            AudioPlayer audio = AudioPlayer.instance;
+            if (audio != null)
+                Console.WriteLine("sound: effects " + audio.sfxSource1.volume + ", effect loops " + audio.sfxLoopSource1.volume
+                    + ", music " + audio.soundtrackSource.volume + " and " + audio.soundtrackSource2.volume);
             foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
             {
                 if (go.tag.StartsWith("Panel") && go.GetComponent<Animator>() != null)
                     Console.WriteLine("panel " + go.name + (Open(go) ? ": open" : ": closed"));
+                Slider slider = go.GetComponent<Slider>();
+                if (slider != null && Shown(go.transform))
+                    Console.WriteLine("slider " + go.name + ": " + slider.value);
                 Text text = go.GetComponent<Text>();
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && text.canvasRenderer.GetAlpha() > 0 && Shown(go.transform))
                     Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / "));

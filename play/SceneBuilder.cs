@@ -332,7 +332,7 @@ namespace Play
             progress.finalConfirmationText = Hidden(Label("FinalConfirmationText", t, 25).GetComponent<Text>());
             Wire(progress.finalConfirmationText.gameObject, progress.StartNewScene);
             progress.arrow = Hidden(Graphic<Image>("Arrow", t));
-            Wire(Graphic<Image>("CloseButton", t).gameObject, progress.CloseProgressPanel);
+            Wire(Graphic<Image>("ProgressClose", t).gameObject, progress.CloseProgressPanel);
         }
 
         static void HintPanel(Transform ui, int index)
