@@ -402,12 +402,13 @@ public class PanelSettingsController : Canvas_Base
 
     private void ResetDeleteTexts()
     {
-        // SetAlpha is instant, unlike CrossFadeAlpha, so the prompt returns to its start state at
-        // once: delete and warning visible, the rest hidden.
-        delete.canvasRenderer.SetAlpha(1f);
+        // A zero-length CrossFadeAlpha is instant and also ends a fade PreDeleteAllData started,
+        // which SetAlpha would not, so the prompt returns to its start state at once: delete and
+        // warning visible, the rest hidden.
+        delete.CrossFadeAlpha(1f, 0f, true);
         delete.raycastTarget = true;
-        warning.canvasRenderer.SetAlpha(1f);
-        areYouSure.canvasRenderer.SetAlpha(0f);
+        warning.CrossFadeAlpha(1f, 0f, true);
+        areYouSure.CrossFadeAlpha(0f, 0f, true);
         areYouSure.raycastTarget = false;
         deleted.canvasRenderer.SetAlpha(0f);
     }

@@ -113,7 +113,8 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Holds a UI element's alpha; CrossFadeAlpha moves it over time, frame by frame.</summary>
+    /// <summary>Holds a UI element's alpha; CrossFadeAlpha moves it over time, frame by frame. As in
+    /// Unity, SetAlpha does not stop a running fade; a new CrossFadeAlpha replaces it.</summary>
     public class CanvasRenderer : Component
     {
         float alpha = 1;
@@ -126,7 +127,6 @@ namespace UnityEngine
         public void SetAlpha(float value)
         {
             alpha = value;
-            Engine.fading.Remove(this);
         }
 
         public float GetAlpha()

@@ -255,12 +255,13 @@ namespace Game.Tests
             Harness.Wait(0.5f);
             Open("SettingsButton");
             Text delete = Text("DeleteText"), areYouSure = Text("AreYouSureText");
-            foreach (string leave in new[] { "TabShare", "CloseButton" })
+            foreach ((string leave, float after) in new[] { ("TabShare", 0.6f), ("TabCredits", 0.1f), ("CloseButton", 0.1f) })
             {
                 Assert.True(Harness.Tap("TabReset"));
                 Assert.True(Harness.Tap("DeleteText"));
-                Harness.Wait(0.6f);
+                Harness.Wait(after);
                 Assert.True(Harness.Tap(leave));
+                Harness.Wait(0.6f);
                 Assert.Equal(1f, delete.canvasRenderer.GetAlpha());
                 Assert.True(delete.raycastTarget);
                 Assert.Equal(0f, areYouSure.canvasRenderer.GetAlpha());
