@@ -147,7 +147,7 @@ namespace Play
                     Console.WriteLine("slider " + go.name + ": " + slider.value);
                 Text text = go.GetComponent<Text>();
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && text.canvasRenderer.GetAlpha() > 0 && Shown(go.transform))
-                    Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / "));
+                    Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / ") + (text.color.Equals(Color.white) ? "" : ", colour " + text.color));
             }
         }
 

@@ -24,6 +24,7 @@ namespace Game.Tests
         static void Open(string pauseButton)
         {
             Assert.True(Harness.Tap("PauseButton"));
+            Assert.Equal(0f, Time.timeScale);
             Harness.Wait(0.6f);
             Assert.True(Harness.Tap(pauseButton));
             Harness.Wait(0.6f);
@@ -199,6 +200,7 @@ namespace Game.Tests
         public void ChapterSelectRestartsAnUnlockedChapterWithItsItems()
         {
             Harness.Level(7);
+            // As an earlier run left them: chapters 2 to 4 unlocked, progress in chapter 7.
             GameManager.instance.scenesUnlocked.AddRange(new[] { 2, 3, 4 });
             GameManager.instance.checkPoints.Add(CheckPoints.ADVFireOn.ToString());
             Open("ChaptersButton");
