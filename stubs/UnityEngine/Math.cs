@@ -105,7 +105,7 @@ namespace UnityEngine
             this.a = a;
         }
 
-        internal static Color white => new Color(1, 1, 1, 1);
+        public static Color white => new Color(1, 1, 1, 1);
 
         public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
     }
