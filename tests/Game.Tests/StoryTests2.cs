@@ -38,6 +38,7 @@ namespace Game.Tests
             if (s.objectDeactivation) go.AddComponent<Initiator_ObjectDeactivation>();
             if (s.particle) go.AddComponent<Initiator_Particles>();
             if (s.moveTranslate) go.AddComponent<Initiator_MoveTranslate>();
+            if (s.moveRigidBody) go.AddComponent<Rigidbody2D>().isKinematic = true;
             if (s.moveRigidBody) go.AddComponent<Initiator_MoveRigidbody>();
             if (s.playAnimation) go.AddComponent<Animator>();
             go.AddComponent<SmartSave>();
@@ -175,6 +176,140 @@ namespace Game.Tests
             Assert.True(fire.pRain.isPlaying && !fire.pFire.isPlaying && !fire.GetComponent<Collider2D>().enabled);
             Assert.True(Harness.Tap("Canteen"));
             Assert.True(Holds(2));
+        }
+        #endregion
+
+        #region Landmark (8)
+        static void Landmark()
+        {
+            Harness.Story(() =>
+            {
+                new GameObject("LandmarkAudio").AddComponent<AudioControl_Landmark>().audioClips = new[] { Play.GameData.Clip("wind") };
+                SmartUtilities start = Smart("LandmarkStory", "dialogue eventCallBack");
+                start.gameObject.AddComponent<LandmarkControl>();
+                Get<Initiator_EventCallBack>(start).eventCallBacks = new UnityEvent[1];
+
+                SignalLightControl light = Smart("SignalLight", "playAnimation").gameObject.AddComponent<SignalLightControl>();
+                SmartUtilities knife = Smart("Knife", "itemPickup spriteLerp eventCallBack");
+                KnifePickupControl knifeS = knife.gameObject.AddComponent<KnifePickupControl>();
+                Click(knife, knifeS.PickupKnife);
+                Picks(knife, 11, CheckPoints.LMKKnifePickup);
+                Lerps(knife, 1);
+                Get<Initiator_EventCallBack>(knife).eventCallBacks = new UnityEvent[2];
+                knife.gameObject.SetActive(false);
+
+                SmartUtilities jikyle = Smart("Jikyle", "dialogue particle cameraActions spriteLerp eventCallBack");
+                FlashbackControl flashback = jikyle.gameObject.AddComponent<FlashbackControl>();
+                Click(jikyle, flashback.FlashBackScene);
+                jikyle.GetComponent<Collider2D>().enabled = false;
+                Get<Initiator_Particles>(jikyle).particle = Hidden(4);
+                Lerps(jikyle, 2);
+
+                SmartUtilities soldier = Smart("EnemySoldier", "dialogue objectDeactivation eventCallBack moveTranslate playAnimation");
+                ForestSoldierControl soldierS = soldier.gameObject.AddComponent<ForestSoldierControl>();
+                soldier.transform.position = new Vector3(12.7f, 0, 0);
+                Click(soldier, soldierS.TouchEnemySoldier);
+                Get<Initiator_ObjectDeactivation>(soldier).go = new[] { null, knife.gameObject, Hidden(1)[0] };
+                Get<Initiator_EventCallBack>(soldier).eventCallBacks = new[] { On(flashback.ActivateJikyle), On(light.ActivateSignal), On(light.DeactivateSignal) };
+                Get<SmartSave>(soldier).triggerEvents = new[] { new SmartSave.TriggerEvents { triggerCheckpoint = CheckPoints.LMKFlashBackHappened, EventToTrigger = On(soldierS.FlashBackHasHappened) } };
+                Get<Initiator_EventCallBack>(jikyle).eventCallBacks = new[] { On(soldierS.SoldierMoveToLeftEdge) };
+
+                SmartUtilities tape = Smart("DuctTape", "itemPickup");
+                Click(tape, tape.MasterPickupItem);
+                Picks(tape, 9, CheckPoints.LMKDuctTapePickup);
+                SmartUtilities radio = Smart("Radio", "itemUse spriteLerp eventCallBack dialogue");
+                RadioFix radioS = radio.gameObject.AddComponent<RadioFix>();
+                Click(radio, radioS.FixRadio);
+                radioS.radioWaves = new GameObject("RadioWaves", typeof(Animator));
+                Uses(radio, (14, CheckPoints.LMKMetalBarFixed), (9, CheckPoints.LMKDuctTapeFixed));
+                Lerps(radio, 2);
+                Get<Initiator_EventCallBack>(radio).eventCallBacks = new UnityEvent[1];
+                Get<SmartSave>(radio).triggerEvents = new[] { new SmartSave.TriggerEvents { triggerCheckpoint = CheckPoints.LMKMetalBarFixed, EventToTrigger = On(radioS.MetalBarIsOn) } };
+            });
+        }
+
+        // J29: the story start, the soldier, Jikyle's flashback, the signal, the knife and the radio
+        // fixed with tape and metal, then chapter 9.
+        [Fact]
+        public void LandmarkSoldierFlashbackKnifeAndRadioLeadToBattlefield()
+        {
+            Harness.Level(8);
+            Landmark();
+            Harness.Send("LandmarkStory", "StartLandmarkStory");
+            Harness.Wait(0.6f);
+            Assert.Equal("wind", AudioPlayer.instance.sfxLoopSource1.clip.name);
+            Assert.Equal("Where am I?", Said);
+            Assert.True(Harness.Tap("DialogueBg") && Harness.Tap("DialogueBg"));
+            Harness.Wait(4.5f);
+            Assert.False(Harness.Find("LandmarkStory").GetComponent<LandmarkControl>().enabled);
+
+            Assert.True(Harness.Tap("EnemySoldier"));
+            Assert.Equal("Let's go.", Said);
+            Harness.Wait(5.6f);
+            Transform soldier = Harness.Find("EnemySoldier").transform;
+            Assert.Equal(4.7f, soldier.position.x, 3);
+            Assert.True(Saved(CheckPoints.LMKEnemyClicked) && Saved(CheckPoints.LMKEnemyAppeared));
+            Assert.True(Harness.Find("Jikyle").GetComponent<Collider2D>().enabled);
+
+            Assert.True(Harness.Tap("Jikyle"));
+            Harness.Wait(0.6f);
+            Assert.Equal("We have to keep going.", Said);
+            Harness.Wait(11.5f);
+            Assert.True(GameManager.instance.camZoomOn);
+            Assert.Equal(3.8f, Camera.main.orthographicSize, 3);
+            Harness.Wait(6);
+            Assert.True(Saved(CheckPoints.LMKFlashBackHappened));
+            Assert.Equal(5, Camera.main.orthographicSize, 3);
+            Harness.Wait(9.2f);
+            Assert.True(Saved(CheckPoints.LMKEnemyInPosition));
+            Assert.True(soldier.GetComponent<Collider2D>().enabled);
+            Assert.Equal(-12.3f, soldier.position.x, 3);
+
+            Assert.True(Harness.Tap("EnemySoldier"));
+            Assert.True(Saved(CheckPoints.LMKSoldierSignaled));
+            Assert.True(Harness.Find("SignalLight").GetComponent<Animator>().GetBool("activateSignal"));
+            Harness.Wait(8.5f);
+            Assert.False(Harness.Find("SignalLight").GetComponent<Animator>().GetBool("activateSignal"));
+            Assert.True(Saved(CheckPoints.LMKKnifeCanBePickup));
+            Assert.True(Harness.Tap("Knife") && Harness.Tap("DuctTape"));
+            Assert.True(Holds(11) && Holds(9) && Saved(CheckPoints.LMKKnifePickup));
+            Harness.Wait(5);
+            Assert.False(soldier.gameObject.activeSelf);
+
+            Give(4, "Radio");
+            Assert.False(Saved(CheckPoints.LMKRadioFixed));
+            Give(1, "Radio");
+            Assert.True(Saved(CheckPoints.LMKRadioFixed) && !Holds(9) && !Holds(14));
+            Assert.True(Harness.Find("RadioWaves").GetComponent<Animator>().GetBool("play"));
+            Assert.Equal("It is quiet here.", Said);
+            Harness.Wait(2);
+            Assert.Equal("Look over there.", Said);
+            Assert.Equal(new[] { 8, 15, 9 }, Harness.ScenesWithin(12));
+        }
+
+        [Fact]
+        public void LandmarkRadioTakesBothPartsAndReloadsRestoreThem()
+        {
+            Harness.Level(8);
+            Landmark();
+            Give(2, "Radio");
+            Give(1, "Radio");
+            Assert.True(Holds(2) && !Holds(14) && Saved(CheckPoints.LMKMetalBarFixed) && !Saved(CheckPoints.LMKRadioFixed));
+            Assert.True(Harness.Tap("DuctTape"));
+            Give(1, "Radio");
+            Assert.True(Saved(CheckPoints.LMKRadioFixed) && !Holds(9));
+
+            // A reload after the flashback, with the metal on: the soldier goes to the same spot,
+            // and the tape alone fixes the radio.
+            Harness.Level(8);
+            GameManager.instance.checkPoints.AddRange(new[] { "LMKFlashBackHappened", "LMKMetalBarFixed" });
+            Landmark();
+            Harness.Wait(9.1f);
+            Assert.True(Saved(CheckPoints.LMKEnemyInPosition));
+            Assert.Equal(-12.3f, Harness.Find("EnemySoldier").transform.position.x, 3);
+            Assert.True(Harness.Tap("DuctTape"));
+            Give(3, "Radio");
+            Assert.True(Saved(CheckPoints.LMKRadioFixed) && Holds(14));
         }
         #endregion
     }
