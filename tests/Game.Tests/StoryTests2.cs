@@ -27,7 +27,7 @@ namespace Game.Tests
         /// those parts need, a SmartSave, a collider and an EventTrigger.</summary>
         static SmartUtilities Smart(string name, string parts)
         {
-            GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(Collider2D));
+            GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(Collider2D), typeof(Rigidbody2D));
             SmartUtilities s = go.AddComponent<SmartUtilities>();
             foreach (string part in parts.Split(' ', StringSplitOptions.RemoveEmptyEntries))
                 typeof(SmartUtilities).GetField(part).SetValue(s, true);
@@ -38,7 +38,6 @@ namespace Game.Tests
             if (s.objectDeactivation) go.AddComponent<Initiator_ObjectDeactivation>();
             if (s.particle) go.AddComponent<Initiator_Particles>();
             if (s.moveTranslate) go.AddComponent<Initiator_MoveTranslate>();
-            if (s.moveRigidBody) go.AddComponent<Rigidbody2D>().isKinematic = true;
             if (s.moveRigidBody) go.AddComponent<Initiator_MoveRigidbody>();
             if (s.playAnimation) go.AddComponent<Animator>();
             go.AddComponent<SmartSave>();
@@ -72,15 +71,27 @@ namespace Game.Tests
         {
             Get<Initiator_SpriteLerp>(s).objectsToLerp = new Initiator_SpriteLerp.ObjectsToLerp[count];
             for (int i = 0; i < count; i++)
-                Get<Initiator_SpriteLerp>(s).objectsToLerp[i] = new Initiator_SpriteLerp.ObjectsToLerp { obj = new GameObject("Part", typeof(SpriteRenderer)) };
+                Get<Initiator_SpriteLerp>(s).objectsToLerp[i] = new Initiator_SpriteLerp.ObjectsToLerp { obj = Parts(1)[0] };
         }
 
-        static GameObject[] Hidden(int count)
+        static GameObject[] Parts(int count, bool active = true)
         {
-            GameObject[] objects = new GameObject[count];
+            GameObject[] parts = new GameObject[count];
             for (int i = 0; i < count; i++)
-                (objects[i] = new GameObject("Shown" + i, typeof(ParticleSystem), typeof(Rigidbody2D), typeof(Collider2D))).SetActive(false);
-            return objects;
+                (parts[i] = new GameObject("Part", typeof(SpriteRenderer), typeof(Animator), typeof(ParticleSystem), typeof(Rigidbody2D), typeof(Collider2D))).SetActive(active);
+            return parts;
+        }
+
+        static GameObject Tagged(string name, string tag)
+        {
+            GameObject go = new GameObject(name, typeof(Collider2D));
+            go.tag = tag;
+            return go;
+        }
+
+        static void Hit(string name, string by)
+        {
+            Harness.Send(name, "OnTriggerEnter2D", Harness.Find(by).GetComponent<Collider2D>());
         }
 
         /// <summary>Selects the item in a slot, then taps the object.</summary>
@@ -103,7 +114,7 @@ namespace Game.Tests
                 CanteenControl canteenS = canteen.gameObject.AddComponent<CanteenControl>();
                 Click(canteen, canteenS.PickupCanteenWithWater);
                 Picks(canteen, 2, CheckPoints.ADVCanteenPickedup);
-                Get<Initiator_ObjectDeactivation>(canteen).go = Hidden(1);
+                Get<Initiator_ObjectDeactivation>(canteen).go = Parts(1, false);
 
                 SmartUtilities pit = Smart("FirePit", "itemUse itemPickup spriteLerp eventCallBack dialogue");
                 fire = pit.gameObject.AddComponent<FireControl>();
@@ -202,14 +213,14 @@ namespace Game.Tests
                 FlashbackControl flashback = jikyle.gameObject.AddComponent<FlashbackControl>();
                 Click(jikyle, flashback.FlashBackScene);
                 jikyle.GetComponent<Collider2D>().enabled = false;
-                Get<Initiator_Particles>(jikyle).particle = Hidden(4);
+                Get<Initiator_Particles>(jikyle).particle = Parts(4, false);
                 Lerps(jikyle, 2);
 
                 SmartUtilities soldier = Smart("EnemySoldier", "dialogue objectDeactivation eventCallBack moveTranslate playAnimation");
                 ForestSoldierControl soldierS = soldier.gameObject.AddComponent<ForestSoldierControl>();
                 soldier.transform.position = new Vector3(12.7f, 0, 0);
                 Click(soldier, soldierS.TouchEnemySoldier);
-                Get<Initiator_ObjectDeactivation>(soldier).go = new[] { null, knife.gameObject, Hidden(1)[0] };
+                Get<Initiator_ObjectDeactivation>(soldier).go = new[] { null, knife.gameObject, Parts(1, false)[0] };
                 Get<Initiator_EventCallBack>(soldier).eventCallBacks = new[] { On(flashback.ActivateJikyle), On(light.ActivateSignal), On(light.DeactivateSignal) };
                 Get<SmartSave>(soldier).triggerEvents = new[] { new SmartSave.TriggerEvents { triggerCheckpoint = CheckPoints.LMKFlashBackHappened, EventToTrigger = On(soldierS.FlashBackHasHappened) } };
                 Get<Initiator_EventCallBack>(jikyle).eventCallBacks = new[] { On(soldierS.SoldierMoveToLeftEdge) };
@@ -310,6 +321,201 @@ namespace Game.Tests
             Assert.True(Harness.Tap("DuctTape"));
             Give(3, "Radio");
             Assert.True(Saved(CheckPoints.LMKRadioFixed) && Holds(14));
+        }
+        #endregion
+
+        #region Battlefield 1 (9)
+        static void Battlefield()
+        {
+            Harness.Story(() =>
+            {
+                AudioControl_Battlefield01 audio = new GameObject("BattleAudio").AddComponent<AudioControl_Battlefield01>();
+                audio.audioClips = Array.ConvertAll(new[] { "rain", "engine", "tracks", "blast", "debris" }, Play.GameData.Clip);
+                GameObject player = Harness.Find("Player");
+                player.AddComponent<SmartUtilities>().dialogue = true;
+                BattlefieldOpeningMove opening = player.AddComponent<BattlefieldOpeningMove>();
+                opening.rainRight = opening.rainRippleRight = Parts(1)[0];
+
+                SmartUtilities b1 = Smart("Brigade1", "particle timeScale cameraActions");
+                Brigade1Control brigade1 = b1.gameObject.AddComponent<Brigade1Control>();
+                GameObject[] turrets = Parts(3, false);
+                turrets[2].AddComponent<TurretInstantiator>();
+                brigade1.soldierOnTank = Parts(1)[0];
+                brigade1.soldierOnTank2 = Parts(1)[0];
+                brigade1.tanks = brigade1.wheels = brigade1.tankTreads = Parts(1);
+                brigade1.turrets = turrets;
+                brigade1.soldiers = Parts(9);
+                brigade1.souls = Parts(11, false);
+                brigade1.groundDeterioration = Parts(1, false);
+                Get<Initiator_Particles>(b1).particle = Parts(4, false);
+                SmartUtilities b2 = Smart("Brigade2", "particle objectDeactivation timeScale cameraActions");
+                BrigadeControl brigade2 = b2.gameObject.AddComponent<BrigadeControl>();
+                brigade2.soldierOnTank = brigade2.binoculars = Parts(1)[0];
+                brigade2.tanks = brigade2.wheels = brigade2.tankTreads = brigade2.groundDeterioration = Parts(1);
+                brigade2.turrets = brigade2.souls = Parts(3);
+                brigade2.soldiers = Parts(6);
+                Get<Initiator_Particles>(b2).particle = Get<Initiator_ObjectDeactivation>(b2).go = Parts(4, false);
+                Brigade3Control brigade3 = new GameObject("Brigade3").AddComponent<Brigade3Control>();
+                brigade3.tank = brigade3.turret = brigade3.tankTreads = Parts(1)[0];
+                brigade3.wheels = new GameObject[0];
+
+                SmartUtilities tank = Smart("TheTank", "moveRigidBody objectDeactivation particle");
+                tank.transform.position = new Vector3(10, 0, 0);
+                tank.gameObject.AddComponent<TankSparkControl>();
+                TheTankControl tankS = tank.gameObject.AddComponent<TheTankControl>();
+                tankS.wheels = Get<Initiator_ObjectDeactivation>(tank).go = Get<Initiator_Particles>(tank).particle = Parts(1, false);
+                tankS.tankTreads = Parts(1)[0];
+                Cam_FollowTank follow = Harness.Find("CameraManager").GetComponent<Cam_FollowTank>();
+                follow.tankToFollow = tank.gameObject;
+                follow.minPos.x = -20;
+                follow.maxPos.x = 20;
+                SmartUtilities water = Smart("TankFire", "itemUse particle");
+                water.gameObject.AddComponent<UseCanteenWater>();
+                Click(water, water.GetComponent<UseCanteenWater>().ExtinguishTankFire);
+                Uses(water, (2, CheckPoints.BFDTankFireExtinguished));
+                Get<Initiator_Particles>(water).particle = Parts(1);
+                Get<Initiator_Particles>(water).particle[0].GetComponent<ParticleSystem>().Play();
+
+                TheDelanaControl delana = Smart("Delana", "playAnimation").gameObject.AddComponent<TheDelanaControl>();
+                TheGournamiControl gournami = Smart("Gournami", "playAnimation dialogue").gameObject.AddComponent<TheGournamiControl>();
+                SmartUtilities sand = Smart("Sandbags", "itemPickup itemUse");
+                SandBagControl sandS = sand.gameObject.AddComponent<SandBagControl>();
+                Click(sand, sandS.PickupSandbags);
+                Uses(sand, (11, CheckPoints.BFDSandBagsLoose));
+                Picks(sand, 16, CheckPoints.BFDSandBagsPickedup);
+                sandS.sandbags = Parts(2);
+                Array.ForEach(sandS.sandbags, b => b.GetComponent<Rigidbody2D>().isKinematic = true);
+                SmartUtilities shovel = Smart("Shovel", "itemPickup");
+                Click(shovel, shovel.MasterPickupItem);
+                Picks(shovel, 15, CheckPoints.BFDShovelPickedup);
+                SmartUtilities ditch = Smart("Ditch", "itemUse spriteLerp");
+                InitialItemsControl ditchS = ditch.gameObject.AddComponent<InitialItemsControl>();
+                Click(ditch, ditchS.CreateDitch);
+                Uses(ditch, (16, CheckPoints.BFDSandBagsUsed), (15, CheckPoints.BFDShovelUsed));
+                Lerps(ditch, 2);
+                ditchS.pickupShovel = shovel.gameObject;
+                ditchS.pickupCigar = Parts(1)[0];
+
+                SmartUtilities killer = Smart("KillerBullet", "eventCallBack");
+                KillerBulletInstantiator killerS = killer.gameObject.AddComponent<KillerBulletInstantiator>();
+                killerS.speed = 5;
+                killer.gameObject.SetActive(false);
+                SmartUtilities jikyle = Smart("Jikyle", "dialogue eventCallBack objectDeactivation timeScale playAnimation");
+                TheJikyleControl jikyleS = jikyle.gameObject.AddComponent<TheJikyleControl>();
+                Click(jikyle, jikyleS.GoSaveMapSoldier);
+                jikyleS.jikyle = jikyle.gameObject;
+                jikyleS.lex = jikyleS.lex2 = Parts(1)[0];
+                killerS.target = (jikyleS.jikyle2 = Tagged("Jikyle2", "Jikyle2")).transform;
+                jikyleS.jikyle2.AddComponent<Animator>();
+                Get<Initiator_ObjectDeactivation>(jikyle).go = new[] { null, null, Parts(1)[0], Parts(1)[0], killer.gameObject, Parts(1)[0], Parts(1)[0] };
+                Get<Initiator_EventCallBack>(jikyle).eventCallBacks = new UnityEvent[6];
+                Get<Initiator_EventCallBack>(jikyle).eventCallBacks[3] = On(killerS.InitiateBullet);
+                Get<Initiator_ObjectDeactivation>(jikyle).go[0] = Get<Initiator_ObjectDeactivation>(jikyle).go[1] = Parts(1)[0];
+
+                ObjectPooler pooler = new GameObject("Pooler").AddComponent<ObjectPooler>();
+                (pooler.bulletToPool = Tagged("Bullet", "SemiAutoBullet")).AddComponent<BulletProjectile>().speed = 10;
+                (pooler.tBulletToPool = Tagged("TBullet", "TankTurretBullet")).SetActive(false);
+                pooler.bulletToPool.SetActive(false);
+                pooler.sparkToPool = Parts(1, false)[0];
+                pooler.bulletsToPool = pooler.sparksToPool = pooler.tBulletsToPool = 2;
+                SemiAutoInstantiator guns = new GameObject("EnemyGuns").AddComponent<SemiAutoInstantiator>();
+                Tagged("Boundary", "BulletBoundary").AddComponent<BulletBoundary>();
+                Tagged("Mine", "EvilBoundary");
+                Tagged("Mortar1", "EnemyMortar");
+                Tagged("Mortar2", "EnemyMortar");
+
+                SmartUtilities map = Smart("MapSoldier", "playAnimation eventCallBack cameraActions particle timeScale objectDeactivation dialogue");
+                MapSoldierControl mapS = map.gameObject.AddComponent<MapSoldierControl>();
+                Click(map, mapS.SendJikyleToRescue);
+                Get<Initiator_Particles>(map).particle = Get<Initiator_ObjectDeactivation>(map).go = Parts(3, false);
+                Get<Initiator_EventCallBack>(map).eventCallBacks = new[] { On(() =>
+                {
+                    brigade1.MineHasExploded();
+                    brigade2.MineHasExploded();
+                    brigade3.MineHasExploded();
+                    tankS.MineHasExploded();
+                    delana.MineHasExploded();
+                    gournami.MineExploded();
+                    sandS.MineHasExploded();
+                    ditchS.MineHasExploded();
+                    jikyleS.MineHasExploded();
+                    guns.MineHasExploded();
+                }), On(audio.Explosion), null, On(jikyleS.GoHelpMapSoldier) };
+                SmartUtilities enemy = Smart("EnemySoldier", "moveTranslate playAnimation eventCallBack");
+                enemy.gameObject.AddComponent<EnemySoldierControl>();
+                Get<Initiator_EventCallBack>(enemy).eventCallBacks = new[] { On(() =>
+                {
+                    brigade1.TimeToMove();
+                    brigade2.TimeToMove();
+                    brigade3.TimeToMove();
+                    tankS.TimeToMove();
+                    delana.TimeToMove();
+                    jikyleS.TimeToMove();
+                    mapS.TimeToMove();
+                    audio.StartTankEngine();
+                }) };
+            });
+        }
+
+        // J30: the opening walk, the mine, the columns and the mortar, the knife, the sandbags and
+        // the shovel for the ditch, the rescues, the water and the killer bullet, then chapter 10.
+        [Fact]
+        public void BattlefieldMineDitchRescuesAndTheKillerBulletLeadToChapter10()
+        {
+            Harness.Level(9);
+            Battlefield();
+            Harness.Send("Player", "SceneStart");
+            Harness.Send("Player", "OpeningMove");
+            Harness.Send("EnemySoldier", "StartEnemySoldier");
+            Assert.False(Harness.Find("PlayerController").activeSelf);
+            Harness.Wait(7.1f);
+            Assert.True(Saved(CheckPoints.BFDEnemyGone) && Harness.Find("CameraManager").GetComponent<Cam_FollowTank>().enabled);
+            Harness.Wait(17);
+            Assert.Equal("It is quiet here.", Said);
+            Harness.Wait(42);
+            Assert.True(Harness.Find("Player").GetComponent<Animator>().GetBool("walk"));
+            float tankX = Harness.Find("TheTank").transform.position.x;
+            Assert.True(tankX < -19);
+            Assert.Equal(tankX, Harness.Find("CameraManager").transform.position.x, 0.05f);
+
+            Hit("MapSoldier", "Mine");
+            Harness.Send("Player", "MineExplosion");
+            Harness.Wait(0.12f);
+            Assert.True(Saved(CheckPoints.BFDMineExploded) && GameManager.instance.slowMotionOn);
+            Assert.True(Harness.Find("PlayerController").activeSelf);
+            Harness.Wait(1.5f);
+            Assert.True(Time.timeScale == 1 && !GameManager.instance.slowMotionOn);
+            Assert.Equal(0, Harness.Find("Brigade1").GetComponent<Brigade1Control>().tankSpeed);
+            Assert.Equal("Where am I?", Said);
+            Assert.True(Harness.Tap("DialogueBg") && Harness.Tap("DialogueBg"));
+            Harness.Wait(4.5f);
+            Hit("Brigade1", "Mortar1");
+            Assert.True(Harness.Find("Brigade1").GetComponent<Brigade1Control>().soldierOnTank2.GetComponent<Animator>().GetBool("collapseOnTank2"));
+
+            Give(2, "Sandbags");
+            Assert.True(Harness.Tap("Sandbags") && Harness.Tap("Shovel"));
+            Assert.True(Saved(CheckPoints.BFDSandBagsLoose) && Holds(16) && Holds(15) && !Holds(11));
+            Give(3, "Ditch");
+            Give(2, "Ditch");
+            Assert.True(Saved(CheckPoints.BFDDitchCreated));
+            Assert.True(Harness.Tap("Jikyle"));
+            Assert.Equal("We have to keep going.", Said);
+            Harness.Wait(11.5f);
+            Assert.True(Saved(CheckPoints.BFDJikyle01Done));
+            Assert.True(Harness.Tap("MapSoldier"));
+            Harness.Wait(18.2f);
+            Assert.True(Saved(CheckPoints.BFDSecondTankDestroyed));
+            Hit("Brigade2", "Mortar2");
+            Assert.False(Harness.Find("Mortar2").activeSelf);
+            Give(1, "TankFire");
+            Assert.True(Saved(CheckPoints.BFDTankFireExtinguished) && !Holds(2));
+            Harness.Wait(14.5f);
+            Assert.Equal(0.2f, Time.timeScale);
+            Hit("KillerBullet", "Jikyle2");
+            Assert.True(Saved(CheckPoints.BFDJikyleHit));
+            Harness.Wait(17);
+            Assert.True(Saved(CheckPoints.BFDJikyle2Done));
+            Assert.Equal(new[] { 9, 15, 10 }, Harness.ScenesWithin(6));
         }
         #endregion
     }
