@@ -198,7 +198,7 @@ public class Brigade1Control : MonoBehaviour
     {
         // Sets the destroyed state directly instead of playing it out.
         tankCollider.enabled = false;
-        soldierOnTankAnim2.Play("Soldier_CollapseOnTank", 0, 1.0f);
+        soldierOnTankAnim.Play("Soldier_CollapseOnTank", 0, 1.0f);
 
         // A normalizedTime of 1.0 starts each state on its last frame, so the soldiers appear
         // already fallen.
