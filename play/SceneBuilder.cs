@@ -161,12 +161,12 @@ namespace Play
                 EndMenuControl end = endMenu.AddComponent<EndMenuControl>();
                 end.endScroll = Obj("EndScroll", endMenu.transform);
                 end.endScroll.AddComponent<Animator>();
-                Wire(Label("GooglePlayButton", endMenu.transform), end.GooglePlayLink);
-                Wire(Label("FacebookButton", endMenu.transform), end.FaceBookLink);
-                Wire(Label("TwitterButton", endMenu.transform), end.TwitterLink);
-                Wire(Label("GooglePlusButton", endMenu.transform), end.GooglePlusLink);
-                Wire(Label("YouTubeButton", endMenu.transform), end.YouTubeLink);
-                Wire(Label("InstagramButton", endMenu.transform), end.InstagramLink);
+                Wire(Label("EndGooglePlayButton", endMenu.transform), end.GooglePlayLink);
+                Wire(Label("EndFacebookButton", endMenu.transform), end.FaceBookLink);
+                Wire(Label("EndTwitterButton", endMenu.transform), end.TwitterLink);
+                Wire(Label("EndGooglePlusButton", endMenu.transform), end.GooglePlusLink);
+                Wire(Label("EndYouTubeButton", endMenu.transform), end.YouTubeLink);
+                Wire(Label("EndInstagramButton", endMenu.transform), end.InstagramLink);
             }
             if (Hints[index] != null)
             {

@@ -148,5 +148,78 @@ namespace Game.Tests
             Assert.False(player.GetComponent<PlayerControl>().walkRight);
             Assert.True(Harness.Find("PlayerController").GetComponent<Animator>().GetBool("fadeOut"));
         }
+
+        // J17: slow motion tells the UI, takes the scale to 0.2 after a second, survives a pause
+        // and ends back at 1.
+        [Fact]
+        public void SlowMotionSurvivesAPauseAndEnds()
+        {
+            Harness.Level(3);
+            Animator controls = Harness.Find("PlayerController").GetComponent<Animator>();
+            SmartUtilities smart = Smart(timeScale: true);
+            smart.MasterStartSlowMotion();
+            Assert.True(GameManager.instance.slowMotionOn);
+            Assert.True(controls.GetBool("fadeOut"));
+            Assert.True(Harness.Find("HintButton").GetComponent<Animator>().GetBool("fadeOut"));
+            Harness.Wait(0.9f);
+            Assert.Equal(1f, Time.timeScale);
+            Harness.Wait(0.2f);
+            Assert.Equal(0.2f, Time.timeScale);
+
+            Assert.True(Harness.Tap("PauseButton"));
+            Assert.Equal(0f, Time.timeScale);
+            Harness.Wait(0.6f);
+            Assert.True(Harness.Tap("ResumeButton"));
+            Assert.Equal(0.2f, Time.timeScale);
+            Assert.True(controls.GetBool("fadeOut"));
+
+            smart.MasterEndSlowMotion();
+            Harness.Wait(0.9f);
+            Assert.Equal(0.2f, Time.timeScale);
+            Harness.Wait(0.2f);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(GameManager.instance.slowMotionOn);
+            Assert.False(controls.GetBool("fadeOut"));
+        }
+
+        // J21: each tap moves the ripple to the tapped point in the world and plays it, paused too.
+        [Fact]
+        public void ATapPlaysTheRippleWhereItLands()
+        {
+            Harness.Level(3);
+            Harness.Wait(2.1f);
+            GameObject circle = Harness.Find("TouchCircle");
+            Animator anim = circle.GetComponent<Animator>();
+            Assert.True(Harness.Tap("PauseButton"));
+            Assert.Equal(new Vector3(0, 0, 0), circle.transform.position);
+            Assert.True(anim.GetBool("play"));
+
+            anim.SetBool("play", false);
+            Input.Press(new Vector3(1440, 810, 0));
+            Engine.Step();
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(new Vector3(40 / 9f, 2.5f, 0), circle.transform.position);
+            Assert.True(anim.GetBool("play"));
+        }
+
+        // J20: the ending starts the credits scroll, and its store and social buttons open their
+        // addresses after the button sound.
+        [Fact]
+        public void TheEndingScrollsTheCreditsAndOpensItsLinks()
+        {
+            Harness.Level(14);
+            Assert.True(Harness.Find("EndScroll").GetComponent<Animator>().GetBool("startScroll"));
+            Assert.True(GameManager.instance.genericTextActive);
+            string[] buttons = { "GooglePlay", "Facebook", "Twitter", "GooglePlus", "YouTube", "Instagram" };
+            foreach (string button in buttons)
+            {
+                Assert.True(Harness.Tap("End" + button + "Button"));
+                Harness.Wait(0.3f);
+            }
+            Assert.Equal("button", AudioPlayer.instance.sysSource.clip.name);
+            Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.example.game", "https://www.facebook.com/examplestudio/",
+                "https://twitter.com/examplestudio", "https://plus.google.com/000000000000000000000",
+                "https://www.youtube.com/channel/UC0000000000000000000000", "https://www.instagram.com/examplestudio/" }, Application.openedUrls);
+        }
     }
 }
