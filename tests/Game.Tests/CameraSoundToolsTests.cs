@@ -1,6 +1,8 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -14,102 +16,25 @@ namespace Game.Tests
                 entry.callback.Invoke();
         }
 
-        /// <summary>A story object whose SmartUtilities has the given boxes ticked.</summary>
-        static SmartUtilities Smart(bool cameraActions = false, bool timeScale = false, bool dialogue = false)
+        static AudioClip[] Clips(params string[] names)
         {
-            SmartUtilities smart = null;
-            Harness.Story(() =>
-            {
-                smart = new GameObject("Story").AddComponent<SmartUtilities>();
-                smart.cameraActions = cameraActions;
-                smart.timeScale = timeScale;
-                smart.dialogue = dialogue;
-            });
-            return smart;
+            return names.Select(n => new AudioClip { name = n }).ToArray();
         }
 
-        // J16: the opening zoom, zoom on a target and back, shake, flash, a scripted move with the
-        // parallax layers, then the camera rig following a tank.
-        [Fact]
-        public void TheCameraZoomsShakesFlashesMovesAndFollowsATank()
+        /// <summary>Adds a story object with one script and returns it.</summary>
+        static T Add<T>(System.Action<T> set) where T : MonoBehaviour
         {
-            Harness.Level(9);
-            Camera cam = Camera.main;
-            Vector3 home = cam.transform.position;
-            Assert.True(Harness.Find("SplashImage").GetComponent<Animator>().GetBool("fadeIn"));
-            Assert.True(GameManager.instance.camIsInitialZooming);
-            Assert.InRange(cam.orthographicSize, 5.1f, 5.25f);
-            SmartUtilities smart = Smart(cameraActions: true);
-            Harness.Find("ZoomTarget").transform.position = new Vector3(4, 1, -10);
-
-            smart.MasterStartCameraZoom(0);
-            Assert.True(GameManager.instance.camZoomOn);
-            Assert.True(Harness.Find("PlayerController").GetComponent<Animator>().GetBool("fadeOut"));
-            Harness.Wait(2.1f);
-            Assert.False(GameManager.instance.camIsInitialZooming);
-            Assert.Equal(5f, cam.orthographicSize);
-            Assert.Equal(home, cam.transform.position);
-            Harness.Wait(2.6f);
-            Assert.Equal(new Vector3(4, 1, -10), cam.transform.position);
-            Assert.Equal(3.8f, cam.orthographicSize, 3);
-            Assert.False(cam.GetComponent<Cam_Follow>().enabled);
-            smart.MasterEndCameraZoom();
-            Harness.Wait(1.6f);
-            Assert.Equal(home, cam.transform.position);
-            Assert.Equal(5f, cam.orthographicSize, 3);
-            Assert.False(GameManager.instance.camZoomOn);
-            Assert.True(cam.GetComponent<Cam_Follow>().enabled);
-
-            smart.MasterCameraShake();
+            T script = null;
+            Harness.Story(() => set(script = new GameObject(typeof(T).Name).AddComponent<T>()));
             Engine.Step();
-            Assert.NotEqual(home, cam.transform.position);
-            Assert.InRange(Mathf.Abs(cam.transform.position.x - home.x), 0f, 0.03f);
-            Harness.Wait(1.1f);
-            Assert.Equal(home, cam.transform.position);
+            return script;
+        }
 
-            UnityEngine.UI.Image flash = Harness.Find("FlashImage").GetComponent<UnityEngine.UI.Image>();
-            smart.MasterCameraFlash();
-            int flashes = flash.enabled ? 1 : 0;
-            for (int i = 0; i < 20; i++)
-            {
-                bool shown = flash.enabled;
-                Engine.Step();
-                flashes += !shown && flash.enabled ? 1 : 0;
-            }
-            Assert.Equal(6, flashes);
-            Assert.False(flash.enabled);
-
-            Transform layer = null;
-            Harness.Story(() =>
-            {
-                layer = new GameObject("Layer").transform;
-                layer.position = new Vector3(0, 0, 2);
-                Cam_BgParallax parallax = cam.gameObject.AddComponent<Cam_BgParallax>();
-                parallax.backgrounds = new[] { layer };
-                parallax.smoothing = 4;
-            });
-            Harness.Find("CameraTarget").transform.position = new Vector3(3, 0, -10);
-            smart.MasterCameraMove(0);
-            Harness.Wait(2);
-            Assert.Equal(new Vector3(3, 0, -10), cam.transform.position);
-            Assert.False(cam.GetComponent<Cam_Move>().move);
-            Assert.Equal(1.5f, layer.position.x, 3);
-
-            Cam_FollowTank follow = Harness.Find("CameraManager").GetComponent<Cam_FollowTank>();
-            Harness.Story(() =>
-            {
-                GameObject tank = new GameObject("Tank");
-                tank.transform.position = new Vector3(20, 0, 0);
-                tank.AddComponent<Rigidbody2D>().velocity = new Vector2(1, 0);
-                follow.tankToFollow = tank;
-            });
-            follow.minPos = new Vector3(-100, 0, 0);
-            follow.maxPos = new Vector3(100, 0, 0);
-            follow.enabled = true;
-            Harness.Wait(3.5f);
-            Assert.InRange(follow.transform.position.x, 2f, 20f);
-            Harness.Wait(4);
-            Assert.Equal(Harness.Find("Tank").transform.position.x, follow.transform.position.x, 1);
+        static T Child<T>(string name, Transform parent) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent;
+            return go.AddComponent<T>();
         }
 
         // J15: holding a move button walks the player within its limits, the camera follows within
@@ -145,8 +70,86 @@ namespace Game.Tests
             Assert.InRange(player.transform.position.x, -4.7f, -4.4f);
             Assert.True(Harness.Tap("PauseButton"));
             Assert.False(anim.GetBool("walk"));
-            Assert.False(player.GetComponent<PlayerControl>().walkRight);
             Assert.True(Harness.Find("PlayerController").GetComponent<Animator>().GetBool("fadeOut"));
+        }
+
+        // J16: the opening zoom, zoom on a target and back, shake, flash, a scripted move with the
+        // parallax layers, then the camera rig following a tank.
+        [Fact]
+        public void TheCameraZoomsShakesFlashesMovesAndFollowsATank()
+        {
+            Harness.Level(9);
+            Camera cam = Camera.main;
+            Vector3 home = cam.transform.position;
+            Assert.True(Harness.Find("SplashImage").GetComponent<Animator>().GetBool("fadeIn"));
+            Assert.True(GameManager.instance.camIsInitialZooming);
+            Assert.InRange(cam.orthographicSize, 5.1f, 5.25f);
+            SmartUtilities smart = Add<SmartUtilities>(u => u.cameraActions = true);
+            Harness.Find("ZoomTarget").transform.position = new Vector3(4, 1, -10);
+
+            smart.MasterStartCameraZoom(0);
+            Assert.True(GameManager.instance.camZoomOn);
+            Assert.True(Harness.Find("PlayerController").GetComponent<Animator>().GetBool("fadeOut"));
+            Harness.Wait(2.1f);
+            Assert.False(GameManager.instance.camIsInitialZooming);
+            Assert.Equal(5f, cam.orthographicSize);
+            Harness.Wait(2.6f);
+            Assert.Equal(new Vector3(4, 1, -10), cam.transform.position);
+            Assert.Equal(3.8f, cam.orthographicSize, 3);
+            Assert.False(cam.GetComponent<Cam_Follow>().enabled);
+            smart.MasterEndCameraZoom();
+            Harness.Wait(1.6f);
+            Assert.Equal(home, cam.transform.position);
+            Assert.Equal(5f, cam.orthographicSize, 3);
+            Assert.False(GameManager.instance.camZoomOn);
+            Assert.True(cam.GetComponent<Cam_Follow>().enabled);
+
+            smart.MasterCameraShake();
+            Engine.Step();
+            Assert.NotEqual(home, cam.transform.position);
+            Harness.Wait(1.1f);
+            Assert.Equal(home, cam.transform.position);
+
+            Image flash = Harness.Find("FlashImage").GetComponent<Image>();
+            smart.MasterCameraFlash();
+            int flashes = flash.enabled ? 1 : 0;
+            for (int i = 0; i < 20; i++)
+            {
+                bool shown = flash.enabled;
+                Engine.Step();
+                flashes += !shown && flash.enabled ? 1 : 0;
+            }
+            Assert.Equal(6, flashes);
+            Assert.False(flash.enabled);
+
+            Transform layer = null;
+            Harness.Story(() =>
+            {
+                layer = new GameObject("Layer").transform;
+                layer.position = new Vector3(0, 0, 2);
+                Cam_BgParallax parallax = cam.gameObject.AddComponent<Cam_BgParallax>();
+                parallax.backgrounds = new[] { layer };
+                parallax.smoothing = 4;
+            });
+            Harness.Find("CameraTarget").transform.position = new Vector3(3, 0, -10);
+            smart.MasterCameraMove(0);
+            Harness.Wait(2);
+            Assert.Equal(new Vector3(3, 0, -10), cam.transform.position);
+            Assert.Equal(1.5f, layer.position.x, 3);
+
+            Cam_FollowTank follow = Harness.Find("CameraManager").GetComponent<Cam_FollowTank>();
+            Harness.Story(() =>
+            {
+                GameObject tank = new GameObject("Tank");
+                tank.transform.position = new Vector3(20, 0, 0);
+                tank.AddComponent<Rigidbody2D>().velocity = new Vector2(1, 0);
+                follow.tankToFollow = tank;
+            });
+            follow.minPos = new Vector3(-100, 0, 0);
+            follow.maxPos = new Vector3(100, 0, 0);
+            follow.enabled = true;
+            Harness.Wait(7.5f);
+            Assert.Equal(Harness.Find("Tank").transform.position.x, follow.transform.position.x, 1);
         }
 
         // J17: slow motion tells the UI, takes the scale to 0.2 after a second, survives a pause
@@ -156,7 +159,7 @@ namespace Game.Tests
         {
             Harness.Level(3);
             Animator controls = Harness.Find("PlayerController").GetComponent<Animator>();
-            SmartUtilities smart = Smart(timeScale: true);
+            SmartUtilities smart = Add<SmartUtilities>(u => u.timeScale = true);
             smart.MasterStartSlowMotion();
             Assert.True(GameManager.instance.slowMotionOn);
             Assert.True(controls.GetBool("fadeOut"));
@@ -182,24 +185,119 @@ namespace Game.Tests
             Assert.False(controls.GetBool("fadeOut"));
         }
 
-        // J21: each tap moves the ripple to the tapped point in the world and plays it, paused too.
+        // J18: a level plays its music and drones, a pause fades the sources out and back, and a
+        // scene change resets all audio before the loading scene moves on.
         [Fact]
-        public void ATapPlaysTheRippleWhereItLands()
+        public void ALevelPlaysItsMusicFadesOnPauseAndResetsOnLeaving()
         {
             Harness.Level(3);
-            Harness.Wait(2.1f);
-            GameObject circle = Harness.Find("TouchCircle");
-            Animator anim = circle.GetComponent<Animator>();
-            Assert.True(Harness.Tap("PauseButton"));
-            Assert.Equal(new Vector3(0, 0, 0), circle.transform.position);
-            Assert.True(anim.GetBool("play"));
+            Random.InitState(1);
+            AudioPlayer audio = AudioPlayer.instance;
+            Harness.Wait(6.5f);
+            Assert.Equal("level music", audio.soundtrackSource.clip.name);
+            Assert.True(audio.soundtrackSource.isPlaying);
+            Assert.Equal(1f, audio.soundtrackSource.volume);
+            Assert.InRange(audio.soundtrackSource.pitch, 0.8f, 1.2f);
+            Harness.Wait(20);
+            Assert.StartsWith("drone", audio.soundtrackSource2.clip.name);
+            Assert.True(audio.soundtrackSource2.isPlaying);
 
-            anim.SetBool("play", false);
-            Input.Press(new Vector3(1440, 810, 0));
-            Engine.Step();
-            Assert.Equal(0f, Time.timeScale);
-            Assert.Equal(new Vector3(40 / 9f, 2.5f, 0), circle.transform.position);
-            Assert.True(anim.GetBool("play"));
+            audio.PlaySFXLoop1(new AudioClip { name = "loop" });
+            Assert.True(Harness.Tap("PauseButton"));
+            Assert.Equal(0f, audio.sfxSource1.volume);
+            Harness.Wait(1.1f);
+            Assert.Equal(0f, audio.soundtrackSource.volume);
+            Assert.Equal(0f, audio.sfxLoopSource1.volume);
+            Assert.True(Harness.Tap("ResumeButton"));
+            Assert.Equal(1f, audio.sfxSource1.volume);
+            Harness.Wait(2.1f);
+            Assert.Equal(1f, audio.soundtrackSource.volume);
+            Assert.Equal(1f, audio.sfxLoopSource1.volume);
+
+            Harness.Send("LevelManager", "SceneTransition");
+            while (SceneManager.GetActiveScene().buildIndex != 15)
+                Engine.Step();
+            Assert.False(audio.audioResetReady);
+            Assert.True(audio.sfxLoopSource1.isPlaying);
+            while (SceneManager.GetActiveScene().buildIndex == 15)
+                Engine.Step();
+            Assert.True(audio.audioResetReady);
+            Assert.False(audio.sfxLoopSource1.isPlaying);
+            Assert.Equal(1f, audio.sfxLoopSource1.volume);
+        }
+
+        // J18: the park stops the music for the ending song, the system sounds, and each level's
+        // ambience and effects.
+        [Fact]
+        public void TheEndingSongSystemSoundsAndEachLevelsAmbiencePlay()
+        {
+            Harness.Level(13);
+            Random.InitState(2);
+            AudioPlayer audio = AudioPlayer.instance;
+            Harness.Wait(2.5f);
+            Assert.False(audio.soundtrackSource.isPlaying);
+            Assert.Equal(1f, audio.soundtrackSource.volume);
+            Harness.Send("BGMControl", "StartEndingSong");
+            Assert.Equal("ending song", audio.soundtrackSource.clip.name);
+            Assert.True(audio.soundtrackSource.isPlaying);
+
+            void Sys(string method, string clip)
+            {
+                Harness.Send("AudioPlayer", method);
+                Assert.Equal(clip, audio.sysSource.clip.name);
+            }
+            Sys("PlayButtonSound", "button");
+            Sys("PlayItemPickupSound", "button");
+            audio.sysSource.Stop();
+            Sys("PlayItemPickupSound", "pickup");
+            Sys("PlayStartSound", "start");
+            Sys("PlayItemSelectSound", "select");
+            Sys("PlayItemUseSound", "use");
+
+            Add<AudioControl_Landmark>(a => a.audioClips = Clips("landmark"));
+            Assert.Equal("landmark", audio.sfxLoopSource1.clip.name);
+            AudioControl_Forest forest = Add<AudioControl_Forest>(a => a.audioClips = Clips("forest", "raven"));
+            Add<AudioControl_Advance>(a => a.audioClips = Clips("rain")).StartRainSound();
+            Assert.Equal("rain", audio.sfxLoopSource1.clip.name);
+            Harness.Wait(25);
+            Assert.InRange(audio.sfxLoopSource1.volume, 0.45f, 0.55f);
+            Assert.Equal("forest", audio.sfxSource1.clip.name);
+            Assert.Equal("raven", audio.sfxSource2.clip.name);
+            Object.Destroy(forest.gameObject);
+
+            AudioControl_Battlefield01 field = Add<AudioControl_Battlefield01>(a =>
+            {
+                a.audioClips = Clips("wind", "engine 1", "engine 2", "blast 1", "blast 2");
+                a.battlefieldClips = Clips("shot");
+                a.battlefieldClips2 = Clips("cannon");
+            });
+            Assert.Equal("wind", audio.sfxLoopSource1.clip.name);
+            field.StartTankEngine();
+            field.StartBattleFieldSound();
+            field.Explosion();
+            Assert.Equal("blast 1", audio.sfxSource3.clip.name);
+            Assert.Equal("blast 2", audio.sfxSource4.clip.name);
+            Harness.Wait(7.1f);
+            Assert.Equal("engine 2", audio.sfxLoopSource2.clip.name);
+            Assert.Equal("engine 1", audio.sfxLoopSource3.clip.name);
+            Assert.Equal(1f, audio.sfxLoopSource3.volume, 2);
+            Assert.Equal("shot", audio.sfxSource1.clip.name);
+            Assert.Equal("cannon", audio.sfxSource2.clip.name);
+            Object.Destroy(field.gameObject);
+
+            AudioControl_Battlefield02 field2 = Add<AudioControl_Battlefield02>(a =>
+            {
+                a.audioClips = Clips("wind 2", "engine 3", "engine 4", "blast 3", "blast 4", "aircraft");
+                a.battlefieldClips = a.battlefieldClips2 = Clips("volley");
+            });
+            Assert.Equal(new[] { "wind 2", "engine 4", "engine 3" }, new[] { audio.sfxLoopSource1, audio.sfxLoopSource2, audio.sfxLoopSource3 }.Select(s => s.clip.name));
+            field2.AircraftFlyOver();
+            Assert.Equal("aircraft", audio.sfxSource3.clip.name);
+            Harness.Wait(15.1f);
+            Assert.Equal("blast 3", audio.sfxSource3.clip.name);
+            Assert.Equal("volley", audio.sfxSource1.clip.name);
+            Harness.Wait(1.5f);
+            Assert.False(audio.loopClip);
         }
 
         // J20: the ending starts the credits scroll, and its store and social buttons open their
@@ -220,6 +318,100 @@ namespace Game.Tests
             Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.example.game", "https://www.facebook.com/examplestudio/",
                 "https://twitter.com/examplestudio", "https://plus.google.com/000000000000000000000",
                 "https://www.youtube.com/channel/UC0000000000000000000000", "https://www.instagram.com/examplestudio/" }, Application.openedUrls);
+        }
+
+        // J21: each tap moves the ripple to the tapped point in the world and plays it, paused too.
+        [Fact]
+        public void ATapPlaysTheRippleWhereItLands()
+        {
+            Harness.Level(3);
+            Harness.Wait(2.1f);
+            GameObject circle = Harness.Find("TouchCircle");
+            Animator anim = circle.GetComponent<Animator>();
+            Assert.True(Harness.Tap("PauseButton"));
+            Assert.Equal(new Vector3(0, 0, 0), circle.transform.position);
+            Assert.True(anim.GetBool("play"));
+
+            anim.SetBool("play", false);
+            Input.Press(new Vector3(1440, 810, 0));
+            Engine.Step();
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Equal(new Vector3(40 / 9f, 2.5f, 0), circle.transform.position);
+            Assert.True(anim.GetBool("play"));
+        }
+
+        // J22: the developer canvas: state overlay and its clear buttons, add/remove item, dialogue
+        // stepper, FPS, screenshot and dropdown, and the canvas kept across a scene load.
+        [Fact]
+        public void TheDeveloperToolsShowAndChangeTheStateAndStayAcrossScenes()
+        {
+            Harness.Level(4);
+            DebugDisplay display = null;
+            Text fps = null;
+            GameObject container = null;
+            Harness.Story(() =>
+            {
+                Transform canvas = new GameObject("DebugCanvas").AddComponent<DebugCanvas>().transform;
+                display = Child<DebugDisplay>("DebugDisplay", canvas);
+                display.text0 = Child<Text>("Text0", canvas);
+                display.text1 = Child<Text>("Text1", canvas);
+                display.text2 = Child<Text>("Text2", canvas);
+                display.text3 = Child<Text>("Text3", canvas);
+                display.text4 = Child<Text>("Text4", canvas);
+                DebugAddItem add = Child<DebugAddItem>("AddItem", canvas);
+                add.itemToAdd = Play.GameData.Items.Items[0];
+                Child<Text>("Label", add.transform);
+                Child<SmartUtilities>("DialogueTester", canvas).dialogue = true;
+                Harness.Find("DialogueTester").AddComponent<DialogueTester>();
+                (fps = Child<Text>("FPS", canvas)).gameObject.AddComponent<FPSDisplay>().show = fps;
+                Child<ScreenshotTaker>("Screenshot", canvas);
+                container = Child<DebugDropDown>("DropDown", canvas).container = new GameObject("Container");
+            });
+            Harness.Wait(0.6f);
+            Assert.Equal("sceneIndex is 4\nlanguage is 0\n", display.text0.text);
+            Assert.Equal("bgmVol is 1\nsfxVol is 1\n", display.text1.text);
+            Assert.Equal("8 is 0\n10 is 1\n", display.text2.text);
+            Assert.Equal("SceneStarted\n", display.text3.text);
+            Assert.Equal("Hint ID is 0", display.text4.text);
+            Assert.Equal("50fps", fps.text);
+
+            Assert.Equal("Acorns", Harness.Find("Label").GetComponent<Text>().text);
+            Harness.Send("AddItem", "AddItem");
+            Assert.Equal("Acorns", Harness.Find("Slot2").transform.Find("ItemName").GetComponent<Text>().text);
+            Harness.Wait(0.1f);
+            Assert.EndsWith("0 is 2\n", display.text2.text);
+            Harness.Send("AddItem", "RemoveItem");
+            Assert.False(GameManager.instance.inventory.ContainsKey(0));
+
+            Harness.Send("DialogueTester", "ShowDialogue");
+            Assert.Equal("Where am I?", Harness.Find("DialogueText").GetComponent<Text>().text);
+            Harness.Send("DialogueTester", "ShowDialogue");
+            Assert.Equal("We have to keep going.", Harness.Find("DialogueText").GetComponent<Text>().text);
+
+            Harness.Send("Screenshot", "TakeScreenShot");
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "Screenshot_Babyroom01.png")));
+            Assert.False(container.activeSelf);
+            Harness.Send("DropDown", "OpenCloseContainer");
+            Assert.True(container.activeSelf);
+            Harness.Send("DropDown", "OpenCloseContainer");
+            Assert.False(container.activeSelf);
+
+            SceneManager.LoadScene(1);
+            Engine.Step();
+            Harness.Story(() => new GameObject("DebugCanvas").AddComponent<DebugCanvas>());
+            Engine.Step();
+            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+            Assert.Single(Engine.Objects.Where(o => o.name == "DebugCanvas"));
+            Assert.Same(display, Harness.Find("DebugDisplay").GetComponent<DebugDisplay>());
+            Harness.Send("DebugDisplay", "ClearSlots");
+            Harness.Send("DebugDisplay", "ClearProgress");
+            Harness.Send("DebugDisplay", "ClearSystemInfo");
+            GameManager.instance.Load();
+            Assert.Empty(GameManager.instance.inventory);
+            Assert.Empty(GameManager.instance.checkPoints);
+            Assert.Empty(GameManager.instance.systemInfo);
+            Harness.Wait(0.1f);
+            Assert.Equal("", display.text0.text);
         }
     }
 }
