@@ -126,6 +126,13 @@ namespace Play
                 Console.WriteLine("checkpoints: " + string.Join(", ", gm.checkPoints));
                 Console.WriteLine("hintID: " + gm.hintID + (gm.dialogueActive ? ", dialogue active" : ""));
             }
+            GameObject player = GameObject.FindWithTag("Player");
+            if (player != null)
+                Console.WriteLine("player: x " + player.transform.position.x.ToString("F2") + (player.GetComponent<Animator>().GetBool("walk") ? ", walking" : ""));
+            if (Camera.main != null)
+                Console.WriteLine("camera: " + Camera.main.transform.position + ", size " + Camera.main.orthographicSize.ToString("F2"));
+            if (AudioPlayer.instance != null && AudioPlayer.instance.soundtrackSource.clip != null)
+                Console.WriteLine("music: " + AudioPlayer.instance.soundtrackSource.clip.name + (AudioPlayer.instance.soundtrackSource.isPlaying ? ", playing" : ", stopped"));
             foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
             {
                 if (go.tag.StartsWith("Panel") && go.GetComponent<Animator>() != null)
