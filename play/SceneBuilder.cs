@@ -456,7 +456,7 @@ namespace Play
 
         static GameObject Camera(Transform parent)
         {
-            GameObject camera = Obj("Main Camera", parent, "MainCamera");
+            GameObject camera = Obj("MainCamera", parent, "MainCamera");
             camera.AddComponent<Camera>();
             camera.transform.position = new Vector3(0, 0, -10);
             return camera;
