@@ -43,7 +43,49 @@ namespace Game.Tests
             return go;
         }
 
+        static SmartUtilities Smart(GameObject go)
+        {
+            return go.GetComponent<SmartUtilities>() ?? go.AddComponent<SmartUtilities>();
+        }
+
+        /// <summary>An Initiator_ItemPickup for item itemID of the ItemList, saving the checkpoint.</summary>
+        static Initiator_ItemPickup Pickup(GameObject go, int itemID, CheckPoints checkpoint, params GameObject[] disappear)
+        {
+            Smart(go).itemPickup = true;
+            Initiator_ItemPickup pickup = go.AddComponent<Initiator_ItemPickup>();
+            pickup.itemToPickup = Play.GameData.Items.Items[itemID];
+            pickup.checkpointToSave = checkpoint;
+            pickup.objToDisappear = disappear;
+            return pickup;
+        }
+
+        /// <summary>An Initiator_ItemUse whose uses take the items and save the checkpoints.</summary>
+        static void Use(GameObject go, params (int item, CheckPoints checkpoint)[] uses)
+        {
+            Smart(go).itemUse = true;
+            Initiator_ItemUse use = go.AddComponent<Initiator_ItemUse>();
+            use.itemUseParticles = Obj(go.name + "Particles").AddComponent<ParticleSystem>();
+            use.itemsToBeUsed = uses.Select(u => new Initiator_ItemUse.ItemsToUse { itemToBeUsed = Play.GameData.Items.Items[u.item], checkpointToSave = u.checkpoint }).ToArray();
+        }
+
+        static void Deactivation(GameObject go, params GameObject[] objects)
+        {
+            Smart(go).objectDeactivation = true;
+            go.AddComponent<Initiator_ObjectDeactivation>().go = objects;
+        }
+
+        static SmartSave.TriggerEvents Restore(CheckPoints checkpoint, params UnityAction[] calls)
+        {
+            SmartSave.TriggerEvents trigger = new SmartSave.TriggerEvents { triggerCheckpoint = checkpoint, EventToTrigger = new UnityEvent() };
+            foreach (UnityAction call in calls)
+                trigger.EventToTrigger.AddListener(call);
+            return trigger;
+        }
+
         static string Line => Harness.Find("DialogueText").GetComponent<Text>().text;
+
+        /// <summary>The inventory's saved slots: item ID to slot.</summary>
+        static string Items => string.Join(" ", GameManager.instance.inventory.OrderBy(p => p.Value).Select(p => p.Key + ":" + p.Value));
 
         static bool Saved(CheckPoints checkpoint) => GameManager.instance.checkPoints.Contains(checkpoint.ToString());
 
@@ -54,6 +96,7 @@ namespace Game.Tests
             for (int i = 0; i < 300 && GameManager.instance.dialogueActive; i++)
                 Engine.Step();
             Assert.False(GameManager.instance.dialogueActive);
+            Engine.Step();
         }
 
         // J23: the intro's three shots and dialogues 1, 2 and 0, then event 0 opens the hospital.
@@ -108,6 +151,100 @@ namespace Game.Tests
             ReadDialogue();
             Assert.Equal(new[] { 2, 15, 3 }, Harness.ScenesWithin(8));
             Assert.Contains(3, GameManager.instance.scenesUnlocked);
+        }
+    
+        /// <summary>The hospital's story: the opening pan revealing the room, the sonogram (Info 1918) and the gel.</summary>
+        static GameObject Hospital()
+        {
+            GameObject room = Obj("Room");
+            room.SetActive(false);
+            Harness.Story(() =>
+            {
+                GameObject go = Obj("OpeningCamera");
+                SmartUtilities smart = Smart(go);
+                smart.splashImage = smart.eventCallBack = true;
+                Deactivation(go, room);
+                Events(go, () => Harness.Find("LevelManager").GetComponent<SmartUtilities>().MasterInitiateDialogue(0));
+                OpeningCameraControl cam = go.AddComponent<OpeningCameraControl>();
+                cam.camTarget = Obj("PanTarget").transform;
+                cam.camTarget.position = new Vector3(-11, -17.7f, -10);
+                go.AddComponent<SmartSave>().triggerEvents = new[] { Restore(CheckPoints.HSPOpeningDone, cam.OpeningSceneIsDone, () => smart.MasterActivateObject(0)) };
+
+                SonogramControl sonogram = null;
+                GameObject sono = Tappable("Sonogram", () => sonogram.ItemPickup());
+                Smart(sono).cameraActions = Smart(sono).dialogue = true;
+                sono.AddComponent<Animator>();
+                Pickup(sono, 10, CheckPoints.HSPYearPickedup);
+                sonogram = sono.AddComponent<SonogramControl>();
+
+                Initiator_ItemPickup gel = null;
+                GameObject tube = Tappable("GelTube", () => gel.PickupTheItem());
+                gel = Pickup(tube, 8, CheckPoints.HSPGelPickedup, tube);
+            });
+            return room;
+        }
+
+        // J24: the pan saves HSPOpeningDone, the sonogram gives Info 1918, the gel is taken, then babyroom 1.
+        [Fact]
+        public void TheHospitalPickupsLeadToTheBabyroom()
+        {
+            Harness.Level(3);
+            GameObject room = Hospital();
+            Harness.Send("OpeningCamera", "StartCameraMove");
+            Harness.Wait(2.6f);
+            Assert.Equal(new Vector3(-11, -17.7f, -10), Camera.main.transform.position);
+            Assert.False(Saved(CheckPoints.HSPOpeningDone));
+            Harness.Wait(5);
+            Assert.True(Saved(CheckPoints.HSPOpeningDone));
+            Assert.True(room.activeSelf);
+            Assert.False(Harness.Find("OpeningCamera").activeSelf);
+            Assert.Equal((Color)new Color32(128, 120, 120, 255), Camera.main.backgroundColor);
+            Assert.Equal("Where am I?", Line);
+            Assert.Equal("Doctor", Harness.Find("Name").GetComponent<Text>().text);
+            ReadDialogue();
+
+            Assert.True(Harness.Tap("Sonogram"));
+            Assert.True(Harness.Find("Sonogram").GetComponent<Animator>().GetBool("startGlitch"));
+            Assert.True(Camera.main.GetComponent<Cam_ShakeFlash>().shake);
+            Harness.Wait(2);
+            Assert.Equal("We have to keep going.", Line);
+            ReadDialogue();
+            Assert.Equal("10:0", Items);
+            Assert.True(Saved(CheckPoints.HSPYearPickedup));
+            Harness.Wait(1);
+            Assert.False(Harness.Find("Sonogram").activeSelf);
+
+            Assert.True(Harness.Tap("GelTube"));
+            Assert.Equal("10:0 8:1", Items);
+            Assert.True(Saved(CheckPoints.SceneChange));
+            Harness.Wait(2.1f);
+            Assert.Equal("Did you hear that?", Line);
+            ReadDialogue();
+            Assert.Equal(new[] { 3, 15, 4 }, Harness.ScenesWithin(6));
+            Assert.Equal("Info 1918", Harness.Find("Slot0").GetComponentInChildren<Text>().text);
+        }
+
+        [Fact]
+        public void TheHospitalRestoresItsOpeningAndTakesThePickupsInEitherOrder()
+        {
+            Harness.Level(3);
+            GameManager.instance.checkPoints.Add(CheckPoints.HSPOpeningDone.ToString());
+            GameManager.instance.checkPoints.Add(CheckPoints.HSPGelPickedup.ToString());
+            GameObject room = Hospital();
+            Engine.Step();
+            Assert.True(room.activeSelf);
+            Assert.False(Harness.Find("OpeningCamera").activeSelf);
+            Assert.Equal((Color)new Color32(128, 120, 120, 255), Camera.main.backgroundColor);
+            Assert.False(Harness.Find("GelTube").activeSelf);
+
+            Assert.True(Harness.Tap("Sonogram"));
+            Harness.Wait(2);
+            ReadDialogue();
+            Assert.Equal("10:0", Items);
+            Harness.Wait(2.1f);
+            Assert.Equal("Did you hear that?", Line);
+            ReadDialogue();
+            Assert.Equal(new[] { 3, 15, 4 }, Harness.ScenesWithin(6));
         }
     }
 }
