@@ -44,7 +44,7 @@ public class CribControl : MonoBehaviour
             smartS.MasterInitiateDialogue(3);
         }
 
-        if (!gelIsUsed && GameManager.instance.selectedItemName == string.Empty)
+        if (!gelIsUsed && string.IsNullOrEmpty(GameManager.instance.selectedItemName))
         {
             smartS.MasterInitiateDialogue(3);
         }

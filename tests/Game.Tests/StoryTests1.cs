@@ -246,5 +246,177 @@ namespace Game.Tests
             ReadDialogue();
             Assert.Equal(new[] { 3, 15, 4 }, Harness.ScenesWithin(6));
         }
+    
+        /// <summary>Kyle, who enters the portal, and the 2017 wall that opens it with "Info 1918".</summary>
+        static GameObject Portal(UnityAction sceneChange)
+        {
+            KyleControl kyle = null;
+            Year2017Control wall = null;
+            GameObject k = Obj("Kyle");
+            SmartUtilities smart = Smart(k);
+            smart.particle = smart.dialogue = smart.spriteLerp = smart.eventCallBack = true;
+            k.AddComponent<Animator>();
+            GameObject fx = Obj("PortalFx");
+            fx.AddComponent<ParticleSystem>();
+            k.AddComponent<Initiator_Particles>().particle = new[] { fx };
+            kyle = k.AddComponent<KyleControl>();
+            kyle.longArm = Obj("LongArm");
+            kyle.shortArm = Obj("ShortArm");
+            kyle.spinSpeedLong = 90;
+            k.AddComponent<Initiator_SpriteLerp>().objectsToLerp = new[] { kyle.longArm, kyle.shortArm, Obj("Clock") }.Select(o => new Initiator_SpriteLerp.ObjectsToLerp { obj = o }).ToArray();
+            Events(k, sceneChange, delegate { });
+
+            GameObject w = Tappable("Wall2017", () => wall.UseItemYear1918());
+            w.AddComponent<Collider2D>();
+            Smart(w).cameraActions = Smart(w).dialogue = Smart(w).eventCallBack = true;
+            Use(w, (10, CheckPoints.BBRYearChanged));
+            Events(w, kyle.EnterPortal);
+            wall = w.AddComponent<Year2017Control>();
+            wall.portal = Obj("Portal");
+            wall.portal.AddComponent<Animator>();
+            return k;
+        }
+
+        /// <summary>Babyroom 1: Anna, the dog chew, Max with the bird toy, the crib, the wall and Kyle.</summary>
+        static void Babyroom1()
+        {
+            Harness.Story(() =>
+            {
+                AnnaControl anna = null;
+                MaxBirdControl bird = null;
+                CribControl crib = null;
+                Initiator_ItemPickup chew = null;
+                GameObject kyle = Portal(Harness.Find("LevelManager").GetComponent<Babyroom01Manager>().SceneChange);
+
+                GameObject d = Tappable("DogChew", () => chew.PickupTheItem());
+                d.AddComponent<Rigidbody2D>().isKinematic = true;
+                d.AddComponent<Collider2D>().enabled = false;
+                chew = Pickup(d, 4, CheckPoints.BBRDogChewIPickedup, d);
+                Deactivation(d, Obj("ChewShadow"));
+                Harness.Find("ChewShadow").SetActive(false);
+                DogChewControl dogChew = d.AddComponent<DogChewControl>();
+
+                GameObject m = Tappable("Max", () => bird.PickupBirdToyInMaxMouth());
+                Smart(m).dialogue = true;
+                Pickup(m, 1, CheckPoints.BBRMaxBirdPickedup);
+                Use(m, (4, CheckPoints.SelectCheckpoint));
+                Deactivation(m, Obj("MaxChewing"));
+                Harness.Find("MaxChewing").SetActive(false);
+                bird = m.AddComponent<MaxBirdControl>();
+                MaxControl max = m.AddComponent<MaxControl>();
+
+                GameObject a = Tappable("Anna", () => anna.MoveAna());
+                Smart(a).dialogue = Smart(a).eventCallBack = true;
+                a.AddComponent<SmartSave>();
+                a.AddComponent<Animator>();
+                Events(a, dogChew.ActivateDogChew, max.MaxDialogue);
+                anna = a.AddComponent<AnnaControl>();
+
+                GameObject c = Tappable("Crib", () => crib.FixBirdToy());
+                c.AddComponent<Collider2D>();
+                Smart(c).dialogue = Smart(c).eventCallBack = true;
+                Use(c, (8, CheckPoints.BBRGelApplied), (1, CheckPoints.BBRBirdToyFixed));
+                Deactivation(c, Obj("GelOn"), Obj("ToyOn"));
+                Harness.Find("GelOn").SetActive(false);
+                Harness.Find("ToyOn").SetActive(false);
+                Events(c, () => { kyle.GetComponent<KyleControl>().FaceWall(); Harness.Find("Wall2017").GetComponent<Year2017Control>().TimeForWallShift(); });
+                crib = c.AddComponent<CribControl>();
+            });
+        }
+
+        // J25: babyroom 1 from the first dialogue through Anna, the chew, the toy, the crib and the portal to the arrival.
+        [Fact]
+        public void TheBabyroomPuzzleSendsKyleThroughThePortal()
+        {
+            Harness.Level(4);
+            Babyroom1();
+            Harness.Send("DialogueManager", "DisplayDialogue", 0);
+            ReadDialogue();
+            Assert.True(Saved(CheckPoints.FirstDialogueDone));
+            Assert.True(Harness.Tap("Anna"));
+            Assert.True(Saved(CheckPoints.BBRAnnaIsTapped));
+            Assert.Equal("We have to keep going.", Line);
+            ReadDialogue();
+            Harness.Wait(4);
+            Assert.False(Harness.Find("DogChew").GetComponent<Rigidbody2D>().isKinematic);
+            Harness.Wait(6);
+            Assert.True(Saved(CheckPoints.BBRAnnaIsGone));
+            Assert.False(Harness.Find("Anna").activeSelf);
+            Assert.Equal("Did you hear that?", Line);
+            ReadDialogue();
+            Assert.True(Harness.Find("ChewShadow").activeSelf);
+
+            Assert.True(Harness.Tap("DogChew"));
+            Assert.Equal("8:0 10:1 4:2", Items);
+            Assert.True(Harness.Tap("Slot2"));
+            Assert.True(Harness.Tap("Max"));
+            Assert.Equal("8:0 10:1 1:3", Items);
+            Assert.True(Saved(CheckPoints.BBRMaxBirdPickedup));
+            Assert.True(Harness.Find("MaxChewing").activeSelf);
+            Harness.Wait(0.5f);
+            Assert.True(Harness.Tap("Slot0"));
+            Assert.True(Harness.Tap("Crib"));
+            Assert.True(Saved(CheckPoints.BBRGelApplied));
+            Harness.Wait(0.5f);
+            Assert.True(Harness.Tap("Slot3"));
+            Assert.True(Harness.Tap("Crib"));
+            Assert.True(Saved(CheckPoints.BBRBirdToyFixed));
+            Assert.True(Harness.Find("ToyOn").activeSelf);
+            Assert.True(Harness.Find("Kyle").GetComponent<Animator>().GetBool("faceWall"));
+            Assert.True(Harness.Find("Portal").GetComponent<Animator>().GetBool("activate"));
+            Harness.Wait(1);
+            Assert.Equal("Look over there.", Line);
+            ReadDialogue();
+            Harness.Wait(0.5f);
+            Assert.True(Harness.Tap("Slot1"));
+            Assert.True(Harness.Tap("Wall2017"));
+            Assert.True(Saved(CheckPoints.BBRYearChanged));
+            Assert.Equal("", Items);
+            Assert.True(Harness.Find("PortalFx").GetComponent<ParticleSystem>().isPlaying);
+            Harness.Wait(1);
+            Assert.Equal("Let's go.", Line);
+            ReadDialogue();
+            Assert.True(Harness.Find("Kyle").GetComponent<Animator>().GetBool("enterPortal"));
+            Harness.Wait(5);
+            Assert.True(Harness.Find("Kyle").GetComponent<KyleControl>().spin);
+            Assert.Equal("Where am I?", Line);
+            ReadDialogue();
+            Assert.Equal(new[] { 4, 15, 5 }, Harness.ScenesWithin(6));
+        }
+    
+        [Fact]
+        public void TheBabyroomRefusesTheWrongItemsAndRestoresItsEndStates()
+        {
+            Harness.Level(4);
+            Babyroom1();
+            Engine.Step();
+            Assert.True(Harness.Tap("Anna"));
+            Assert.False(Saved(CheckPoints.BBRAnnaIsTapped));
+            Assert.True(Harness.Tap("Crib"));
+            Assert.Equal("It is quiet here.", Line);
+            ReadDialogue();
+            Harness.Find("Inventory").GetComponent<Inventory>().AddItem(Play.GameData.Items.Items[1]);
+            Assert.True(Harness.Tap("Slot2"));
+            Assert.True(Harness.Tap("Crib"));
+            Assert.True(GameManager.instance.dialogueActive);
+            ReadDialogue();
+            Assert.True(Harness.Tap("Slot0"));
+            Assert.True(Harness.Tap("Max"));
+            Assert.Equal("8:0 10:1 1:2", Items);
+            Assert.False(Harness.Find("MaxChewing").activeSelf);
+            Assert.True(Harness.Tap("Crib"));
+            Assert.True(Harness.Find("GelOn").activeSelf);
+            Assert.True(Harness.Tap("Crib"));
+            Assert.False(GameManager.instance.dialogueActive);
+
+            Harness.Send("Max", "BirdPickedup");
+            Assert.True(Harness.Find("MaxChewing").activeSelf);
+            Assert.False(Harness.Find("Max").activeSelf);
+            Harness.Send("Crib", "BirdIsFixedHelper");
+            Assert.True(Harness.Find("ToyOn").activeSelf);
+            Assert.False(Harness.Find("Crib").GetComponent<Collider2D>().enabled);
+            Assert.True(Harness.Find("Portal").GetComponent<Animator>().GetBool("activate"));
+            Assert.Equal("10:1 1:2", Items);
+        }
     }
 }
