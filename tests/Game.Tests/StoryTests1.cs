@@ -74,6 +74,17 @@ namespace Game.Tests
             go.AddComponent<Initiator_ObjectDeactivation>().go = objects;
         }
 
+        /// <summary>An Initiator_SpriteLerp fading the sprites of the objects, one a slot.</summary>
+        static void Lerp(GameObject go, params GameObject[] objects)
+        {
+            Smart(go).spriteLerp = true;
+            foreach (GameObject o in objects)
+                o.AddComponent<SpriteRenderer>();
+            go.AddComponent<Initiator_SpriteLerp>().objectsToLerp = objects.Select(o => new Initiator_SpriteLerp.ObjectsToLerp { obj = o }).ToArray();
+        }
+
+        static float Alpha(string name) => Harness.Find(name).GetComponent<SpriteRenderer>().color.a;
+
         static SmartSave.TriggerEvents Restore(CheckPoints checkpoint, params UnityAction[] calls)
         {
             SmartSave.TriggerEvents trigger = new SmartSave.TriggerEvents { triggerCheckpoint = checkpoint, EventToTrigger = new UnityEvent() };
@@ -112,9 +123,9 @@ namespace Game.Tests
             {
                 GameObject go = Obj("Opening");
                 SmartUtilities smart = go.AddComponent<SmartUtilities>();
-                smart.dialogue = smart.splashImage = smart.objectDeactivation = smart.spriteLerp = smart.eventCallBack = true;
-                go.AddComponent<Initiator_ObjectDeactivation>().go = shots;
-                go.AddComponent<Initiator_SpriteLerp>().objectsToLerp = shots.Take(2).Select(s => new Initiator_SpriteLerp.ObjectsToLerp { obj = s }).ToArray();
+                smart.dialogue = smart.splashImage = smart.eventCallBack = true;
+                Deactivation(go, shots);
+                Lerp(go, shots[0], shots[1]);
                 Events(go, Harness.Find("LevelManager").GetComponent<OpeningManager>().SceneChange);
                 scene = go.AddComponent<OpeningSceneManager>();
                 scene.camTarget01 = Obj("CamTarget1").transform;
@@ -254,7 +265,7 @@ namespace Game.Tests
             Year2017Control wall = null;
             GameObject k = Obj("Kyle");
             SmartUtilities smart = Smart(k);
-            smart.particle = smart.dialogue = smart.spriteLerp = smart.eventCallBack = true;
+            smart.particle = smart.dialogue = smart.eventCallBack = true;
             k.AddComponent<Animator>();
             GameObject fx = Obj("PortalFx");
             fx.AddComponent<ParticleSystem>();
@@ -263,7 +274,7 @@ namespace Game.Tests
             kyle.longArm = Obj("LongArm");
             kyle.shortArm = Obj("ShortArm");
             kyle.spinSpeedLong = 90;
-            k.AddComponent<Initiator_SpriteLerp>().objectsToLerp = new[] { kyle.longArm, kyle.shortArm, Obj("Clock") }.Select(o => new Initiator_SpriteLerp.ObjectsToLerp { obj = o }).ToArray();
+            Lerp(k, kyle.longArm, kyle.shortArm, Obj("Clock"));
             Events(k, sceneChange, delegate { });
 
             GameObject w = Tappable("Wall2017", () => wall.UseItemYear1918());
@@ -417,6 +428,52 @@ namespace Game.Tests
             Assert.False(Harness.Find("Crib").GetComponent<Collider2D>().enabled);
             Assert.True(Harness.Find("Portal").GetComponent<Animator>().GetBool("activate"));
             Assert.Equal("10:1 1:2", Items);
+        }
+    
+        // J25: babyroom 2: the chew drops, Kyle leaves the portal to be with Max, then enters it for battlefield 2.
+        [Fact]
+        public void TheSecondBabyroomLeadsToTheSecondBattlefield()
+        {
+            Harness.Level(10);
+            DogChewDropControl drop = null;
+            Harness.Story(() =>
+            {
+                Portal(Harness.Find("LevelManager").GetComponent<Babyroom02Manager>().SceneChange);
+                GameObject m = Obj("Max");
+                Smart(m).dialogue = true;
+                Deactivation(m, Obj("MaxAlone"));
+                Lerp(m, Harness.Find("MaxAlone"), Obj("MaxWithKyle"));
+                MaxControl max = m.AddComponent<MaxControl>();
+                GameObject d = Obj("ChewDrop");
+                d.AddComponent<Rigidbody2D>();
+                Smart(d).eventCallBack = true;
+                Events(d, () => { Harness.Find("Wall2017").GetComponent<Year2017Control>().LeavePortalHelper(); max.BeWithKyle(); });
+                drop = d.AddComponent<DogChewDropControl>();
+                drop.jikyle = Obj("Jikyle");
+                drop.lex = Obj("Lex");
+            });
+            Harness.Send("DialogueManager", "DisplayDialogue", 0);
+            ReadDialogue();
+            Assert.True(Saved(CheckPoints.FirstDialogueDone));
+            Harness.Wait(1);
+            Assert.False(drop.GetComponent<Rigidbody2D>().isKinematic);
+            Assert.InRange(drop.lex.transform.position.x, 1.5f, 1.8f);
+            Harness.Wait(6.5f);
+            Assert.True(Harness.Find("Portal").GetComponent<Animator>().GetBool("leavePortal"));
+            Assert.Equal(0f, Alpha("MaxAlone"));
+            Assert.Equal(1f, Alpha("MaxWithKyle"));
+            Harness.Send("Max", "WithKyleSegment");
+            Assert.False(Harness.Find("MaxAlone").activeSelf);
+            Harness.Send("Max", "MaxDialogue");
+            Assert.Equal("Did you hear that?", Line);
+            ReadDialogue();
+            Harness.Send("Kyle", "EnterPortal");
+            Harness.Wait(1);
+            Assert.Equal("Let's go.", Line);
+            ReadDialogue();
+            Harness.Wait(5);
+            ReadDialogue();
+            Assert.Equal(new[] { 10, 15, 11 }, Harness.ScenesWithin(5));
         }
     }
 }
