@@ -475,5 +475,56 @@ namespace Game.Tests
             ReadDialogue();
             Assert.Equal(new[] { 10, 15, 11 }, Harness.ScenesWithin(5));
         }
+    
+        static ArrivalTextControl Arrival()
+        {
+            ArrivalTextControl arrival = null;
+            Harness.Story(() =>
+            {
+                GameObject go = Tappable("ArrivalTexts", () => arrival.ClickForTextChange());
+                Smart(go).cameraActions = Smart(go).playAudio = Smart(go).eventCallBack = true;
+                go.AddComponent<Initiator_Audio>().systemAudioClips = new[] { Play.GameData.Clip("typewriter") };
+                Events(go, Harness.Find("LevelManager").GetComponent<ArrivalManager>().SceneChange);
+                arrival = go.AddComponent<ArrivalTextControl>();
+                arrival.arrivalTexts = Enumerable.Range(0, 5).Select(i => new GameObject("Page" + i, typeof(RectTransform)).AddComponent<Text>()).ToArray();
+            });
+            return arrival;
+        }
+
+        // J26: each tap moves the narrative on once its page is shown; the last one leads to the forest.
+        [Fact]
+        public void TapsTurnTheArrivalPagesOnToTheForest()
+        {
+            Harness.Level(5);
+            ArrivalTextControl arrival = Arrival();
+            Harness.Wait(5.1f);
+            Assert.Equal(1f, arrival.arrivalTexts[1].canvasRenderer.GetAlpha());
+            Assert.Equal(new Vector2(805, 350), arrival.arrivalTexts[3].GetComponent<RectTransform>().sizeDelta);
+            for (int page = 2; page < 5; page++)
+            {
+                Assert.True(Harness.Tap("ArrivalTexts"));
+                Harness.Wait(4);
+                Assert.Equal(1f, arrival.arrivalTexts[page].canvasRenderer.GetAlpha());
+                Assert.Equal(0f, arrival.arrivalTexts[page - 1].canvasRenderer.GetAlpha());
+            }
+            Assert.Equal("typewriter", AudioPlayer.instance.sfxSource1.clip.name);
+            Assert.True(Harness.Tap("ArrivalTexts"));
+            Assert.Equal(new[] { 5, 15, 6 }, Harness.ScenesWithin(6));
+        }
+
+        [Fact]
+        public void TheArrivalPagesMoveOnByTimerInTheSavedLanguagesLayout()
+        {
+            Harness.Level(5);
+            GameManager.instance.systemInfo["language"] = 1;
+            ArrivalTextControl arrival = Arrival();
+            Assert.True(Harness.Tap("ArrivalTexts"));
+            Harness.Wait(5);
+            Assert.Equal(1f, arrival.arrivalTexts[0].canvasRenderer.GetAlpha());
+            Assert.Equal(new Vector2(600, 350), arrival.arrivalTexts[3].GetComponent<RectTransform>().sizeDelta);
+            Harness.Wait(19);
+            Assert.Equal(1f, arrival.arrivalTexts[3].canvasRenderer.GetAlpha());
+            Assert.Contains(6, Harness.ScenesWithin(17));
+        }
     }
 }
