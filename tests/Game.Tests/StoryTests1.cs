@@ -59,6 +59,15 @@ namespace Game.Tests
             return pickup;
         }
 
+        /// <summary>A thing lying about that a tap picks up.</summary>
+        static GameObject Item(string name, int itemID, CheckPoints checkpoint)
+        {
+            Initiator_ItemPickup pickup = null;
+            GameObject go = Tappable(name, () => pickup.PickupTheItem());
+            pickup = Pickup(go, itemID, checkpoint, go);
+            return go;
+        }
+
         /// <summary>An Initiator_ItemUse whose uses take the items and save the checkpoints.</summary>
         static void Use(GameObject go, params (int item, CheckPoints checkpoint)[] uses)
         {
@@ -187,10 +196,7 @@ namespace Game.Tests
                 sono.AddComponent<Animator>();
                 Pickup(sono, 10, CheckPoints.HSPYearPickedup);
                 sonogram = sono.AddComponent<SonogramControl>();
-
-                Initiator_ItemPickup gel = null;
-                GameObject tube = Tappable("GelTube", () => gel.PickupTheItem());
-                gel = Pickup(tube, 8, CheckPoints.HSPGelPickedup, tube);
+                Item("GelTube", 8, CheckPoints.HSPGelPickedup);
             });
             return room;
         }
@@ -525,6 +531,128 @@ namespace Game.Tests
             Harness.Wait(19);
             Assert.Equal(1f, arrival.arrivalTexts[3].canvasRenderer.GetAlpha());
             Assert.Contains(6, Harness.ScenesWithin(17));
+        }
+    
+        /// <summary>The forest: the tree with birds and acorns, twigs, leaves, the match spot, the deer, the rocks and the bar.</summary>
+        static void Forest()
+        {
+            Harness.Story(() =>
+            {
+                GameObject level = Harness.Find("LevelManager");
+                GameObject first = Obj("FirstDialogue");
+                Smart(first).dialogue = true;
+                first.AddComponent<FirstForestDialogue>();
+                Harness.Find("Player").AddComponent<Collider2D>();
+                Obj("FlyingBird").AddComponent<FlyingBirdControl>().moveSpeed = 1;
+                Obj("ForestAudio").AddComponent<AudioControl_Forest>().audioClips = new[] { Play.GameData.Clip("forest"), Play.GameData.Clip("raven") };
+
+                AcornsControl acorns = null;
+                GameObject tree = Tappable("Tree", () => acorns.PickupTheItem());
+                AcornsControlHelper helper = tree.AddComponent<AcornsControlHelper>();
+                helper.birds = Enumerable.Range(0, 4).Select(i => Obj("Bird" + i)).ToArray();
+                foreach (GameObject bird in helper.birds)
+                    bird.AddComponent<Animator>();
+                helper.acorns = new[] { Obj("Acorn") };
+                helper.acorns[0].AddComponent<Rigidbody2D>();
+                helper.acorns[0].AddComponent<SpriteRenderer>();
+                Pickup(tree, 0, CheckPoints.FSTAcornsPickedup, helper.acorns);
+                acorns = tree.AddComponent<AcornsControl>();
+                Item("Twigs", 13, CheckPoints.FSTWoodSticksPickedup);
+                Item("Leaves", 5, CheckPoints.FSTDryLeavesPickedup);
+
+                GameObject deer = Obj("Deer");
+                GameObject deer2 = Harness.Find("Deer1");
+                foreach (GameObject d in new[] { deer, deer2 })
+                {
+                    Smart(d).playAnimation = Smart(d).moveTranslate = true;
+                    d.AddComponent<Animator>();
+                    d.AddComponent<Initiator_MoveTranslate>();
+                }
+                MatchControl match = null;
+                GameObject spot = Tappable("MatchSpot", () => match.PickupMatchbox());
+                Smart(spot).dialogue = Smart(spot).eventCallBack = true;
+                Use(spot, (0, CheckPoints.SelectCheckpoint));
+                Pickup(spot, 17, CheckPoints.FSTMatchBoxPickedup);
+                Events(spot, deer.AddComponent<DeerControl>().StartRunning);
+                match = spot.AddComponent<MatchControl>();
+
+                deer2.AddComponent<SmartSave>();
+                Deer2Control returning = deer2.AddComponent<Deer2Control>();
+                level.GetComponent<Initiator_EventCallBack>().eventCallBacks[0].AddListener(returning.ReturnToScene);
+                HandGrenadeControl grenade = null;
+                returning.handGrenade = Tappable("Grenade", () => grenade.PickupHandGrenade());
+                returning.handGrenade.transform.parent = deer2.transform;
+                deer2.transform.position = new Vector3(-30, 0, 0);
+                returning.handGrenade.AddComponent<Rigidbody2D>().isKinematic = true;
+                returning.handGrenade.AddComponent<Collider2D>().enabled = false;
+                Smart(returning.handGrenade).dialogue = true;
+                Pickup(returning.handGrenade, 6, CheckPoints.FSTGrenadePickedup, returning.handGrenade);
+                grenade = returning.handGrenade.AddComponent<HandGrenadeControl>();
+
+                RocksControl rocks = null;
+                GameObject r = Tappable("Rocks", () => rocks.UseGrenadeItem());
+                r.AddComponent<Collider2D>();
+                Smart(r).cameraActions = Smart(r).playAudio = Smart(r).particle = true;
+                r.AddComponent<Initiator_Audio>().systemAudioClips = new[] { Play.GameData.Clip("blast") };
+                r.AddComponent<Initiator_Particles>().particle = new[] { Obj("Blast"), Obj("Smoke") };
+                foreach (GameObject fx in r.GetComponent<Initiator_Particles>().particle)
+                    fx.AddComponent<ParticleSystem>();
+                Use(r, (6, CheckPoints.FSTRockExploded));
+                Deactivation(r, Enumerable.Range(0, 9).Select(i => Obj("Rock" + i)).ToArray());
+                rocks = r.AddComponent<RocksControl>();
+                MetalBarControl bar = null;
+                rocks.metalBar = Tappable("MetalBar", () => bar.PickupMetalBar());
+                rocks.metalBar.AddComponent<Rigidbody2D>().isKinematic = true;
+                Pickup(rocks.metalBar, 14, CheckPoints.FSTMetalBarPickedup, rocks.metalBar);
+                Smart(rocks.metalBar).eventCallBack = true;
+                Events(rocks.metalBar, level.GetComponent<ForestManager>().SceneChange);
+                bar = rocks.metalBar.AddComponent<MetalBarControl>();
+            });
+        }
+
+        // J27: acorns for the matchbox, the deer bring the grenade, the grenade frees the metal bar, then advance.
+        [Fact]
+        public void TheForestPuzzleEndsWithTheMetalBar()
+        {
+            Harness.Level(6);
+            Forest();
+            Harness.Wait(1.1f);
+            Assert.Equal("Where am I?", Line);
+            ReadDialogue();
+            Engine.SendMessage(Harness.Find("Tree"), "OnTriggerEnter2D", Harness.Find("Player").GetComponent<Collider2D>());
+            Assert.True(Harness.Find("Bird3").GetComponent<Animator>().GetBool("flyAway"));
+            Assert.False(Harness.Find("Acorn").GetComponent<Rigidbody2D>().isKinematic);
+            Assert.True(Harness.Tap("Tree"));
+            Assert.True(Harness.Tap("Twigs"));
+            Assert.True(Harness.Tap("Leaves"));
+            Assert.Equal("0:0 13:1 5:2", Items);
+            Assert.True(Harness.Tap("Slot0"));
+            Assert.True(Harness.Tap("MatchSpot"));
+            Assert.Equal("13:1 5:2 17:3", Items);
+            Assert.True(Saved(CheckPoints.FSTMatchBoxPickedup));
+            Assert.True(Harness.Find("Deer").GetComponent<Animator>().GetBool("deerRun"));
+            Assert.True(Harness.Find("Deer1").activeSelf);
+            Assert.Equal("Did you hear that?", Line);
+            ReadDialogue();
+            Harness.Wait(7.8f);
+            Assert.True(Saved(CheckPoints.FSTGrenadeDropped));
+            Assert.Null(Harness.Find("Grenade").transform.parent);
+            Assert.True(Harness.Tap("Grenade"));
+            Assert.Equal("6:0 13:1 5:2 17:3", Items);
+            Assert.Equal("We have to keep going.", Line);
+            ReadDialogue();
+            Assert.True(Harness.Tap("Slot0"));
+            Assert.True(Harness.Tap("Rocks"));
+            Assert.True(Saved(CheckPoints.FSTRockExploded));
+            Assert.False(Harness.Find("Rock0").activeSelf);
+            Assert.True(Harness.Find("Rock3").activeSelf);
+            Harness.Wait(0.8f);
+            Assert.False(Harness.Find("MetalBar").GetComponent<Rigidbody2D>().isKinematic);
+            Assert.Equal("raven", AudioPlayer.instance.sfxSource2.clip.name);
+            Assert.True(Harness.Find("FlyingBird").transform.position.x > 5);
+            Assert.True(Harness.Tap("MetalBar"));
+            Assert.Equal("14:0 13:1 5:2 17:3", Items);
+            Assert.Equal(new[] { 6, 15, 7 }, Harness.ScenesWithin(5));
         }
     }
 }
