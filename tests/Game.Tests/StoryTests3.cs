@@ -46,6 +46,14 @@ namespace Game.Tests
             return Enumerable.Range(0, count).Select(i => Child(go.name + infix + i, go)).ToArray();
         }
 
+        static GameObject Anim(string name, GameObject parent, string tag = null)
+        {
+            GameObject go = Child(name, parent, tag);
+            go.AddComponent<Animator>();
+            go.AddComponent<Collider2D>();
+            return go;
+        }
+
         static GameObject Child(string name, GameObject parent, string tag = null)
         {
             GameObject go = new GameObject(name);
@@ -55,12 +63,11 @@ namespace Game.Tests
             return go;
         }
 
-        /// <summary>An inspector event calling "Object.Method"; an empty string calls nothing.</summary>
+        /// <summary>An inspector event calling each "Object.Method" listed.</summary>
         static UnityEvent Call(string call)
         {
             UnityEvent e = new UnityEvent();
-            string[] p = call.Split('.');
-            if (call != "")
+            foreach (string[] p in call.Split(' ', System.StringSplitOptions.RemoveEmptyEntries).Select(c => c.Split('.')))
                 e.AddListener(() => Engine.SendMessage(Engine.Find(p[0]), p[1]));
             return e;
         }
@@ -77,6 +84,11 @@ namespace Game.Tests
             Initiator_ItemUse use = go.AddComponent<Initiator_ItemUse>();
             use.itemUseParticles = Child("UseParticles", null).AddComponent<ParticleSystem>();
             use.itemsToBeUsed = items.Select(i => new Initiator_ItemUse.ItemsToUse { itemToBeUsed = Play.GameData.Items.Items[i.Item1], checkpointToSave = i.Item2 }).ToArray();
+            Tappable(go, tap);
+        }
+
+        static void Tappable(GameObject go, string tap)
+        {
             EventTrigger.Entry click = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
             click.callback = Call(tap);
             go.AddComponent<EventTrigger>().triggers.Add(click);
@@ -111,6 +123,119 @@ namespace Game.Tests
         static bool Saved(CheckPoints checkpoint)
         {
             return GameManager.instance.checkPoints.Contains(checkpoint.ToString());
+        }
+
+        // J31: the radio, tank 3 and the mortar, Gournami's and Jikyle's final acts, the aircraft, then chapter 12.
+        [Fact]
+        public void Battlefield2RunsFromTheRadioToTheReconcile()
+        {
+            Harness.Level(11);
+            Harness.Story(Battlefield2);
+            Assert.Equal(new[] { 0 }, Shown(7));
+            Assert.True(Saved(CheckPoints.BFD02RadioNotWorking));
+            Assert.True(Harness.Tap("Slot2"));
+            Assert.True(Harness.Tap("Radio"));
+            Assert.True(Saved(CheckPoints.BFD02RadioWorked));
+            Assert.False(GameManager.instance.inventory.ContainsKey(7));
+            Animator waves = Harness.Find("RadioWaves").GetComponent<Animator>();
+            Assert.Equal(new[] { 1 }, Shown(7));
+            Assert.True(Saved(CheckPoints.BFD02FinishedUsingRadio) && waves.GetBool("play"));
+            Harness.Wait(3);
+            Assert.False(waves.GetBool("play"));
+
+            GameObject tank = Harness.Find("Tank3");
+            Assert.True(Harness.Tap("Tank3"));
+            Assert.True(Saved(CheckPoints.BFD02Tank3Activated) && Harness.Find("ThreeSoldiers").activeSelf);
+            Harness.Wait(1);
+            Assert.Equal(-1, tank.transform.position.x, 1);
+            Engine.SendMessage(tank, "OnTriggerEnter2D", Harness.Find("EvilBoundary").GetComponent<Collider2D>());
+            Harness.Wait(1);
+            Assert.Equal(tank.transform.position, Harness.Find("Mortar").transform.position);
+            Engine.SendMessage(tank, "OnCollisionEnter2D", new Collision2D(Harness.Find("Mortar")));
+            Assert.Equal(new[] { 2 }, Shown(20));
+            Assert.True(Saved(CheckPoints.BFD02DelanaDead) && Harness.Find("Soul").activeSelf && Harness.Find("Delana1").activeSelf);
+
+            Assert.True(Harness.Tap("Gournami"));
+            Assert.True(Saved(CheckPoints.BFD02FinalActStarted));
+            Assert.Equal(new[] { 3 }, Shown(13));
+            Engine.SendMessage(Harness.Find("KillerBullet"), "OnTriggerEnter2D", Harness.Find("Gournami2").GetComponent<Collider2D>());
+            Harness.Send("Gournami", "WaitForHit");
+            Assert.True(Saved(CheckPoints.BFD02GournaomiHit));
+            Assert.Equal(new[] { 4, 5, 6 }, Shown(45));
+            Assert.True(Saved(CheckPoints.BFD02BothDead));
+            Harness.Send("Jikyle", "StartJikyleFinaAct");
+            Assert.Equal(new[] { 7 }, Shown(9));
+            Engine.SendMessage(Harness.Find("LastTank"), "OnTriggerEnter2D", Harness.Find("Mortar2").GetComponent<Collider2D>());
+            Harness.Wait(3);
+            Assert.True(Harness.Find("LastTank1").activeSelf);
+            Assert.Equal("bf2 5", AudioPlayer.instance.sfxSource3.clip.name);
+            Assert.True(Harness.Find("Plane").transform.position.x < -4);
+            Assert.Equal(new[] { 8 }, Shown(25));
+            Assert.Equal(new[] { 11, 15, 12 }, Harness.ScenesWithin(8));
+        }
+
+        static void Battlefield2()
+        {
+            GameObject waves = Anim("RadioWaves", null);
+            GameObject d = Make("Delana", 3, 0);
+            Restores(d, (CheckPoints.BFD02GournaomiHit, "Delana.GournamiHitHelper"), (CheckPoints.BFD02DelanaDead, "Delana.DelanaIsDead"),
+                (CheckPoints.BFD02FinishedUsingRadio, "Delana.FinishedUsingRadio"), (CheckPoints.BFD02RadioNotWorking, "Delana.WaitForRadioToBeElectrified"),
+                (CheckPoints.SceneStarted, "Delana.DelanaRadioUse"));
+            TheDelanaControl2 dc = d.AddComponent<TheDelanaControl2>();
+            dc.delana2 = Child("Delana2", d);
+            dc.radioWaves = waves;
+
+            GameObject r = Make("Radio", 2, 0);
+            Uses(r, "Radio.ElectrifyRadio", (7, CheckPoints.BFD02RadioWorked));
+            Restores(r, (CheckPoints.BFD02BothDead, "Radio.BothDeadHelper"), (CheckPoints.BFD02DelanaDead, "Radio.DelanaIsDeadHelper"),
+                (CheckPoints.BFD02RadioWorked, "Radio.RadioWorked"));
+            r.AddComponent<RadioControl>().radioWaves = waves;
+
+            GameObject t = Make("Tank3", 10, 9, "Mortar.FireEnemyMortar", "", "Delana.DelanaIsDead Radio.DropRadio");
+            Tappable(t, "Tank3.MoveBrigade3");
+            Restores(t, (CheckPoints.BFD02DelanaDead, "Tank3.AfterDelanaDeathSegment"), (CheckPoints.BFD02Tank3Activated, "Tank3.Tank3IsActivated"));
+            Brigade3Control2 b = t.AddComponent<Brigade3Control2>();
+            b.threeSoldiers = Child("ThreeSoldiers", null);
+            b.threeSoldiers.SetActive(false);
+            b.soldiers = new[] { Anim("Soldier", b.threeSoldiers) };
+            b.souls = new[] { Child("Soul", null) };
+            b.tankTreads = Anim("Treads", t);
+            Anim("EvilBoundary", null, "EvilBoundary");
+            Mortar("Mortar", t);
+
+            GameObject g = Make("Gournami", 2, 0, "", "KillerBullet.InitiateBullet");
+            Tappable(g, "Gournami.StartFinalAct");
+            Restores(g, (CheckPoints.BFD02GournaomiHit, "Gournami.GournamiHitHelper"));
+            TheGournamiControl2 gc = g.AddComponent<TheGournamiControl2>();
+            gc.gournami2Container = Child("Gournami2Box", null);
+            gc.gournami2 = Anim("Gournami2", gc.gournami2Container, "GournamiFinal");
+            GameObject k = Make("KillerBullet", 0, 0, "Jikyle.SaveDelana");
+            k.AddComponent<KillerBulletInstantiator>().target = gc.gournami2.transform;
+
+            GameObject j = Make("Jikyle", 6, 0, "", "", "", "Mortar2.FireEnemyMortar", "", "", "LevelManager.SceneChange",
+                "Aircraft.ActivateAircrafts AudioControl.AircraftFlyOver");
+            Restores(j, (CheckPoints.BFD02GournaomiHit, "Jikyle.GournamiHitHelper"));
+            TheJikyleControl2 jc = j.AddComponent<TheJikyleControl2>();
+            jc.jikyle3 = Anim("Jikyle3", j);
+            jc.lex3 = Anim("Lex3", j);
+            jc.sgtSoul = Anim("SgtSoul", null);
+            jc.sgtSoul.SetActive(false);
+            GameObject l = Make("LastTank", 3, 6, "", "AudioControl.StartExplosion");
+            l.AddComponent<LastTankControl>();
+            Mortar("Mortar2", l);
+            Child("Aircraft", null).AddComponent<AirCraftControl>().aircrafts = new[] { Child("Plane", null) };
+            AudioControl_Battlefield02 a = Child("AudioControl", null).AddComponent<AudioControl_Battlefield02>();
+            a.audioClips = Enumerable.Range(0, 6).Select(i => new AudioClip { name = "bf2 " + i }).ToArray();
+            a.battlefieldClips = a.battlefieldClips2 = a.audioClips;
+        }
+
+        static void Mortar(string name, GameObject target)
+        {
+            GameObject m = Anim(name, null, "EnemyMortar");
+            m.transform.position = new Vector3(-5, 5, 0);
+            EnemyMortar e = m.AddComponent<EnemyMortar>();
+            e.target = target.transform;
+            e.speed = 20;
         }
 
         // J32: cigar, then matches, the talks, the last part and the soul, then chapter 13.
@@ -174,6 +299,38 @@ namespace Game.Tests
             Use(-1, "Gournaomi", "GiveCigar");
             Assert.Equal(new[] { 2 }, Shown(8));
             Assert.True(Saved(CheckPoints.RCNAreYouThereDone));
+        }
+
+        // J33: the finale's two parts, the ending song, then the ending scene, which is not saved.
+        [Fact]
+        public void ParkRunsTheFinaleIntoTheEnding()
+        {
+            Harness.Level(13);
+            Harness.Story(Park);
+            Assert.Equal(new[] { 3, 0, 1 }, Shown(35));
+            Assert.Equal(Harness.Find("CameraTarget").transform.position, Camera.main.transform.position);
+            Assert.True(Saved(CheckPoints.PRKSecondPartStarted));
+            AudioSource music = AudioPlayer.instance.soundtrackSource;
+            Assert.False(music.isPlaying);
+            Assert.Equal(new[] { 5, 2, 4 }, Shown(45));
+            Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
+            Assert.Equal("ending song", music.clip.name);
+            Assert.True(music.isPlaying);
+            Assert.Equal(new[] { 13, 15, 14 }, Harness.ScenesWithin(20));
+            Assert.True(music.isPlaying);
+            GameManager.instance.Load();
+            Assert.Equal(13, GameManager.instance.systemInfo["sceneIndex"]);
+            Assert.DoesNotContain(14, GameManager.instance.scenesUnlocked);
+        }
+
+        static void Park()
+        {
+            GameObject p = Make("LastScene", 8, 4, "BGMControl.StartEndingSong", "LevelManager.SceneChange");
+            Restores(p, (CheckPoints.PRKSecondPartStarted, "LastScene.StartSecondPart"), (CheckPoints.SceneStarted, "LastScene.StartFirstPart"));
+            LastSceneControl c = p.AddComponent<LastSceneControl>();
+            c.naomi = Child("Naomi", null);
+            c.naomi.AddComponent<Animator>();
+            c.cameraTarget = Harness.Find("CameraTarget");
         }
 
         static void Reconcile()
