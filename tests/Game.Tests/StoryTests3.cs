@@ -72,26 +72,22 @@ namespace Game.Tests
             return e;
         }
 
-        /// <summary>SmartSave's restore events, in the inspector's order.</summary>
-        static void Restores(GameObject go, params (CheckPoints, string)[] events)
+        /// <summary>SmartSave's restore events, in the inspector's order: "Checkpoint Object.Method ...".</summary>
+        static void Restores(GameObject go, params string[] events)
         {
-            go.GetComponent<SmartSave>().triggerEvents = events.Select(e => new SmartSave.TriggerEvents { triggerCheckpoint = e.Item1, EventToTrigger = Call(e.Item2) }).ToArray();
+            go.GetComponent<SmartSave>().triggerEvents = events.Select(e => new SmartSave.TriggerEvents
+                { triggerCheckpoint = System.Enum.Parse<CheckPoints>(e.Split(' ')[0]), EventToTrigger = Call(e.Substring(e.IndexOf(' '))) }).ToArray();
         }
 
-        /// <summary>Initiator_ItemUse with its items (ItemList index, checkpoint), and the tap calling "Object.Method".</summary>
-        static void Uses(GameObject go, string tap, params (int, CheckPoints)[] items)
+        /// <summary>The tap calling "Object.Method", and Initiator_ItemUse with its items (ItemList index, checkpoint).</summary>
+        static void Tap(GameObject go, string tap, params (int, CheckPoints)[] items)
         {
+            go.AddComponent<EventTrigger>().triggers.Add(new EventTrigger.Entry { eventID = EventTriggerType.PointerClick, callback = Call(tap) });
+            if (items.Length == 0)
+                return;
             Initiator_ItemUse use = go.AddComponent<Initiator_ItemUse>();
             use.itemUseParticles = Child("UseParticles", null).AddComponent<ParticleSystem>();
             use.itemsToBeUsed = items.Select(i => new Initiator_ItemUse.ItemsToUse { itemToBeUsed = Play.GameData.Items.Items[i.Item1], checkpointToSave = i.Item2 }).ToArray();
-            Tappable(go, tap);
-        }
-
-        static void Tappable(GameObject go, string tap)
-        {
-            EventTrigger.Entry click = new EventTrigger.Entry { eventID = EventTriggerType.PointerClick };
-            click.callback = Call(tap);
-            go.AddComponent<EventTrigger>().triggers.Add(click);
         }
 
         /// <summary>Selects inventory slot N (or none) and sends the object's click method.</summary>
@@ -120,9 +116,9 @@ namespace Game.Tests
             return shown;
         }
 
-        static bool Saved(CheckPoints checkpoint)
+        static bool Saved(params string[] checkpoints)
         {
-            return GameManager.instance.checkPoints.Contains(checkpoint.ToString());
+            return checkpoints.All(c => GameManager.instance.checkPoints.Contains(System.Enum.Parse<CheckPoints>(c).ToString()));
         }
 
         // J31: the radio, tank 3 and the mortar, Gournami's and Jikyle's final acts, the aircraft, then chapter 12.
@@ -132,20 +128,20 @@ namespace Game.Tests
             Harness.Level(11);
             Harness.Story(Battlefield2);
             Assert.Equal(new[] { 0 }, Shown(7));
-            Assert.True(Saved(CheckPoints.BFD02RadioNotWorking));
+            Assert.True(Saved("BFD02RadioNotWorking"));
             Assert.True(Harness.Tap("Slot2"));
             Assert.True(Harness.Tap("Radio"));
-            Assert.True(Saved(CheckPoints.BFD02RadioWorked));
+            Assert.True(Saved("BFD02RadioWorked"));
             Assert.False(GameManager.instance.inventory.ContainsKey(7));
             Animator waves = Harness.Find("RadioWaves").GetComponent<Animator>();
             Assert.Equal(new[] { 1 }, Shown(7));
-            Assert.True(Saved(CheckPoints.BFD02FinishedUsingRadio) && waves.GetBool("play"));
+            Assert.True(Saved("BFD02FinishedUsingRadio") && waves.GetBool("play"));
             Harness.Wait(3);
             Assert.False(waves.GetBool("play"));
 
             GameObject tank = Harness.Find("Tank3");
             Assert.True(Harness.Tap("Tank3"));
-            Assert.True(Saved(CheckPoints.BFD02Tank3Activated) && Harness.Find("ThreeSoldiers").activeSelf);
+            Assert.True(Saved("BFD02Tank3Activated") && Harness.Find("ThreeSoldiers").activeSelf);
             Harness.Wait(1);
             Assert.Equal(-1, tank.transform.position.x, 1);
             Engine.SendMessage(tank, "OnTriggerEnter2D", Harness.Find("EvilBoundary").GetComponent<Collider2D>());
@@ -153,16 +149,16 @@ namespace Game.Tests
             Assert.Equal(tank.transform.position, Harness.Find("Mortar").transform.position);
             Engine.SendMessage(tank, "OnCollisionEnter2D", new Collision2D(Harness.Find("Mortar")));
             Assert.Equal(new[] { 2 }, Shown(20));
-            Assert.True(Saved(CheckPoints.BFD02DelanaDead) && Harness.Find("Soul").activeSelf && Harness.Find("Delana1").activeSelf);
+            Assert.True(Saved("BFD02DelanaDead") && Harness.Find("Soul").activeSelf && Harness.Find("Delana1").activeSelf);
 
             Assert.True(Harness.Tap("Gournami"));
-            Assert.True(Saved(CheckPoints.BFD02FinalActStarted));
+            Assert.True(Saved("BFD02FinalActStarted"));
             Assert.Equal(new[] { 3 }, Shown(13));
             Engine.SendMessage(Harness.Find("KillerBullet"), "OnTriggerEnter2D", Harness.Find("Gournami2").GetComponent<Collider2D>());
             Harness.Send("Gournami", "WaitForHit");
-            Assert.True(Saved(CheckPoints.BFD02GournaomiHit));
+            Assert.True(Saved("BFD02GournaomiHit"));
             Assert.Equal(new[] { 4, 5, 6 }, Shown(45));
-            Assert.True(Saved(CheckPoints.BFD02BothDead));
+            Assert.True(Saved("BFD02BothDead"));
             Harness.Send("Jikyle", "StartJikyleFinaAct");
             Assert.Equal(new[] { 7 }, Shown(9));
             Engine.SendMessage(Harness.Find("LastTank"), "OnTriggerEnter2D", Harness.Find("Mortar2").GetComponent<Collider2D>());
@@ -174,26 +170,53 @@ namespace Game.Tests
             Assert.Equal(new[] { 11, 15, 12 }, Harness.ScenesWithin(8));
         }
 
+        [Fact]
+        public void Battlefield2StepsWaitForTheirCheckpointsAndRestoreAfterDelanasDeath()
+        {
+            Harness.Level(11);
+            Harness.Story(Battlefield2);
+            Harness.Wait(0.1f);
+            Assert.True(Harness.Tap("Slot2"));
+            Assert.True(Harness.Tap("Radio") && Harness.Tap("Tank3") && Harness.Tap("Gournami"));
+            Assert.Equal(new[] { 0 }, Shown(7));
+            Use(0, "Radio", "ElectrifyRadio");
+            Assert.Equal(3, GameManager.instance.inventory.Count);
+            Assert.Equal(0, Harness.Find("Tank3").transform.position.x);
+            Assert.False(new[] { "BFD02RadioWorked", "BFD02Tank3Activated", "BFD02FinalActStarted" }.Any(c => Saved(c)));
+
+            // A reload after Delana's death: the tank, Delana and the radio as the mortar left them.
+            Harness.Level(11);
+            GameManager.instance.checkPoints.AddRange(new[] { "BFD02RadioNotWorking", "BFD02RadioWorked", "BFD02FinishedUsingRadio", "BFD02Tank3Activated", "BFD02DelanaDead" });
+            Harness.Story(Battlefield2);
+            Harness.Wait(1);
+            Assert.False(Harness.Find("Delana0").activeSelf || Harness.Find("Radio0").activeSelf || Harness.Find("Tank3").GetComponent<Collider2D>().enabled);
+            Assert.True(Harness.Find("Delana1").activeSelf && Harness.Find("Radio1").activeSelf && Harness.Find("RadioWaves").GetComponent<Animator>().GetBool("play"));
+            Assert.Equal(-4, Harness.Find("Tank3").transform.position.x);
+            Assert.True(Harness.Tap("Gournami"));
+            Assert.True(Saved("BFD02FinalActStarted"));
+            Assert.Empty(Shown(5));
+        }
+
         static void Battlefield2()
         {
             GameObject waves = Anim("RadioWaves", null);
             GameObject d = Make("Delana", 3, 0);
-            Restores(d, (CheckPoints.BFD02GournaomiHit, "Delana.GournamiHitHelper"), (CheckPoints.BFD02DelanaDead, "Delana.DelanaIsDead"),
-                (CheckPoints.BFD02FinishedUsingRadio, "Delana.FinishedUsingRadio"), (CheckPoints.BFD02RadioNotWorking, "Delana.WaitForRadioToBeElectrified"),
-                (CheckPoints.SceneStarted, "Delana.DelanaRadioUse"));
+            Restores(d, "BFD02GournaomiHit Delana.GournamiHitHelper", "BFD02DelanaDead Delana.DelanaIsDead",
+                "BFD02FinishedUsingRadio Delana.FinishedUsingRadio", "BFD02RadioNotWorking Delana.WaitForRadioToBeElectrified",
+                "SceneStarted Delana.DelanaRadioUse");
             TheDelanaControl2 dc = d.AddComponent<TheDelanaControl2>();
             dc.delana2 = Child("Delana2", d);
             dc.radioWaves = waves;
 
             GameObject r = Make("Radio", 2, 0);
-            Uses(r, "Radio.ElectrifyRadio", (7, CheckPoints.BFD02RadioWorked));
-            Restores(r, (CheckPoints.BFD02BothDead, "Radio.BothDeadHelper"), (CheckPoints.BFD02DelanaDead, "Radio.DelanaIsDeadHelper"),
-                (CheckPoints.BFD02RadioWorked, "Radio.RadioWorked"));
+            Tap(r, "Radio.ElectrifyRadio", (7, CheckPoints.BFD02RadioWorked));
+            Restores(r, "BFD02BothDead Radio.BothDeadHelper", "BFD02DelanaDead Radio.DelanaIsDeadHelper",
+                "BFD02RadioWorked Radio.RadioWorked");
             r.AddComponent<RadioControl>().radioWaves = waves;
 
             GameObject t = Make("Tank3", 10, 9, "Mortar.FireEnemyMortar", "", "Delana.DelanaIsDead Radio.DropRadio");
-            Tappable(t, "Tank3.MoveBrigade3");
-            Restores(t, (CheckPoints.BFD02DelanaDead, "Tank3.AfterDelanaDeathSegment"), (CheckPoints.BFD02Tank3Activated, "Tank3.Tank3IsActivated"));
+            Tap(t, "Tank3.MoveBrigade3");
+            Restores(t, "BFD02DelanaDead Tank3.AfterDelanaDeathSegment", "BFD02Tank3Activated Tank3.Tank3IsActivated");
             Brigade3Control2 b = t.AddComponent<Brigade3Control2>();
             b.threeSoldiers = Child("ThreeSoldiers", null);
             b.threeSoldiers.SetActive(false);
@@ -204,8 +227,8 @@ namespace Game.Tests
             Mortar("Mortar", t);
 
             GameObject g = Make("Gournami", 2, 0, "", "KillerBullet.InitiateBullet");
-            Tappable(g, "Gournami.StartFinalAct");
-            Restores(g, (CheckPoints.BFD02GournaomiHit, "Gournami.GournamiHitHelper"));
+            Tap(g, "Gournami.StartFinalAct");
+            Restores(g, "BFD02GournaomiHit Gournami.GournamiHitHelper");
             TheGournamiControl2 gc = g.AddComponent<TheGournamiControl2>();
             gc.gournami2Container = Child("Gournami2Box", null);
             gc.gournami2 = Anim("Gournami2", gc.gournami2Container, "GournamiFinal");
@@ -214,7 +237,7 @@ namespace Game.Tests
 
             GameObject j = Make("Jikyle", 6, 0, "", "", "", "Mortar2.FireEnemyMortar", "", "", "LevelManager.SceneChange",
                 "Aircraft.ActivateAircrafts AudioControl.AircraftFlyOver");
-            Restores(j, (CheckPoints.BFD02GournaomiHit, "Jikyle.GournamiHitHelper"));
+            Restores(j, "BFD02GournaomiHit Jikyle.GournamiHitHelper");
             TheJikyleControl2 jc = j.AddComponent<TheJikyleControl2>();
             jc.jikyle3 = Anim("Jikyle3", j);
             jc.lex3 = Anim("Lex3", j);
@@ -249,20 +272,22 @@ namespace Game.Tests
             Assert.True(Harness.Tap("Slot1"));
             Assert.True(Harness.Tap("Gournaomi"));
             Harness.Wait(0.6f);
-            Assert.True(Saved(CheckPoints.RCNCigarGiven));
+            Assert.True(Saved("RCNCigarGiven"));
             Use(0, "Gournaomi", "GiveCigar");
-            Assert.True(Saved(CheckPoints.RCNMatchGiven) && Saved(CheckPoints.RCNCigarComplete));
+            Assert.True(Saved("RCNMatchGiven", "RCNCigarComplete"));
             Assert.Empty(GameManager.instance.inventory);
             Assert.Equal(new[] { 1 }, Shown(6));
-            Assert.True(Saved(CheckPoints.RCNLoveCigarDone));
+            Assert.True(Saved("RCNLoveCigarDone"));
             Use(-1, "Gournaomi", "GiveCigar");
             Assert.Equal(new[] { 2 }, Shown(8));
-            Assert.True(Saved(CheckPoints.RCNAreYouThereDone));
+            Assert.True(Saved("RCNAreYouThereDone"));
             Use(-1, "Gournaomi", "GiveCigar");
             Assert.Equal(new[] { 3, 4, 5, 6 }, Shown(39));
-            Assert.True(Saved(CheckPoints.RCNLastPartStarted));
+            Assert.True(Saved("RCNLastPartStarted"));
             Assert.False(Harness.Find("NaolamiSoul").activeSelf);
-            Assert.Equal(new[] { 12, 15, 13 }, Harness.ScenesWithin(6));
+            Assert.True(AudioPlayer.instance.soundtrackSource.isPlaying);
+            Assert.Equal(new[] { 12, 15, 13 }, Harness.ScenesWithin(8));
+            Assert.False(AudioPlayer.instance.soundtrackSource.isPlaying);
         }
 
         [Fact]
@@ -276,7 +301,7 @@ namespace Game.Tests
             Use(1, "Gournaomi", "GiveCigar");
             Use(-1, "Gournaomi", "GiveCigar");
             Assert.Equal(new[] { 0 }, Shown(1));
-            Assert.False(Saved(CheckPoints.RCNCigarComplete));
+            Assert.False(Saved("RCNCigarComplete"));
 
             GameObject g = Harness.Find("Gournaomi");
             Engine.SendMessage(g, "OnCollisionEnter2D", new Collision2D(Child("Left", null, "LeftBoundary")));
@@ -298,7 +323,7 @@ namespace Game.Tests
             Assert.Equal(4.4f, Harness.Find("Gournaomi").transform.position.x, 1);
             Use(-1, "Gournaomi", "GiveCigar");
             Assert.Equal(new[] { 2 }, Shown(8));
-            Assert.True(Saved(CheckPoints.RCNAreYouThereDone));
+            Assert.True(Saved("RCNAreYouThereDone"));
         }
 
         // J33: the finale's two parts, the ending song, then the ending scene, which is not saved.
@@ -309,7 +334,7 @@ namespace Game.Tests
             Harness.Story(Park);
             Assert.Equal(new[] { 3, 0, 1 }, Shown(35));
             Assert.Equal(Harness.Find("CameraTarget").transform.position, Camera.main.transform.position);
-            Assert.True(Saved(CheckPoints.PRKSecondPartStarted));
+            Assert.True(Saved("PRKSecondPartStarted"));
             AudioSource music = AudioPlayer.instance.soundtrackSource;
             Assert.False(music.isPlaying);
             Assert.Equal(new[] { 5, 2, 4 }, Shown(45));
@@ -323,10 +348,20 @@ namespace Game.Tests
             Assert.DoesNotContain(14, GameManager.instance.scenesUnlocked);
         }
 
+        [Fact]
+        public void AParkReloadAfterTheFirstPartStartsAtTheSecond()
+        {
+            Harness.Level(13);
+            GameManager.instance.checkPoints.Add("PRKSecondPartStarted");
+            Harness.Story(Park);
+            Assert.Equal(new[] { 5 }, Shown(26));
+            Assert.Equal(new Vector3(35, 0, -10), Camera.main.transform.position);
+        }
+
         static void Park()
         {
             GameObject p = Make("LastScene", 8, 4, "BGMControl.StartEndingSong", "LevelManager.SceneChange");
-            Restores(p, (CheckPoints.PRKSecondPartStarted, "LastScene.StartSecondPart"), (CheckPoints.SceneStarted, "LastScene.StartFirstPart"));
+            Restores(p, "PRKSecondPartStarted LastScene.StartSecondPart", "SceneStarted LastScene.StartFirstPart");
             LastSceneControl c = p.AddComponent<LastSceneControl>();
             c.naomi = Child("Naomi", null);
             c.naomi.AddComponent<Animator>();
@@ -336,9 +371,9 @@ namespace Game.Tests
         static void Reconcile()
         {
             GameObject g = Make("Gournaomi", 6, 10, "LevelManager.SceneChange");
-            Uses(g, "Gournaomi.GiveCigar", (3, CheckPoints.RCNCigarGiven), (12, CheckPoints.RCNMatchGiven));
-            Restores(g, (CheckPoints.RCNLastPartStarted, "Gournaomi.LastSegment"), (CheckPoints.RCNCigarComplete, "Gournaomi.CigarIsCompleteSegment"),
-                (CheckPoints.RCNCigarGiven, "Gournaomi.CigarIsGivenSegment"), (CheckPoints.SceneStarted, "Gournaomi.StartSegment"));
+            Tap(g, "Gournaomi.GiveCigar", (3, CheckPoints.RCNCigarGiven), (12, CheckPoints.RCNMatchGiven));
+            Restores(g, "RCNLastPartStarted Gournaomi.LastSegment", "RCNCigarComplete Gournaomi.CigarIsCompleteSegment",
+                "RCNCigarGiven Gournaomi.CigarIsGivenSegment", "SceneStarted Gournaomi.StartSegment");
             GournaomiControl c = g.AddComponent<GournaomiControl>();
             c.gournamiFront = Harness.Find("Gournaomi1");
             c.naolamiSoul = Child("NaolamiSoul", null);
