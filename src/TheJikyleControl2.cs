@@ -163,6 +163,7 @@ public class TheJikyleControl2 : MonoBehaviour
         // continues into the Lex part as GoSaveDelana does. Assigning a Vector2 sets z to 0.
         jikyle3.transform.position = new Vector2(-1.293f, jikyle3.transform.position.y);
         anim3.Play("Soldier_TreatingSoldier", 0, 1f);
+        saveS.SaveCheckPoint(CheckPoints.BFD02BothDead);
         StartLexPart();
     }
 

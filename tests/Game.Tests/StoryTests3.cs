@@ -171,7 +171,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Battlefield2StepsWaitForTheirCheckpointsAndRestoreAfterDelanasDeath()
+        public void Battlefield2StepsWaitForTheirCheckpointsAndRestoreAfterTheKillerBullet()
         {
             Harness.Level(11);
             Harness.Story(Battlefield2);
@@ -184,17 +184,18 @@ namespace Game.Tests
             Assert.Equal(0, Harness.Find("Tank3").transform.position.x);
             Assert.False(new[] { "BFD02RadioWorked", "BFD02Tank3Activated", "BFD02FinalActStarted" }.Any(c => Saved(c)));
 
-            // A reload after Delana's death: the tank, Delana and the radio as the mortar left them.
+            // A reload after the killer bullet: the tank and the radio as the mortar left them, Jikyle by Delana.
             Harness.Level(11);
-            GameManager.instance.checkPoints.AddRange(new[] { "BFD02RadioNotWorking", "BFD02RadioWorked", "BFD02FinishedUsingRadio", "BFD02Tank3Activated", "BFD02DelanaDead" });
+            GameManager.instance.checkPoints.AddRange(new[] { "BFD02RadioNotWorking", "BFD02RadioWorked", "BFD02FinishedUsingRadio",
+                "BFD02Tank3Activated", "BFD02DelanaDead", "BFD02FinalActStarted", "BFD02GournaomiHit" });
             Harness.Story(Battlefield2);
-            Harness.Wait(1);
-            Assert.False(Harness.Find("Delana0").activeSelf || Harness.Find("Radio0").activeSelf || Harness.Find("Tank3").GetComponent<Collider2D>().enabled);
-            Assert.True(Harness.Find("Delana1").activeSelf && Harness.Find("Radio1").activeSelf && Harness.Find("RadioWaves").GetComponent<Animator>().GetBool("play"));
+            Assert.Equal(new[] { 5 }, Shown(1));
+            Assert.False(Harness.Find("Delana").activeSelf || Harness.Find("Gournami").activeSelf || Harness.Find("Radio0").activeSelf);
+            Assert.True(Harness.Find("Radio1").activeSelf && Harness.Find("RadioWaves").GetComponent<Animator>().GetBool("play"));
+            Assert.False(Harness.Find("Tank3").GetComponent<Collider2D>().enabled);
             Assert.Equal(-4, Harness.Find("Tank3").transform.position.x);
-            Assert.True(Harness.Tap("Gournami"));
-            Assert.True(Saved("BFD02FinalActStarted"));
-            Assert.Empty(Shown(5));
+            Assert.Equal(-1.293f, Harness.Find("JikyleRun").transform.position.x, 3);
+            Assert.True(Saved("BFD02BothDead") && GameManager.instance.hintInactive);
         }
 
         static void Battlefield2()
@@ -205,7 +206,7 @@ namespace Game.Tests
                 "BFD02FinishedUsingRadio Delana.FinishedUsingRadio", "BFD02RadioNotWorking Delana.WaitForRadioToBeElectrified",
                 "SceneStarted Delana.DelanaRadioUse");
             TheDelanaControl2 dc = d.AddComponent<TheDelanaControl2>();
-            dc.delana2 = Child("Delana2", d);
+            dc.delana2 = Child("DelanaWalk", d);
             dc.radioWaves = waves;
 
             GameObject r = Make("Radio", 2, 0);
@@ -239,8 +240,8 @@ namespace Game.Tests
                 "Aircraft.ActivateAircrafts AudioControl.AircraftFlyOver");
             Restores(j, "BFD02GournaomiHit Jikyle.GournamiHitHelper");
             TheJikyleControl2 jc = j.AddComponent<TheJikyleControl2>();
-            jc.jikyle3 = Anim("Jikyle3", j);
-            jc.lex3 = Anim("Lex3", j);
+            jc.jikyle3 = Anim("JikyleRun", j);
+            jc.lex3 = Anim("Lex", j);
             jc.sgtSoul = Anim("SgtSoul", null);
             jc.sgtSoul.SetActive(false);
             GameObject l = Make("LastTank", 3, 6, "", "AudioControl.StartExplosion");
@@ -339,6 +340,7 @@ namespace Game.Tests
             Assert.False(music.isPlaying);
             Assert.Equal(new[] { 5, 2, 4 }, Shown(45));
             Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
+            Assert.Equal(new[] { 1f, 0f }, new[] { "LastScene4", "LastScene5" }.Select(n => Harness.Find(n).GetComponent<SpriteRenderer>().color.a));
             Assert.Equal("ending song", music.clip.name);
             Assert.True(music.isPlaying);
             Assert.Equal(new[] { 13, 15, 14 }, Harness.ScenesWithin(20));
