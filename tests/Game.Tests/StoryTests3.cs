@@ -181,7 +181,7 @@ namespace Game.Tests
             Use(0, "Radio", "ElectrifyRadio");
             Assert.Equal(3, GameManager.instance.inventory.Count);
             Assert.Equal(0, Harness.Find("Tank3").transform.position.x);
-            Assert.False(new[] { "BFD02RadioWorked", "BFD02Tank3Activated", "BFD02FinalActStarted" }.Any(c => Saved(c)));
+            Assert.False(Saved("BFD02RadioWorked") || Saved("BFD02Tank3Activated") || Saved("BFD02FinalActStarted"));
 
             // A reload after the killer bullet: the tank and the radio as the mortar left them, Jikyle by Delana.
             Harness.Level(11);
@@ -285,9 +285,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 3, 4, 5, 6 }, Shown(39));
             Assert.True(Saved("RCNLastPartStarted"));
             Assert.False(Harness.Find("NaolamiSoul").activeSelf);
-            Assert.True(AudioPlayer.instance.soundtrackSource.isPlaying);
-            Assert.Equal(new[] { 12, 15, 13 }, Harness.ScenesWithin(8));
-            Assert.False(AudioPlayer.instance.soundtrackSource.isPlaying);
+            Assert.Equal(new[] { 12, 15, 13 }, Harness.ScenesWithin(6));
         }
 
         [Fact]
@@ -326,17 +324,21 @@ namespace Game.Tests
             Assert.True(Saved("RCNAreYouThereDone"));
         }
 
-        // J33: the finale's two parts, the ending song, then the ending scene, which is not saved.
+        // J33: the music stops, the finale's two parts, the ending song, then the ending scene, which is not saved.
         [Fact]
         public void ParkRunsTheFinaleIntoTheEnding()
         {
-            Harness.Level(13);
+            Harness.Level(12);
+            Harness.Wait(10);
+            AudioSource music = AudioPlayer.instance.soundtrackSource;
+            Assert.True(music.isPlaying && music.clip.name == "level music");
+            Harness.Send("LevelManager", "SceneChange");
+            Assert.Equal(new[] { 12, 15, 13 }, Harness.ScenesWithin(8));
+            Assert.False(music.isPlaying);
             Harness.Story(Park);
             Assert.Equal(new[] { 3, 0, 1 }, Shown(35));
             Assert.Equal(Harness.Find("CameraTarget").transform.position, Camera.main.transform.position);
             Assert.True(Saved("PRKSecondPartStarted"));
-            AudioSource music = AudioPlayer.instance.soundtrackSource;
-            Assert.False(music.isPlaying);
             Assert.Equal(new[] { 5, 2, 4 }, Shown(45));
             Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
             Assert.Equal(new[] { 1f, 0f }, new[] { "LastScene4", "LastScene5" }.Select(n => Harness.Find(n).GetComponent<SpriteRenderer>().color.a));
