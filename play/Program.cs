@@ -93,8 +93,9 @@ namespace Play
 
         /// <summary>
         /// A touch on an object: like a real one it reaches only an active object whose Graphic, if
-        /// it has one, takes raycasts. It runs the Button's onClick, or else the EventTrigger's
-        /// pointer down, up and click calls, and it presses the mouse for the next frame.
+        /// it has one, takes raycasts, and whose colliders, if it has any, are not all disabled. It
+        /// runs the Button's onClick, or else the EventTrigger's pointer down, up and click calls,
+        /// and it presses the mouse for the next frame.
         /// </summary>
         public static bool Tap(string name)
         {
@@ -103,6 +104,9 @@ namespace Play
                 return false;
             Graphic graphic = go.GetComponent<Graphic>();
             if (graphic != null && (!graphic.raycastTarget || !graphic.enabled))
+                return false;
+            Collider2D[] colliders = go.GetComponents<Collider2D>();
+            if (colliders.Length > 0 && !colliders.Any(c => c.enabled))
                 return false;
             Input.Press(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
             Button button = go.GetComponent<Button>();
