@@ -1,9 +1,8 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -11,7 +10,6 @@ namespace Game.Tests
     public class StoryTests3
     {
         static string[] seen;
-        static readonly FieldInfo UnitID = typeof(DialogueManager).GetField("dialogueListID", BindingFlags.NonPublic | BindingFlags.Instance);
 
         /// <summary>A story object as a scene holds it: its SmartUtilities boxes, objects to switch and fade,
         /// particle systems, event callbacks ("Object.Method") and a SmartSave.</summary>
@@ -98,21 +96,22 @@ namespace Game.Tests
             Harness.Wait(0.6f);
         }
 
-        /// <summary>Runs the frames, tapping through open dialogues; returns the dialogue units shown since the last call.</summary>
-        static List<int> Shown(float seconds)
+        /// <summary>Runs the frames, tapping through open dialogues; returns the first lines shown since the last call.</summary>
+        static string Shown(float seconds)
         {
-            List<int> shown = new List<int>();
+            string shown = "";
             DialogueManager dm = GameObject.FindWithTag("DialogueManager").GetComponent<DialogueManager>();
+            Text line = Harness.Find("DialogueText").GetComponent<Text>();
             for (int i = 0; i <= (int)(seconds / Engine.FrameStep) && dm != null; i++)
             {
                 if (dm.dialogueLines != seen && dm.dialogueLines.Length > 0)
-                    shown.Add((int)UnitID.GetValue(dm));
+                    shown += " " + line.text;
                 seen = dm.dialogueLines;
                 if (dm.cursorActive)
                     Play.Program.Tap("DialogueBg");
                 Engine.Step();
             }
-            return shown;
+            return shown.Trim();
         }
 
         static bool Saved(params string[] checkpoints)
@@ -126,14 +125,13 @@ namespace Game.Tests
         {
             Harness.Level(11);
             Harness.Story(Battlefield2);
-            Assert.Equal(new[] { 0 }, Shown(7));
+            Assert.Equal("The radio is dead.", Shown(7));
             Assert.True(Saved("BFD02RadioNotWorking"));
-            Assert.True(Harness.Tap("Slot2"));
-            Assert.True(Harness.Tap("Radio"));
+            Assert.True(Harness.Tap("Slot2") && Harness.Tap("Radio"));
             Assert.True(Saved("BFD02RadioWorked"));
             Assert.False(GameManager.instance.inventory.ContainsKey(7));
             Animator waves = Harness.Find("RadioWaves").GetComponent<Animator>();
-            Assert.Equal(new[] { 1 }, Shown(7));
+            Assert.Equal("We hear you.", Shown(7));
             Assert.True(Saved("BFD02FinishedUsingRadio") && waves.GetBool("play"));
             Harness.Wait(3);
             Assert.False(waves.GetBool("play"));
@@ -147,25 +145,25 @@ namespace Game.Tests
             Harness.Wait(1);
             Assert.Equal(tank.transform.position, Harness.Find("Mortar").transform.position);
             Engine.SendMessage(tank, "OnCollisionEnter2D", new Collision2D(Harness.Find("Mortar")));
-            Assert.Equal(new[] { 2 }, Shown(20));
+            Assert.Equal("No, not her!", Shown(20));
             Assert.True(Saved("BFD02DelanaDead") && Harness.Find("Soul").activeSelf && Harness.Find("Delana1").activeSelf);
 
             Assert.True(Harness.Tap("Gournami"));
             Assert.True(Saved("BFD02FinalActStarted"));
-            Assert.Equal(new[] { 3 }, Shown(13));
+            Assert.Equal("Wait, don't go!", Shown(13));
             Engine.SendMessage(Harness.Find("KillerBullet"), "OnTriggerEnter2D", Harness.Find("Gournami2").GetComponent<Collider2D>());
             Harness.Send("Gournami", "WaitForHit");
             Assert.True(Saved("BFD02GournaomiHit"));
-            Assert.Equal(new[] { 4, 5, 6 }, Shown(45));
+            Assert.Equal("Man down. Stay with me. Help him.", Shown(45));
             Assert.True(Saved("BFD02BothDead"));
             Harness.Send("Jikyle", "StartJikyleFinaAct");
-            Assert.Equal(new[] { 7 }, Shown(9));
+            Assert.Equal("A tank is coming.", Shown(9));
             Engine.SendMessage(Harness.Find("LastTank"), "OnTriggerEnter2D", Harness.Find("Mortar2").GetComponent<Collider2D>());
             Harness.Wait(3);
             Assert.True(Harness.Find("LastTank1").activeSelf);
             Assert.Equal("bf2 5", AudioPlayer.instance.sfxSource3.clip.name);
             Assert.True(Harness.Find("Plane").transform.position.x < -4);
-            Assert.Equal(new[] { 8 }, Shown(25));
+            Assert.Equal("Planes are coming.", Shown(25));
             Assert.Equal(new[] { 11, 15, 12 }, Harness.ScenesWithin(8));
         }
 
@@ -177,7 +175,7 @@ namespace Game.Tests
             Harness.Wait(0.1f);
             Assert.True(Harness.Tap("Slot2"));
             Assert.True(Harness.Tap("Radio") && Harness.Tap("Tank3") && Harness.Tap("Gournami"));
-            Assert.Equal(new[] { 0 }, Shown(7));
+            Assert.Equal("The radio is dead.", Shown(7));
             Use(0, "Radio", "ElectrifyRadio");
             Assert.Equal(3, GameManager.instance.inventory.Count);
             Assert.Equal(0, Harness.Find("Tank3").transform.position.x);
@@ -188,7 +186,7 @@ namespace Game.Tests
             GameManager.instance.checkPoints.AddRange(new[] { "BFD02RadioNotWorking", "BFD02RadioWorked", "BFD02FinishedUsingRadio",
                 "BFD02Tank3Activated", "BFD02DelanaDead", "BFD02FinalActStarted", "BFD02GournaomiHit" });
             Harness.Story(Battlefield2);
-            Assert.Equal(new[] { 5 }, Shown(1));
+            Assert.Equal("Stay with me.", Shown(1));
             Assert.False(Harness.Find("Delana").activeSelf || Harness.Find("Gournami").activeSelf || Harness.Find("Radio0").activeSelf);
             Assert.True(Harness.Find("Radio1").activeSelf && Harness.Find("RadioWaves").GetComponent<Animator>().GetBool("play"));
             Assert.False(Harness.Find("Tank3").GetComponent<Collider2D>().enabled);
@@ -276,13 +274,13 @@ namespace Game.Tests
             Use(0, "Gournaomi", "GiveCigar");
             Assert.True(Saved("RCNMatchGiven", "RCNCigarComplete"));
             Assert.Empty(GameManager.instance.inventory);
-            Assert.Equal(new[] { 1 }, Shown(6));
+            Assert.Equal("A good cigar.", Shown(6));
             Assert.True(Saved("RCNLoveCigarDone"));
             Use(-1, "Gournaomi", "GiveCigar");
-            Assert.Equal(new[] { 2 }, Shown(8));
+            Assert.Equal("Are you there?", Shown(8));
             Assert.True(Saved("RCNAreYouThereDone"));
             Use(-1, "Gournaomi", "GiveCigar");
-            Assert.Equal(new[] { 3, 4, 5, 6 }, Shown(39));
+            Assert.Equal("It is time. I am here. Go home. Goodbye.", Shown(39));
             Assert.True(Saved("RCNLastPartStarted"));
             Assert.False(Harness.Find("NaolamiSoul").activeSelf);
             Assert.Equal(new[] { 12, 15, 13 }, Harness.ScenesWithin(6));
@@ -294,11 +292,11 @@ namespace Game.Tests
             Harness.Level(12);
             Harness.Story(Reconcile);
             Use(0, "Gournaomi", "GiveCigar");
-            Assert.Equal(new[] { 0 }, Shown(1));
+            Assert.Equal("Not that.", Shown(1));
             Assert.Equal(2, GameManager.instance.inventory.Count);
             Use(1, "Gournaomi", "GiveCigar");
             Use(-1, "Gournaomi", "GiveCigar");
-            Assert.Equal(new[] { 0 }, Shown(1));
+            Assert.Equal("Not that.", Shown(1));
             Assert.False(Saved("RCNCigarComplete"));
 
             GameObject g = Harness.Find("Gournaomi");
@@ -320,7 +318,7 @@ namespace Game.Tests
             Assert.True(Harness.Find("GournaomiP0").GetComponent<ParticleSystem>().isPlaying);
             Assert.Equal(4.4f, Harness.Find("Gournaomi").transform.position.x, 1);
             Use(-1, "Gournaomi", "GiveCigar");
-            Assert.Equal(new[] { 2 }, Shown(8));
+            Assert.Equal("Are you there?", Shown(8));
             Assert.True(Saved("RCNAreYouThereDone"));
         }
 
@@ -336,10 +334,10 @@ namespace Game.Tests
             Assert.Equal(new[] { 12, 15, 13 }, Harness.ScenesWithin(8));
             Assert.False(music.isPlaying);
             Harness.Story(Park);
-            Assert.Equal(new[] { 3, 0, 1 }, Shown(35));
+            Assert.Equal("Nice day. Look, the park. I know this place.", Shown(35));
             Assert.Equal(Harness.Find("CameraTarget").transform.position, Camera.main.transform.position);
             Assert.True(Saved("PRKSecondPartStarted"));
-            Assert.Equal(new[] { 5, 2, 4 }, Shown(45));
+            Assert.Equal("Over here. Thank you. I'm home.", Shown(45));
             Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
             Assert.Equal(new[] { 1f, 0f }, new[] { "LastScene4", "LastScene5" }.Select(n => Harness.Find(n).GetComponent<SpriteRenderer>().color.a));
             Assert.Equal("ending song", music.clip.name);
@@ -357,7 +355,7 @@ namespace Game.Tests
             Harness.Level(13);
             GameManager.instance.checkPoints.Add("PRKSecondPartStarted");
             Harness.Story(Park);
-            Assert.Equal(new[] { 5 }, Shown(26));
+            Assert.Equal("Over here.", Shown(26));
             Assert.Equal(new Vector3(35, 0, -10), Camera.main.transform.position);
         }
 
