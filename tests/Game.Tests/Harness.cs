@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -67,6 +69,26 @@ namespace Game.Tests
                     scenes.Add(index);
             }
             return scenes;
+        }
+
+        public static Item Item(int id)
+        {
+            return Play.GameData.Items.Items[id];
+        }
+
+        /// <summary>Whether every named checkpoint is saved; a name that is not a checkpoint throws.</summary>
+        public static bool Saved(params string[] checkpoints)
+        {
+            return checkpoints.All(c => GameManager.instance.checkPoints.Contains(Enum.Parse<CheckPoints>(c).ToString()));
+        }
+
+        /// <summary>An inspector event list holding the given calls.</summary>
+        public static UnityEvent On(params UnityAction[] calls)
+        {
+            UnityEvent e = new UnityEvent();
+            foreach (UnityAction call in calls)
+                e.AddListener(call);
+            return e;
         }
 
         public static GameObject Find(string name)

@@ -6,12 +6,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.Harness;
+
 namespace Game.Tests
 {
     public class InventoryFlowTests
     {
-        static Item Item(int id) => Play.GameData.Items.Items[id];
-
         static Inventory Slots => Harness.Find("Inventory").GetComponent<Inventory>();
 
         static Image Sparkle(int slot) => Slots.itemImages[slot].transform.Find("Sparkle").GetComponent<Image>();
@@ -115,7 +115,7 @@ namespace Game.Tests
             foreach (var start in starts)
             {
                 Harness.Level(start.Key);
-                Assert.Equal(start.Value.Select(Item).Concat(new Item[6 - start.Value.Length]), Slots.items);
+                Assert.Equal(start.Value.Select(Harness.Item).Concat(new Item[6 - start.Value.Length]), Slots.items);
                 Assert.Equal(start.Value.Select((id, slot) => (id, slot)), GameManager.instance.inventory.Select(p => (p.Key, p.Value)).OrderBy(p => p.Value));
             }
 

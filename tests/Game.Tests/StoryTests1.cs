@@ -7,6 +7,8 @@ using Play;
 using Xunit;
 using static CheckPoints;
 
+using static Game.Tests.Harness;
+
 namespace Game.Tests
 {
     /// <summary>The stories of chapters 2 to 6 and 10, with the story objects their scripts read.</summary>
@@ -17,14 +19,6 @@ namespace Game.Tests
             GameObject go = new GameObject(name, types);
             go.SetActive(active);
             return go;
-        }
-
-        static UnityEvent On(params UnityAction[] calls)
-        {
-            UnityEvent e = new UnityEvent();
-            foreach (UnityAction call in calls)
-                e.AddListener(call);
-            return e;
         }
 
         static void Events(GameObject go, params UnityAction[] calls)
@@ -100,7 +94,6 @@ namespace Game.Tests
         /// <summary>The saved inventory, "itemID:slot" by slot.</summary>
         static string Items => string.Join(" ", State.inventory.OrderBy(p => p.Value).Select(p => p.Key + ":" + p.Value));
 
-        static bool Saved(CheckPoints checkpoint) => State.checkPoints.Contains(checkpoint.ToString());
 
         /// <summary>Taps the dialogue on to its last line and waits for the window to close.</summary>
         static void ReadDialogue()
@@ -187,7 +180,7 @@ namespace Game.Tests
             GameObject room = Hospital();
             Harness.Send("OpeningCamera", "StartCameraMove");
             Harness.Wait(7.6f);
-            Assert.True(Saved(HSPOpeningDone));
+            Assert.True(Saved("HSPOpeningDone"));
             Assert.True(room.activeSelf);
             Assert.False(Active("OpeningCamera"));
             Assert.Equal((Color)new Color32(128, 120, 120, 255), Camera.main.backgroundColor);
@@ -199,13 +192,13 @@ namespace Game.Tests
             Assert.Equal("We have to keep going.", Line);
             ReadDialogue();
             Assert.Equal("10:0", Items);
-            Assert.True(Saved(HSPYearPickedup));
+            Assert.True(Saved("HSPYearPickedup"));
             Harness.Wait(1);
             Assert.False(Active("Sonogram"));
 
             Harness.Tap("GelTube");
             Assert.Equal("10:0 8:1", Items);
-            Assert.True(Saved(SceneChange));
+            Assert.True(Saved("SceneChange"));
             Harness.Wait(2.1f);
             Assert.Equal("Did you hear that?", Line);
             ReadDialogue();
@@ -302,15 +295,15 @@ namespace Game.Tests
             Babyroom1();
             Harness.Send("DialogueManager", "DisplayDialogue", 0);
             ReadDialogue();
-            Assert.True(Saved(FirstDialogueDone));
+            Assert.True(Saved("FirstDialogueDone"));
             Harness.Tap("Anna");
-            Assert.True(Saved(BBRAnnaIsTapped));
+            Assert.True(Saved("BBRAnnaIsTapped"));
             Assert.Equal("We have to keep going.", Line);
             ReadDialogue();
             Harness.Wait(4);
             Assert.False(Find("DogChew").GetComponent<Rigidbody2D>().isKinematic);
             Harness.Wait(6);
-            Assert.True(Saved(BBRAnnaIsGone));
+            Assert.True(Saved("BBRAnnaIsGone"));
             Assert.Equal("Did you hear that?", Line);
             ReadDialogue();
 
@@ -319,15 +312,15 @@ namespace Game.Tests
             Harness.Tap("Slot2");
             Harness.Tap("Max");
             Assert.Equal("8:0 10:1 1:3", Items);
-            Assert.True(Saved(BBRMaxBirdPickedup));
+            Assert.True(Saved("BBRMaxBirdPickedup"));
             Harness.Wait(0.5f);
             Harness.Tap("Slot0");
             Harness.Tap("Crib");
-            Assert.True(Saved(BBRGelApplied));
+            Assert.True(Saved("BBRGelApplied"));
             Harness.Wait(0.5f);
             Harness.Tap("Slot3");
             Harness.Tap("Crib");
-            Assert.True(Saved(BBRBirdToyFixed));
+            Assert.True(Saved("BBRBirdToyFixed"));
             Assert.True(Anim("Kyle", "faceWall"));
             Assert.True(Anim("Portal", "activate"));
             Harness.Wait(1);
@@ -335,7 +328,7 @@ namespace Game.Tests
             ReadDialogue();
             Harness.Tap("Slot1");
             Harness.Tap("Wall2017");
-            Assert.True(Saved(BBRYearChanged));
+            Assert.True(Saved("BBRYearChanged"));
             Assert.Equal("", Items);
             Harness.Wait(1);
             Assert.Equal("Let's go.", Line);
@@ -353,7 +346,7 @@ namespace Game.Tests
             Babyroom1();
             Engine.Step();
             Harness.Tap("Anna");
-            Assert.False(Saved(BBRAnnaIsTapped));
+            Assert.False(Saved("BBRAnnaIsTapped"));
             Harness.Tap("Crib");
             Assert.Equal("It is quiet here.", Line);
             ReadDialogue();
@@ -556,20 +549,20 @@ namespace Game.Tests
             Harness.Tap("Slot0");
             Harness.Tap("MatchSpot");
             Assert.Equal("13:1 5:2 17:3", Items);
-            Assert.True(Saved(FSTMatchBoxPickedup));
+            Assert.True(Saved("FSTMatchBoxPickedup"));
             Assert.True(Anim("Deer", "deerRun"));
             Assert.True(Active("Deer1"));
             Assert.Equal("Did you hear that?", Line);
             ReadDialogue();
             Harness.Wait(7.8f);
-            Assert.True(Saved(FSTGrenadeDropped));
+            Assert.True(Saved("FSTGrenadeDropped"));
             Harness.Tap("Grenade");
             Assert.Equal("6:0 13:1 5:2 17:3", Items);
             Assert.Equal("We have to keep going.", Line);
             ReadDialogue();
             Harness.Tap("Slot0");
             Harness.Tap("Rocks");
-            Assert.True(Saved(FSTRockExploded));
+            Assert.True(Saved("FSTRockExploded"));
             Assert.False(Active("Rock0"));
             Harness.Wait(0.8f);
             Assert.False(Find("MetalBar").GetComponent<Rigidbody2D>().isKinematic);
@@ -593,7 +586,7 @@ namespace Game.Tests
             Harness.Tap("MatchSpot");
             Harness.Tap("Rocks");
             Assert.Equal("13:0", Items);
-            Assert.False(Saved(FSTMatchBoxPickedup));
+            Assert.False(Saved("FSTMatchBoxPickedup"));
             Assert.True(Active("Rock0"));
 
             Harness.Send("Rocks", "RockHasExploded");

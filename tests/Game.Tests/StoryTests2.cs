@@ -7,24 +7,17 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.Harness;
+
 namespace Game.Tests
 {
     /// <summary>Chapters 7 to 9, with their story objects, driven as the player and the clips would.</summary>
     public class StoryTests2
     {
-        static bool Saved(params string[] checkpoints) => checkpoints.All(GameManager.instance.checkPoints.Contains);
         static bool Holds(int item) => GameManager.instance.inventory.ContainsKey(item);
         static string Said => Harness.Find("DialogueText").GetComponent<Text>().text;
         static T The<T>(string name) => Harness.Find(name).GetComponent<T>();
-        static Item Item(int id) => Play.GameData.Items.Items[id];
         static ParticleSystem Fx() => Parts(1)[0].GetComponent<ParticleSystem>();
-
-        static UnityEvent On(UnityAction call)
-        {
-            UnityEvent e = new UnityEvent();
-            e.AddListener(call);
-            return e;
-        }
 
         static GameObject[] Parts(int count, bool active = true)
         {

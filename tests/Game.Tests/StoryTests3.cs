@@ -5,6 +5,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
+using static Game.Tests.Harness;
+
 namespace Game.Tests
 {
     public class StoryTests3
@@ -112,11 +114,6 @@ namespace Game.Tests
                 Engine.Step();
             }
             return shown.Trim();
-        }
-
-        static bool Saved(params string[] checkpoints)
-        {
-            return checkpoints.All(c => GameManager.instance.checkPoints.Contains(System.Enum.Parse<CheckPoints>(c).ToString()));
         }
 
         // J31: the radio, tank 3 and the mortar, Gournami's and Jikyle's final acts, the aircraft, then chapter 12.
