@@ -1,5 +1,6 @@
 // Stand-in for Unity Ads (not the service): there is no ad service here, so no ad is ready and
-// Show reports Failed, unless a test's own call sets an ad ready and the result it gives.
+// Show reports Failed, unless a test's own call sets an ad ready and the result it gives. As a real
+// ad plays first, the result is reported on the next frame, not before Show returns.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -15,6 +16,7 @@ namespace UnityEngine.Advertisements
     {
         static bool ready;
         static ShowResult result = ShowResult.Failed;
+        static Action pending;
 
         public static bool IsReady(string placementId)
         {
@@ -23,7 +25,16 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            options?.resultCallback?.Invoke(ready ? result : ShowResult.Failed);
+            ShowResult shown = ready ? result : ShowResult.Failed;
+            pending += () => options?.resultCallback?.Invoke(shown);
+        }
+
+        /// <summary>Run by the engine each frame: reports the results of the ads shown before it.</summary>
+        internal static void Deliver()
+        {
+            Action results = pending;
+            pending = null;
+            results?.Invoke();
         }
 
         /// <summary>For a test only: makes an ad ready, ending with the given result.</summary>
@@ -37,6 +48,7 @@ namespace UnityEngine.Advertisements
         {
             ready = false;
             result = ShowResult.Failed;
+            pending = null;
         }
     }
 }

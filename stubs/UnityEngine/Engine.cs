@@ -119,6 +119,7 @@ namespace UnityEngine
                 Time.deltaTime = delta;
             }
 
+            Advertisements.Advertisement.Deliver();
             Broadcast("Update");
             RunCoroutines();
             RunInvokes();
@@ -397,17 +398,19 @@ namespace UnityEngine
         static void RunCoroutines()
         {
             foreach (Coroutine c in coroutines.ToList())
-                if (!c.done && c.lastFrame != Frame && coroutines.Contains(c) && Ready(c.wait))
+                if (!c.done && c.lastFrame != Frame && coroutines.Contains(c) && Ready(c))
                     Advance(c);
         }
 
-        static bool Ready(object wait)
+        /// <summary>Each yield waits its own time: the end is kept on the coroutine, not on the
+        /// WaitForSeconds, which a script may yield again from several coroutines.</summary>
+        static bool Ready(Coroutine c)
         {
-            switch (wait)
+            switch (c.wait)
             {
-                case WaitForSeconds w: return Time.time >= w.until - 1e-4f;
-                case WaitForSecondsRealtime w: return Time.realtimeSinceStartup >= w.until - 1e-4f;
-                case Coroutine c: return c.done;
+                case WaitForSeconds _: return Time.time >= c.until - 1e-4f;
+                case WaitForSecondsRealtime _: return Time.realtimeSinceStartup >= c.until - 1e-4f;
+                case Coroutine other: return other.done;
                 default: return true;
             }
         }
@@ -430,9 +433,9 @@ namespace UnityEngine
                     continue;
                 }
                 if (current is WaitForSeconds w)
-                    w.until = Time.time + w.seconds;
+                    c.until = Time.time + w.seconds;
                 if (current is WaitForSecondsRealtime r)
-                    r.until = Time.realtimeSinceStartup + r.seconds;
+                    c.until = Time.realtimeSinceStartup + r.seconds;
                 c.wait = current;
                 return;
             }
@@ -525,6 +528,7 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal string name;
         internal object wait;
+        internal float until;
         internal bool done;
         internal int lastFrame;
     }

@@ -44,7 +44,6 @@ namespace UnityEngine
     public class WaitForSeconds
     {
         internal readonly float seconds;
-        internal float until;
 
         public WaitForSeconds(float seconds)
         {
@@ -55,7 +54,6 @@ namespace UnityEngine
     public class WaitForSecondsRealtime
     {
         internal readonly float seconds;
-        internal float until;
 
         public WaitForSecondsRealtime(float seconds)
         {

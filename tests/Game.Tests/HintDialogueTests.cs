@@ -68,6 +68,7 @@ namespace Game.Tests
             Assert.True(Anim("PanelHint").GetBool("fadeIn"));
             Harness.Wait(0.5f);
             Assert.True(Harness.Tap("WatchAdButton"));
+            Assert.False(Anim("PanelHint").GetBool("prepareForHint"));
             Assert.Equal(3f, cam.position.x);
             Assert.True(Harness.Tap("HintClose"));
             Harness.Wait(1);

@@ -459,8 +459,13 @@ namespace Game.Tests
             Engine.SendMessage(Harness.Find("TheTank"), "OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
             Engine.SendMessage(Harness.Find("Boundary"), "OnTriggerEnter2D", shell.GetComponent<Collider2D>());
             Assert.True(ObjectPooler.oPooler.pooledSparks[0].activeSelf && bullet.activeSelf && !shell.activeSelf);
-            Harness.Wait(0.5f);
-            Assert.False(ObjectPooler.oPooler.pooledSparks[0].activeSelf || bullet.activeSelf);
+            // Two sparks 0.3 s apart share the cached wait, yet each ends 0.5 s after its own hit.
+            Harness.Wait(0.3f);
+            Engine.SendMessage(Harness.Find("TheTank"), "OnTriggerEnter2D", bullet.GetComponent<Collider2D>());
+            Harness.Wait(0.2f);
+            Assert.True(!ObjectPooler.oPooler.pooledSparks[0].activeSelf && ObjectPooler.oPooler.pooledSparks[1].activeSelf && !bullet.activeSelf);
+            Harness.Wait(0.3f);
+            Assert.False(ObjectPooler.oPooler.pooledSparks[1].activeSelf);
 
             Give(2, "Sandbags");
             Assert.True(Harness.Tap("Sandbags") && Harness.Tap("Shovel"));
