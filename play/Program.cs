@@ -10,7 +10,8 @@ namespace Play
 {
     /// <summary>
     /// The start: Unity's own part, the host's. It builds scene 0, runs the frames and takes typed
-    /// commands, one a line: tap NAME, wait SECONDS, send NAME MESSAGE [ARG], slide NAME VALUE, show, quit.
+    /// commands, one a line: tap NAME, press NAME, release NAME, wait SECONDS, send NAME MESSAGE [ARG],
+    /// slide NAME VALUE, net off|on, show, quit.
     /// </summary>
     public static class Program
     {
@@ -22,6 +23,7 @@ namespace Play
                     save = args[i + 1];
 
             Start(save);
+            Engine.Step();
             Console.WriteLine("scene " + SceneManager.GetActiveScene().buildIndex + " (" + SceneManager.GetActiveScene().name + ")");
 
             string line;
@@ -62,6 +64,16 @@ namespace Play
                     Console.WriteLine(Tap(words[1]) ? "tapped " + words[1] : "nothing to tap: " + words[1]);
                     Engine.Step();
                     return true;
+                case "press":
+                case "release":
+                    bool held = words[0] == "press";
+                    Console.WriteLine(Hold(words[1], held) ? (held ? "pressed " : "released ") + words[1] : "nothing to " + words[0] + ": " + words[1]);
+                    Engine.Step();
+                    return true;
+                case "net":
+                    Application.internetReachability = words[1] == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+                    Console.WriteLine("network " + Application.internetReachability);
+                    return true;
                 case "wait":
                     Engine.Run(float.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture));
                     Console.WriteLine("waited " + words[1] + " s, scene " + SceneManager.GetActiveScene().buildIndex);
@@ -86,27 +98,19 @@ namespace Play
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("commands: tap NAME | wait SECONDS | send NAME MESSAGE [ARG] | slide NAME VALUE | show | quit");
+                    Console.WriteLine("commands: tap NAME | press NAME | release NAME | wait SECONDS | send NAME MESSAGE [ARG] | slide NAME VALUE | net off|on | show | quit");
                     return true;
             }
         }
 
         /// <summary>
-        /// A touch on an object: like a real one it reaches only an active object whose Graphic, if
-        /// it has one, takes raycasts, and whose colliders, if it has any, are not all disabled. It
-        /// runs the Button's onClick, or else the EventTrigger's pointer down, up and click calls,
-        /// and it presses the mouse for the next frame.
+        /// A touch on an object: it runs the Button's onClick, or else the EventTrigger's pointer
+        /// down, up and click calls, and it presses the mouse for the next frame.
         /// </summary>
         public static bool Tap(string name)
         {
             GameObject go = Engine.Find(name);
-            if (go == null || !go.activeInHierarchy)
-                return false;
-            Graphic graphic = go.GetComponent<Graphic>();
-            if (graphic != null && (!graphic.raycastTarget || !graphic.enabled))
-                return false;
-            Collider2D[] colliders = go.GetComponents<Collider2D>();
-            if (colliders.Length > 0 && !colliders.Any(c => c.enabled))
+            if (!Reachable(go))
                 return false;
             Input.Press(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
             Button button = go.GetComponent<Button>();
@@ -115,12 +119,50 @@ namespace Play
                 button.onClick.Invoke();
                 return true;
             }
+            return Trigger(go, EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick);
+        }
+
+        /// <summary>A finger held on an object (its EventTrigger's pointer down, and the mouse
+        /// pressed), or lifted from it (pointer up and click).</summary>
+        public static bool Hold(string name, bool down)
+        {
+            GameObject go = Engine.Find(name);
+            if (!Reachable(go))
+                return false;
+            if (down)
+                Input.Press(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
+            return down ? Trigger(go, EventTriggerType.PointerDown) : Trigger(go, EventTriggerType.PointerUp, EventTriggerType.PointerClick);
+        }
+
+        static bool Trigger(GameObject go, params EventTriggerType[] types)
+        {
             EventTrigger trigger = go.GetComponent<EventTrigger>();
             if (trigger == null || !trigger.enabled)
                 return false;
-            foreach (EventTriggerType type in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp, EventTriggerType.PointerClick })
+            foreach (EventTriggerType type in types)
                 foreach (EventTrigger.Entry entry in trigger.triggers.Where(e => e.eventID == type).ToList())
                     entry.callback.Invoke();
+            return true;
+        }
+
+        /// <summary>
+        /// Like a real touch, a tap reaches only what the screen shows: an active object whose
+        /// Graphic, if it has one, takes raycasts, whose colliders, if it has any, are not all
+        /// disabled, that is under no closed panel and under no Animator fading it out.
+        /// </summary>
+        static bool Reachable(GameObject go)
+        {
+            if (go == null || !go.activeInHierarchy || !Shown(go.transform))
+                return false;
+            Graphic graphic = go.GetComponent<Graphic>();
+            if (graphic != null && (!graphic.raycastTarget || !graphic.enabled))
+                return false;
+            Collider2D[] colliders = go.GetComponents<Collider2D>();
+            if (colliders.Length > 0 && !colliders.Any(c => c.enabled))
+                return false;
+            for (Transform t = go.transform; t != null; t = t.parent)
+                if (t.GetComponent<Animator>() != null && t.GetComponent<Animator>().GetBool("fadeOut"))
+                    return false;
             return true;
         }
 
@@ -160,6 +202,7 @@ namespace Play
                 if (text != null && text.enabled && !string.IsNullOrEmpty(text.text) && text.canvasRenderer.GetAlpha() > 0 && Shown(go.transform))
                     Console.WriteLine("text " + go.name + ": " + text.text.Replace("\n", " / ") + (text.color.Equals(Color.white) ? "" : ", colour " + text.color));
             }
+            Console.WriteLine("tappable: " + string.Join(", ", Engine.Objects.Where(o => (o.GetComponent<Button>()?.enabled == true || o.GetComponent<EventTrigger>()?.enabled == true) && Reachable(o)).Select(o => o.name)));
         }
 
         /// <summary>A panel shows while its animator holds one of its open flags.</summary>

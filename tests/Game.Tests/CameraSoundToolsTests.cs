@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -9,13 +8,6 @@ namespace Game.Tests
 {
     public class CameraSoundToolsTests
     {
-        /// <summary>Holds (PointerDown) or lets go of (PointerUp) an EventTrigger button.</summary>
-        static void Touch(string name, EventTriggerType type)
-        {
-            foreach (EventTrigger.Entry entry in Harness.Find(name).GetComponent<EventTrigger>().triggers.Where(e => e.eventID == type))
-                entry.callback.Invoke();
-        }
-
         static AudioClip[] Clips(params string[] names)
         {
             return names.Select(n => new AudioClip { name = n }).ToArray();
@@ -48,7 +40,7 @@ namespace Game.Tests
             Transform cam = Camera.main.transform;
             Camera.main.GetComponent<Cam_Follow>().minPos = new Vector3(-5, 0, 0);
 
-            Touch("LeftButton", EventTriggerType.PointerDown);
+            Assert.True(Play.Program.Hold("LeftButton", true));
             Harness.Wait(1);
             Assert.True(anim.GetBool("walk"));
             Assert.True(player.transform.localScale.x < 0);
@@ -58,13 +50,13 @@ namespace Game.Tests
             Assert.InRange(player.transform.position.x, -8.1f, -8f);
             Assert.Equal(-5f, cam.position.x);
 
-            Touch("LeftButton", EventTriggerType.PointerUp);
+            Assert.True(Play.Program.Hold("LeftButton", false));
             Harness.Wait(0.5f);
             Assert.False(anim.GetBool("walk"));
             Assert.InRange(player.transform.position.x, -8.1f, -8f);
 
-            Touch("RightButton", EventTriggerType.PointerDown);
-            Touch("LeftButton", EventTriggerType.PointerUp);
+            Assert.True(Play.Program.Hold("RightButton", true));
+            Assert.True(Play.Program.Hold("LeftButton", false));
             Harness.Wait(1);
             Assert.True(player.transform.localScale.x > 0);
             Assert.InRange(player.transform.position.x, -4.7f, -4.4f);

@@ -85,6 +85,8 @@ namespace Game.Tests
             Harness.Send("LevelManager", "SaveCheckPoint", CheckPoints.HSPYearPickedup);
             Assert.True(Anim("HintButton").GetBool("fadeOut"));
             Assert.True(GameManager.instance.hintInactive);
+            Assert.False(Harness.Tap("HintButton") || Harness.Tap("HintClose"));
+            Assert.Equal(1f, Time.timeScale);
         }
 
         // J11: a dialogue shows its lines with speaker name and face, a tap advances, the last line

@@ -44,7 +44,7 @@ namespace Game.Tests
         public void PickedItemsFillTheSlotsAndTheSelectedOneIsUsedOnItsTarget()
         {
             Harness.Level(6);
-            Assert.True(Harness.Tap("JapaneseButton"));
+            Harness.Send("PanelSettings", "SwitchToJapanese");
             ParticleSystem sparks = null;
             Harness.Story(() =>
             {

@@ -419,7 +419,7 @@ namespace Game.Tests
             Harness.Wait(4.5f);
             Hit("Brigade1", "Mortar1");
             Assert.True(The<Brigade1Control>("Brigade1").soldierOnTank2.GetComponent<Animator>().GetBool("collapseOnTank2"));
-
+            Harness.Wait(3);
             Give(2, "Sandbags");
             Assert.True(Harness.Tap("Sandbags") && Harness.Tap("Shovel"));
             Assert.True(Saved("BFDSandBagsLoose", "BFDSandBagsPickedup") && Holds(16) && Holds(15) && !Holds(11));
@@ -466,6 +466,9 @@ namespace Game.Tests
             Assert.True(!ObjectPooler.oPooler.pooledSparks[0].activeSelf && ObjectPooler.oPooler.pooledSparks[1].activeSelf && !bullet.activeSelf);
             Harness.Wait(0.3f);
             Assert.False(ObjectPooler.oPooler.pooledSparks[1].activeSelf);
+            Harness.Wait(1);
+            Assert.True(Harness.Tap("DialogueBg") && Harness.Tap("DialogueBg"));
+            Harness.Wait(4.5f);
 
             Give(2, "Sandbags");
             Assert.True(Harness.Tap("Sandbags") && Harness.Tap("Shovel"));

@@ -289,7 +289,7 @@ namespace Game.Tests
             Harness.Level(12);
             Harness.Story(Reconcile);
             Use(0, "Gournaomi", "GiveCigar");
-            Assert.Equal("Not that.", Shown(1));
+            Assert.Equal("Not that.", Shown(5));
             Assert.Equal(2, GameManager.instance.inventory.Count);
             Use(1, "Gournaomi", "GiveCigar");
             Use(-1, "Gournaomi", "GiveCigar");
