@@ -22,7 +22,7 @@ namespace Play
                 if (args[i] == "--save")
                     save = args[i + 1];
 
-            Start(save);
+            Start(save, args.Contains("--debug"));
             Engine.Step();
             Console.WriteLine("scene " + SceneManager.GetActiveScene().buildIndex + " (" + SceneManager.GetActiveScene().name + ")");
 
@@ -46,10 +46,12 @@ namespace Play
             return 0;
         }
 
-        /// <summary>Sets up a fresh engine with the given save folder and loads build index 0.</summary>
-        public static void Start(string saveFolder)
+        /// <summary>Sets up a fresh engine with the given save folder and loads build index 0; with
+        /// developerTools the scenes hold the developer tools, as in a development build.</summary>
+        public static void Start(string saveFolder, bool developerTools = false)
         {
             Engine.Reset();
+            SceneBuilder.DeveloperTools = developerTools;
             Directory.CreateDirectory(saveFolder);
             Application.persistentDataPath = saveFolder;
             Engine.SceneBuilder = SceneBuilder.Build;

@@ -56,6 +56,9 @@ namespace Play
             null, null,
         };
 
+        /// <summary>Whether the developer tools are built too, as in a development build (play's --debug).</summary>
+        public static bool DeveloperTools;
+
         public static string Build(int index)
         {
             switch (index)
@@ -65,6 +68,10 @@ namespace Play
                 case 15: Loading(); break;
                 default: Level(index); break;
             }
+            if (DeveloperTools && index == 0)
+                DebugCanvas();
+            else if (DeveloperTools && index > 1 && index < 15)
+                LevelTools(index);
             return SceneNames[index];
         }
 
@@ -385,6 +392,52 @@ namespace Play
             Press(left.gameObject, left.MoveLeft, left.StopMovingLeft);
             MoveButtonControl right = Graphic<Image>("RightButton", controller.transform).gameObject.AddComponent<MoveButtonControl>();
             Press(right.gameObject, right.MoveRight, right.StopMovingRight);
+        }
+        #endregion
+
+        #region The developer tools
+        /// <summary>The debug canvas, kept across scene loads: the state overlay and its clear buttons,
+        /// the FPS counter, the screenshot button and the dropdown, whose container shows the slot info.</summary>
+        static void DebugCanvas()
+        {
+            Transform canvas = Obj("DebugCanvas").AddComponent<DebugCanvas>().transform;
+            DebugDropDown dropDown = Label("DropDown", canvas).AddComponent<DebugDropDown>();
+            dropDown.container = Obj("Container", canvas);
+            Wire(dropDown.gameObject, dropDown.OpenCloseContainer);
+            DebugDisplay display = Obj("DebugDisplay", canvas).AddComponent<DebugDisplay>();
+            display.text0 = Graphic<Text>("SystemInfoText", canvas);
+            display.text1 = Graphic<Text>("VolumeText", canvas);
+            display.text2 = Graphic<Text>("SlotsText", dropDown.container.transform);
+            display.text3 = Graphic<Text>("CheckPointsText", canvas);
+            display.text4 = Graphic<Text>("HintIDText", canvas);
+            display.text5 = Graphic<Text>("HintWatchedText", canvas);
+            Wire(Label("ClearSystemInfo", canvas), display.ClearSystemInfo);
+            Wire(Label("ClearSlots", canvas), display.ClearSlots);
+            Wire(Label("ClearProgress", canvas), display.ClearProgress);
+            Text fps = Graphic<Text>("FPS", canvas);
+            fps.gameObject.AddComponent<FPSDisplay>().show = fps;
+            ScreenshotTaker screenshot = Label("Screenshot", canvas).AddComponent<ScreenshotTaker>();
+            Wire(screenshot.gameObject, screenshot.TakeScreenShot);
+        }
+
+        /// <summary>A level's developer buttons: the dialogue stepper, where the level has dialogues,
+        /// and add and remove buttons for the first two items.</summary>
+        static void LevelTools(int index)
+        {
+            Transform tools = Obj("DebugTools").transform;
+            if (index < 14)
+            {
+                GameObject tester = Label("DialogueTester", tools);
+                tester.AddComponent<SmartUtilities>().dialogue = true;
+                Wire(tester, tester.AddComponent<DialogueTester>().ShowDialogue);
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                DebugAddItem item = Label("AddItem" + i, tools).AddComponent<DebugAddItem>();
+                item.itemToAdd = GameData.Items.Items[i];
+                Wire(item.gameObject, item.AddItem);
+                Wire(Label("RemoveItem" + i, tools), item.RemoveItem);
+            }
         }
         #endregion
 

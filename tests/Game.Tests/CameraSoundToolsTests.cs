@@ -22,13 +22,6 @@ namespace Game.Tests
             return script;
         }
 
-        static T Child<T>(string name, Transform parent) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent;
-            return go.AddComponent<T>();
-        }
-
         // J15: holding a move button walks the player within its limits, the camera follows within
         // its own, letting go stops, and the pause panel sets a walking player idle.
         [Fact]
@@ -332,78 +325,55 @@ namespace Game.Tests
             Assert.True(anim.GetBool("play"));
         }
 
-        // J22: the developer canvas: state overlay and its clear buttons, add/remove item, dialogue
-        // stepper, FPS, screenshot and dropdown, and the canvas kept across a scene load.
+        // J22: the developer tools of a development build: state overlay and its clear buttons,
+        // add/remove item, dialogue stepper, FPS, screenshot and dropdown, and the canvas kept
+        // from scene 0 across the scene loads.
         [Fact]
         public void TheDeveloperToolsShowAndChangeTheStateAndStayAcrossScenes()
         {
-            Harness.Level(4);
-            DebugDisplay display = null;
-            Text fps = null;
-            GameObject container = null;
-            Harness.Story(() =>
-            {
-                Transform canvas = new GameObject("DebugCanvas").AddComponent<DebugCanvas>().transform;
-                display = Child<DebugDisplay>("DebugDisplay", canvas);
-                display.text0 = Child<Text>("Text0", canvas);
-                display.text1 = Child<Text>("Text1", canvas);
-                display.text2 = Child<Text>("Text2", canvas);
-                display.text3 = Child<Text>("Text3", canvas);
-                display.text4 = Child<Text>("Text4", canvas);
-                DebugAddItem add = Child<DebugAddItem>("AddItem", canvas);
-                add.itemToAdd = Play.GameData.Items.Items[0];
-                Child<Text>("Label", add.transform);
-                Child<SmartUtilities>("DialogueTester", canvas).dialogue = true;
-                Harness.Find("DialogueTester").AddComponent<DialogueTester>();
-                (fps = Child<Text>("FPS", canvas)).gameObject.AddComponent<FPSDisplay>().show = fps;
-                Child<ScreenshotTaker>("Screenshot", canvas);
-                container = Child<DebugDropDown>("DropDown", canvas).container = new GameObject("Container");
-            });
+            Harness.Level(4, developerTools: true);
+            string Shown(string name) => Harness.Find(name).GetComponent<Text>().text;
+            DebugDisplay display = Harness.Find("DebugDisplay").GetComponent<DebugDisplay>();
             Harness.Wait(0.6f);
-            Assert.Equal("sceneIndex is 4\nlanguage is 0\n", display.text0.text);
-            Assert.Equal("bgmVol is 1\nsfxVol is 1\n", display.text1.text);
-            Assert.Equal("8 is 0\n10 is 1\n", display.text2.text);
-            Assert.Equal("SceneStarted\n", display.text3.text);
-            Assert.Equal("Hint ID is 0", display.text4.text);
-            Assert.Equal("50fps", fps.text);
+            Assert.Equal("sceneIndex is 4\nlanguage is 0\n", Shown("SystemInfoText"));
+            Assert.Equal("bgmVol is 1\nsfxVol is 1\n", Shown("VolumeText"));
+            Assert.Equal("SceneStarted\n", Shown("CheckPointsText"));
+            Assert.Equal("Hint ID is 0", Shown("HintIDText"));
+            Assert.Equal("50fps", Shown("FPS"));
 
-            Assert.Equal("Acorns", Harness.Find("Label").GetComponent<Text>().text);
-            Harness.Send("AddItem", "AddItem");
-            Assert.Equal("Acorns", Harness.Find("Slot2").transform.Find("ItemName").GetComponent<Text>().text);
+            Assert.False(Harness.Find("Container").activeSelf);
+            Assert.True(Harness.Tap("DropDown"));
+            Assert.Equal("8 is 0\n10 is 1\n", Shown("SlotsText"));
+            Assert.Equal("Acorns", Shown("AddItem0"));
+            Assert.True(Harness.Tap("AddItem0") && Harness.Tap("AddItem1"));
+            Assert.Equal("Bird Toy", Shown("Slot3/ItemName"));
             Harness.Wait(0.1f);
-            Assert.EndsWith("0 is 2\n", display.text2.text);
-            Harness.Send("AddItem", "RemoveItem");
+            Assert.EndsWith("0 is 2\n1 is 3\n", Shown("SlotsText"));
+            Assert.True(Harness.Tap("RemoveItem0"));
             Assert.False(GameManager.instance.inventory.ContainsKey(0));
+            Assert.True(Harness.Tap("DropDown"));
+            Assert.False(Harness.Find("Container").activeSelf);
 
-            Harness.Send("DialogueTester", "ShowDialogue");
-            Assert.Equal("Where am I?", Harness.Find("DialogueText").GetComponent<Text>().text);
-            Harness.Send("DialogueTester", "ShowDialogue");
-            Assert.Equal("We have to keep going.", Harness.Find("DialogueText").GetComponent<Text>().text);
-
-            Harness.Send("Screenshot", "TakeScreenShot");
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "Screenshot_Babyroom01.png")));
-            Assert.False(container.activeSelf);
-            Harness.Send("DropDown", "OpenCloseContainer");
-            Assert.True(container.activeSelf);
-            Harness.Send("DropDown", "OpenCloseContainer");
-            Assert.False(container.activeSelf);
+            Assert.True(Harness.Tap("DialogueTester"));
+            Assert.Equal("Where am I?", Shown("DialogueText"));
+            Assert.True(Harness.Tap("DialogueTester"));
+            Assert.Equal("We have to keep going.", Shown("DialogueText"));
+            Assert.True(Harness.Tap("Screenshot"));
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(Application.persistentDataPath, "Screenshot_Preload.png")));
 
             SceneManager.LoadScene(1);
             Engine.Step();
             Harness.Story(() => new GameObject("DebugCanvas").AddComponent<DebugCanvas>());
             Engine.Step();
-            Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
-            Assert.Single(Engine.Objects.Where(o => o.name == "DebugCanvas"));
+            Assert.Single(Engine.Objects, o => o.name == "DebugCanvas");
             Assert.Same(display, Harness.Find("DebugDisplay").GetComponent<DebugDisplay>());
-            Harness.Send("DebugDisplay", "ClearSlots");
-            Harness.Send("DebugDisplay", "ClearProgress");
-            Harness.Send("DebugDisplay", "ClearSystemInfo");
+            Assert.True(Harness.Tap("ClearSlots") && Harness.Tap("ClearProgress") && Harness.Tap("ClearSystemInfo"));
             GameManager.instance.Load();
             Assert.Empty(GameManager.instance.inventory);
             Assert.Empty(GameManager.instance.checkPoints);
             Assert.Empty(GameManager.instance.systemInfo);
             Harness.Wait(0.1f);
-            Assert.Equal("", display.text0.text);
+            Assert.Equal("", Shown("SystemInfoText"));
         }
     }
 }

@@ -24,18 +24,19 @@ namespace Game.Tests
             return folder;
         }
 
-        /// <summary>Starts the game at build index 0 as the player does.</summary>
-        public static void Boot()
+        /// <summary>Starts the game at build index 0 as the player does; with developerTools, as a
+        /// development build (play's --debug).</summary>
+        public static void Boot(bool developerTools = false)
         {
-            Play.Program.Start(Fresh());
+            Play.Program.Start(Fresh(), developerTools);
             Engine.Step();
         }
 
         /// <summary>Starts the game and goes through the loading scene to a level, as the chapter
         /// select does, with that chapter's starting items.</summary>
-        public static void Level(int index)
+        public static void Level(int index, bool developerTools = false)
         {
-            Boot();
+            Boot(developerTools);
             GameManager.instance.sceneToOpen = index;
             GameManager.instance.ResetInventory = true;
             AudioPlayer.instance.ResetAllAudio();
