@@ -15,11 +15,11 @@ public class AcornsControl : MonoBehaviour
     }
 
     /// <summary>
-    /// The helper is told on every Player entry. The flag then allows the pickup.
+    /// The helper is told on the first Player entry. The flag then allows the pickup.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player" && !timeToFlyAway)
         {
             helperS.TimeToFlyAway();
             timeToFlyAway = true;

@@ -156,6 +156,7 @@ public class AudioPlayer : MonoBehaviour
     {
         increaseVol1 = false;
         decreaseVol1 = true;
+        StopCoroutine("SFXVolumeToCurrent");
         sfxSource1.volume = 0;
         sfxSource2.volume = 0;
         sfxSource3.volume = 0;
@@ -196,10 +197,12 @@ public class AudioPlayer : MonoBehaviour
     {
         if (sfxLoopSource1.volume < GameManager.instance.volume["sfxVol"])
         {
-            // Clearing decreaseVol1 makes a running SFXVolumeToZero or ResetAudio exit at its next
-            // check, so a fade-out and a fade-in never fight over the volume.
+            // A running SFXVolumeToZero is stopped, and clearing decreaseVol1 makes a running
+            // ResetAudio exit at its next check, so a fade-out and a fade-in never fight over the
+            // volume.
             decreaseVol1 = false;
             increaseVol1 = true;
+            StopCoroutine("SFXVolumeToZero");
             sfxSource1.volume = GameManager.instance.volume["sfxVol"];
             sfxSource2.volume = GameManager.instance.volume["sfxVol"];
             sfxSource3.volume = GameManager.instance.volume["sfxVol"];
@@ -241,6 +244,7 @@ public class AudioPlayer : MonoBehaviour
     {
         increaseVol2 = false;
         decreaseVol2 = true;
+        StopCoroutine("SoundTrackVolumeToCurrent");
         StartCoroutine("SoundTrackVolumeToZero");
     }
 
@@ -264,9 +268,10 @@ public class AudioPlayer : MonoBehaviour
 
     public void BGMVolumeToCurrentLevel()
     {
-        // Clearing decreaseVol2 makes a running fade-out exit before this one raises the volume.
+        // A running fade-out is stopped before this one raises the volume.
         decreaseVol2 = false;
         increaseVol2 = true;
+        StopCoroutine("SoundTrackVolumeToZero");
         StartCoroutine("SoundTrackVolumeToCurrent");
     }
 

@@ -27,9 +27,14 @@ public class Cam_ShakeFlash : MonoBehaviour
     public void StartShake()
     {
         // The shake is centred on this position and returns to it afterwards, so any camera
-        // movement during the shake is overwritten.
-        originalPos = transform.position;
+        // movement during the shake is overwritten. A shake started during another keeps its
+        // centre and lasts a full second from now.
+        if (!shake)
+        {
+            originalPos = transform.position;
+        }
         shake = true;
+        StopCoroutine("StopShake");
         StartCoroutine("StopShake");
         StartCoroutine("Shake");
     }

@@ -18,6 +18,7 @@ public class Cam_Zoom : MonoBehaviour
 
     private bool focus;
     private bool unfocus;
+    private bool waitingToZoom;
 
     private float lerpTime;
     private float currentLerpTime;
@@ -58,6 +59,7 @@ public class Cam_Zoom : MonoBehaviour
         canvasS.CamZoomOn();
         targetIndex = target;
         originalPos = transform.position;
+        waitingToZoom = true;
         // Zooming waits until the scene-opening zoom ends, so the two never drive orthographicSize
         // together.
         StartCoroutine("WaitForZoom");
@@ -76,11 +78,20 @@ public class Cam_Zoom : MonoBehaviour
         // Following and parallax are switched off so they can't move the camera during the lerp.
         PrepareForZoom();
         currentLerpTime = 0.0f;
+        waitingToZoom = false;
         focus = true;
     }
 
     public void EndFocus()
     {
+        // A zoom still waiting to begin is called off. The camera has not moved, so it ends here.
+        if (waitingToZoom)
+        {
+            StopCoroutine("WaitForZoom");
+            waitingToZoom = false;
+            EndZoom();
+            return;
+        }
         // The timer is reset so the return always takes the full 1.5 seconds.
         currentLerpTime = 0.0f;
         unfocus = true;

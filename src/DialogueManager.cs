@@ -183,16 +183,18 @@ public class DialogueManager : DialogueManager_Base
     // 체크포인트 저장 함수
     System.Collections.IEnumerator SaveCheckPoint()
     {
+        // The unit's checkpoint is read before the wait, as another dialogue may start meanwhile.
+        CheckPoints checkpoint = dList.dialogueUnits[dialogueListID].checkpointToSave;
         // The real-time wait ignores Time.timeScale. The 4 s matches the time CloseDialogue waits
         // before the window fades.
         WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(4.0f);
         yield return realWaitTime;
 
         // 스택에 등록되지 않은 체크포인트라면
-        if (!GameManager.instance.checkPoints.Contains(dList.dialogueUnits[dialogueListID].checkpointToSave.ToString()))
+        if (!GameManager.instance.checkPoints.Contains(checkpoint.ToString()))
         {
             // 현재 체크포인트를 저장
-            GameManager.instance.checkPoints.Add(dList.dialogueUnits[dialogueListID].checkpointToSave.ToString());
+            GameManager.instance.checkPoints.Add(checkpoint.ToString());
             // Checkpoints are stored as text. The Contains check keeps each one in the list only
             // once, and Save and UpdateHint run only for a new one.
             GameManager.instance.Save();

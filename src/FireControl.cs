@@ -154,6 +154,7 @@ public class FireControl : MonoBehaviour
     {
         GetComponent<Collider2D>().enabled = false;
         pFire.Play();
+        rainHasStarted = true;
 
         InitiateRain();
     }

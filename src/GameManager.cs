@@ -217,8 +217,17 @@ public class GameManager : MonoBehaviour
 
             // 바이너리 파일 읽기
             BinaryReader reader = new BinaryReader(file);
-            GameData gData = GameData.Read(reader);
-            file.Close();
+            GameData gData;
+            try
+            {
+                gData = GameData.Read(reader);
+            }
+            finally
+            {
+                // A file cut short throws from Read. It is closed all the same, so Save can
+                // write it again.
+                file.Close();
+            }
 
             // 정보 불러옴
             if (gData != null)

@@ -66,7 +66,10 @@ public class HintManager : MonoBehaviour
         camS.StartHintCameraMove();
 
         // HintFinger의 좌표 전환
-        hintFinger.transform.position = hList.hintUnits[currentHintID].targetPos.position;
+        if (hList.hintUnits[currentHintID].targetPos != null)
+        {
+            hintFinger.transform.position = hList.hintUnits[currentHintID].targetPos.position;
+        }
 
         // 해당하는 객체에 아이템이 있을 경우에만 아이템 애니메이션 재생
         if (hList.hintUnits[currentHintID].hasItem == true && hList.hintUnits[currentHintID].item != null)
@@ -91,7 +94,7 @@ public class HintManager : MonoBehaviour
         camS.EndHintCameraMove();     
 
         // 아이템 애니메이션이 있을 경우
-        if (hList.hintUnits[currentHintID].hasItem)
+        if (hList.hintUnits[currentHintID].hasItem && hList.hintUnits[currentHintID].item != null)
         {
             fingerAnim.SetBool("itemBlink", false);
             itemImage.sprite = null;

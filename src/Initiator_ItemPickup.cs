@@ -107,8 +107,8 @@ public class Initiator_ItemPickup : MonoBehaviour
 				inventoryS.AddItem(itemToPickup);
 
 				// The save and the hint update happen only the first time this checkpoint is
-				// recorded.
-				if (!GameManager.instance.checkPoints.Contains(checkpointToSave.ToString()))
+				// recorded, and never for a pickup left at SelectCheckpoint.
+				if (checkpointToSave != CheckPoints.SelectCheckpoint && !GameManager.instance.checkPoints.Contains(checkpointToSave.ToString()))
 				{
 					GameManager.instance.checkPoints.Add(checkpointToSave.ToString());
 
@@ -136,7 +136,7 @@ public class Initiator_ItemPickup : MonoBehaviour
 				//call add item function
 				inventoryS.AddItem(itemToPickup);
 
-				if (!GameManager.instance.checkPoints.Contains(checkpointToSave.ToString()))
+				if (checkpointToSave != CheckPoints.SelectCheckpoint && !GameManager.instance.checkPoints.Contains(checkpointToSave.ToString()))
 				{
 					GameManager.instance.checkPoints.Add(checkpointToSave.ToString());
 

@@ -42,8 +42,8 @@ public class ItemEffect : MonoBehaviour
 
 	public void DeleteItem()
 	{
-		iImage.CrossFadeAlpha(0, 0.25f, false);
-		iName.CrossFadeAlpha(0, 0.25f, false);
+		iImage.CrossFadeAlpha(0, 0.25f, true);
+		iName.CrossFadeAlpha(0, 0.25f, true);
 		sparkle.CrossFadeAlpha(0, 0.25f, true);
 		StartCoroutine("ItemDeletion");
 	}

@@ -129,8 +129,8 @@ public class PanelHintController : Canvas_Base {
 	}
 
 	/// <summary>
-	/// Only a finished ad shows the hint and releases clicked. Skipped falls through to Failed, and
-	/// neither changes any state.
+	/// Only a finished ad shows the hint. Skipped falls through to Failed, and both release the
+	/// panel without it.
 	/// </summary>
 	private void HandleShowResult (ShowResult result) {
 	
@@ -147,6 +147,8 @@ public class PanelHintController : Canvas_Base {
 		
 			case ShowResult.Failed:
 
+				anim.SetBool ("prepareForHint", false);
+				clicked = false;
 				break;
 
 		}

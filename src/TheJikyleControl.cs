@@ -208,6 +208,7 @@ public class TheJikyleControl : MonoBehaviour
     public void Jikyle01IsClicked()
     {
         anim.Play("BFD_Jikyle_GetDown", 0, 1f);
+        firstClicked = true;
         GoSave();
     }
 

@@ -88,6 +88,12 @@ namespace Game.Tests
             Assert.Equal(5f, cam.orthographicSize, 3);
             Assert.False(GameManager.instance.camZoomOn);
             Assert.True(cam.GetComponent<Cam_Follow>().enabled);
+            smart.MasterStartCameraZoom(0);
+            Harness.Wait(0.5f);
+            smart.MasterEndCameraZoom();
+            Harness.Wait(2f);
+            Assert.False(GameManager.instance.camZoomOn);
+            Assert.Equal(home, cam.transform.position);
 
             smart.MasterCameraShake();
             Engine.Step();

@@ -75,6 +75,27 @@ namespace Game.Tests
             Assert.False(Anim("PanelHint").GetBool("fadeIn"));
             Assert.Equal(1f, Time.timeScale);
 
+            Harness.Wait(0.5f);
+            Advertisement.SetReadyForTest(ShowResult.Skipped);
+            Assert.True(Harness.Tap("HintButton"));
+            Harness.Wait(0.5f);
+            Assert.True(Harness.Tap("WatchAdButton"));
+            Assert.False(Anim("PanelHint").GetBool("prepareForHint"));
+            Assert.True(Harness.Tap("PanelHint/CloseButton"));
+            Assert.False(Anim("PanelHint").GetBool("fadeIn"));
+            Assert.Equal(1f, Time.timeScale);
+
+            Harness.Wait(0.5f);
+            hints.hintUnits[1].targetPos = null;
+            Advertisement.SetReadyForTest(ShowResult.Finished);
+            Assert.True(Harness.Tap("HintButton"));
+            Harness.Wait(0.5f);
+            Assert.True(Harness.Tap("WatchAdButton"));
+            Assert.Equal(new Vector3(3, 0, 0), Harness.Find("HintFinger").transform.position);
+            Assert.True(Harness.Tap("HintClose"));
+            Harness.Wait(1);
+            Assert.Equal(1f, Time.timeScale);
+
             hints.hintUnits[2].intermission = true;
             Harness.Send("LevelManager", "SaveCheckPoint", CheckPoints.HSPGelPickedup);
             Assert.Equal(2, GameManager.instance.hintID);
@@ -155,8 +176,9 @@ namespace Game.Tests
             Assert.Equal("We have to keep going.", Line("DialogueText"));
         }
 
-        // A line with two tags takes the later one; a unit with checkpoint 0 saves nothing; a unit
-        // without the current language's text keeps the previous lines.
+        // A line with two tags takes the later one; a unit saves its own checkpoint though another
+        // starts during its wait, and one with checkpoint 0 saves nothing; a unit without the
+        // current language's text keeps the previous lines.
         [Fact]
         public void DialogueRulesForCheckpointsTagsAndMissingTexts()
         {
@@ -168,19 +190,20 @@ namespace Game.Tests
                 smart.dialogue = true;
             });
             Harness.Find("DialogueManager").GetComponent<DialogueList>().dialogueUnits.Add(
-                new DialogueUnit { textAssetENG = new TextAsset("[SpeakerKyle]Both [SpeakerDoc]of us.") });
+                new DialogueUnit { checkpointToSave = CheckPoints.FirstDialogueDone, textAssetENG = new TextAsset("[SpeakerKyle]Both [SpeakerDoc]of us.") });
             int saved = GameManager.instance.checkPoints.Count;
 
             smart.MasterInitiateDialogue(7);
             Assert.Equal("Doctor", Line("Name"));
             Assert.Equal("Doctor face", Harness.Find("FaceImage").GetComponent<Image>().sprite.name);
             Assert.Equal("Both of us.", Line("DialogueText"));
-            Harness.Wait(4.5f);
+            Harness.Wait(1f);
 
             GameManager.instance.systemInfo["language"] = 1;
             smart.MasterInitiateDialogue(1);
             Harness.Wait(4.5f);
-            Assert.Equal(saved, GameManager.instance.checkPoints.Count);
+            Assert.Contains("FirstDialogueDone", GameManager.instance.checkPoints);
+            Assert.Equal(saved + 1, GameManager.instance.checkPoints.Count);
             Assert.DoesNotContain("SelectCheckpoint", GameManager.instance.checkPoints);
 
             smart.MasterInitiateDialogue(7);

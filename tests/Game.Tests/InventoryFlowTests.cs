@@ -93,13 +93,19 @@ namespace Game.Tests
 
             SceneManager.LoadScene(6);
             Engine.Step();
-            Harness.Story(() => Pickup("Acorns", 0, CheckPoints.FSTAcornsPickedup));
+            Harness.Story(() =>
+            {
+                Pickup("Acorns", 0, CheckPoints.FSTAcornsPickedup);
+                Pickup("Pebble", 5, CheckPoints.SelectCheckpoint);
+            });
             Harness.Wait(0.1f);
             Assert.False(Harness.Find("Acorns").activeSelf);
             Assert.Null(Slots.items[0]);
             Assert.False(Slots.itemImages[0].enabled);
             Assert.Same(Item(13), Slots.items[1]);
             Assert.Equal("小枝", Slots.itemNames[1].text);
+            Assert.True(Harness.Tap("Pebble"));
+            Assert.DoesNotContain("SelectCheckpoint", GameManager.instance.checkPoints);
         }
 
         // Each chapter's starting items are rebuilt in the level by their saved slots; a seventh
