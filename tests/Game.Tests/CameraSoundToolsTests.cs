@@ -22,7 +22,7 @@ namespace Game.Tests
             return script;
         }
 
-        // J15: holding a move button walks the player within its limits, the camera follows within
+        // Holding a move button walks the player within its limits, the camera follows within
         // its own, letting go stops, and the pause panel sets a walking player idle.
         [Fact]
         public void TheMoveButtonsWalkThePlayerAndTheCameraFollows()
@@ -58,7 +58,7 @@ namespace Game.Tests
             Assert.True(Harness.Find("PlayerController").GetComponent<Animator>().GetBool("fadeOut"));
         }
 
-        // J16: the opening zoom, zoom on a target and back, shake, flash, a scripted move with the
+        // The opening zoom, zoom on a target and back, shake, flash, a scripted move with the
         // parallax layers, then the camera rig following a tank.
         [Fact]
         public void TheCameraZoomsShakesFlashesMovesAndFollowsATank()
@@ -143,7 +143,7 @@ namespace Game.Tests
             Assert.Equal(Harness.Find("Tank").transform.position.x, follow.transform.position.x, 1);
         }
 
-        // J17: slow motion tells the UI, takes the scale to 0.2 after a second, survives a pause
+        // Slow motion tells the UI, takes the scale to 0.2 after a second, survives a pause
         // and ends back at 1.
         [Fact]
         public void SlowMotionSurvivesAPauseAndEnds()
@@ -176,7 +176,7 @@ namespace Game.Tests
             Assert.False(controls.GetBool("fadeOut"));
         }
 
-        // J18: a level plays its music and drones, a pause fades the sources out and back, and a
+        // A level plays its music and drones, a pause fades the sources out and back, and a
         // scene change resets all audio before the loading scene moves on.
         [Fact]
         public void ALevelPlaysItsMusicFadesOnPauseAndResetsOnLeaving()
@@ -217,7 +217,7 @@ namespace Game.Tests
             Assert.Equal(1f, audio.sfxLoopSource1.volume);
         }
 
-        // J18: the park stops the music for the ending song, the system sounds, and each level's
+        // The park stops the music for the ending song, the system sounds, and each level's
         // ambience and effects.
         [Fact]
         public void TheEndingSongSystemSoundsAndEachLevelsAmbiencePlay()
@@ -291,7 +291,7 @@ namespace Game.Tests
             Assert.False(audio.loopClip);
         }
 
-        // J20: the ending starts the credits scroll, and its store and social buttons open their
+        // The ending starts the credits scroll, and its store and social buttons open their
         // addresses after the button sound.
         [Fact]
         public void TheEndingScrollsTheCreditsAndOpensItsLinks()
@@ -311,7 +311,7 @@ namespace Game.Tests
                 "https://www.youtube.com/channel/UC0000000000000000000000", "https://www.instagram.com/examplestudio/" }, Application.openedUrls);
         }
 
-        // J21: each tap moves the ripple to the tapped point in the world and plays it, paused too.
+        // Each tap moves the ripple to the tapped point in the world and plays it, paused too.
         [Fact]
         public void ATapPlaysTheRippleWhereItLands()
         {
@@ -331,7 +331,7 @@ namespace Game.Tests
             Assert.True(anim.GetBool("play"));
         }
 
-        // J22: the developer tools of a development build: state overlay and its clear buttons,
+        // The developer tools of a development build: state overlay and its clear buttons,
         // add/remove item, dialogue stepper, FPS, screenshot and dropdown, and the canvas kept
         // from scene 0 across the scene loads.
         [Fact]

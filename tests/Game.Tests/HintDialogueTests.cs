@@ -17,7 +17,7 @@ namespace Game.Tests
             return Harness.Find(child).GetComponent<Text>().text;
         }
 
-        // J10: the hint button opens the hint, online, offline or by a finished ad; the finger goes to
+        // The hint button opens the hint, online, offline or by a finished ad; the finger goes to
         // the next unfinished step and the camera pans there and back; the button hides at an
         // intermission and after the clearances.
         [Fact]
@@ -110,7 +110,7 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
-        // J11: a dialogue shows its lines with speaker name and face, a tap advances, the last line
+        // A dialogue shows its lines with speaker name and face, a tap advances, the last line
         // closes the window 4.25 s later and its checkpoint is saved once, with the hint updated.
         [Fact]
         public void ADialogueShowsItsLinesAndSavesItsCheckpoint()

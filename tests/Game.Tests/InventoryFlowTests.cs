@@ -38,7 +38,7 @@ namespace Game.Tests
             pickup.objToDisappear = new[] { smart.gameObject };
         }
 
-        // J12: pickups fill the slots in the saved language and are saved, a selected item is used
+        // Pickups fill the slots in the saved language and are saved, a selected item is used
         // on its target, and the slots come back on the next load.
         [Fact]
         public void PickedItemsFillTheSlotsAndTheSelectedOneIsUsedOnItsTarget()

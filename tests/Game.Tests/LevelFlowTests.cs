@@ -16,7 +16,7 @@ namespace Game.Tests
             return save;
         }
 
-        // J13: SmartSave stores a checkpoint once, with or without the progress button's animation,
+        // SmartSave stores a checkpoint once, with or without the progress button's animation,
         // and on a reload hides objects and fires the restore events by checkpoint.
         [Fact]
         public void SmartSaveStoresCheckpointsAndRestoresTheLevelOnReload()
@@ -59,7 +59,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "ADVDryLeavesUsed", "ADVWoodSticksUsed" }, fired);
         }
 
-        // J14: once its checkpoint is saved, Advance fades out and goes through the loading scene
+        // Once its checkpoint is saved, Advance fades out and goes through the loading scene
         // to Landmark, which is unlocked and saved; reloading the saved chapter keeps its checkpoints.
         [Fact]
         public void ClearingALevelOpensTheNextChapterThroughTheLoadingScene()
@@ -109,7 +109,7 @@ namespace Game.Tests
             }
         }
 
-        // J19: SmartUtilities' Master methods fade sprites, play and stop particles, (de)activate
+        // SmartUtilities' Master methods fade sprites, play and stop particles, (de)activate
         // objects, move bodies, fire callbacks and set the animator; paused particles still
         // advance; the pool hands out its idle objects.
         [Fact]

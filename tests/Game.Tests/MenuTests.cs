@@ -37,7 +37,7 @@ namespace Game.Tests
                 : new[] { a.sysSource, a.sfxSource1, a.sfxSource2, a.sfxSource3, a.sfxSource4, a.sfxLoopSource1, a.sfxLoopSource2, a.sfxLoopSource3 };
         }
 
-        // J4: pausing stops time and fades the sound out, Resume brings back both, To title goes through 15.
+        // Pausing stops time and fades the sound out, Resume brings back both, To title goes through 15.
         [Fact]
         public void PauseStopsTimeAndSoundAndResumeBringsThemBack()
         {
@@ -63,7 +63,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 2, 15, 1 }, Harness.ScenesWithin(6));
         }
 
-        // J5: Japanese from the settings panel switches texts, fonts, item names and the next dialogue, and is saved.
+        // Japanese from the settings panel switches texts, fonts, item names and the next dialogue, and is saved.
         [Fact]
         public void JapaneseAndEnglishSwitchTheTextsAndAreSaved()
         {
@@ -101,7 +101,7 @@ namespace Game.Tests
             Assert.Equal("We have to keep going.", Text("DialogueText").text);
         }
 
-        // J6: the sliders set the sources and the save, and show the saved volumes when a level starts.
+        // The sliders set the sources and the save, and show the saved volumes when a level starts.
         [Fact]
         public void TheSlidersSetTheSourcesAndTheSave()
         {
@@ -125,7 +125,7 @@ namespace Game.Tests
             Assert.Equal(0.7f, Harness.Find("BGMSlider").GetComponent<Slider>().value);
         }
 
-        // J7: the settings panel opens on tab 0; tabs, how to play and the links.
+        // The settings panel opens on tab 0; tabs, how to play and the links.
         [Fact]
         public void TheSettingsTabsHowToPlayAndLinks()
         {
@@ -169,7 +169,7 @@ namespace Game.Tests
                 Application.openedUrls);
         }
 
-        // J8: delete all data asks first, then wipes the save and quits after 3 seconds.
+        // Delete all data asks first, then wipes the save and quits after 3 seconds.
         [Fact]
         public void DeleteAllDataAsksWipesAndQuits()
         {
@@ -195,7 +195,7 @@ namespace Game.Tests
             Assert.True(Engine.QuitRequested);
         }
 
-        // J9: the chapters panel marks the chapters from the save; confirming one restarts it with its items.
+        // The chapters panel marks the chapters from the save; confirming one restarts it with its items.
         [Fact]
         public void ChapterSelectRestartsAnUnlockedChapterWithItsItems()
         {

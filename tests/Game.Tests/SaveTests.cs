@@ -6,7 +6,7 @@ namespace Game.Tests
 {
     public class SaveTests
     {
-        // J3: what GameManager saves comes back in a new GameManager's Awake.
+        // What GameManager saves comes back in a new GameManager's Awake.
         [Fact]
         public void EverythingSavedComesBackOnTheNextRun()
         {

@@ -9,7 +9,7 @@ namespace Game.Tests
 {
     public class StartTests
     {
-        // J1: a first run writes the defaults, and the notices time out into the title.
+        // A first run writes the defaults, and the notices time out into the title.
         [Fact]
         public void FirstRunWritesTheDefaultsAndReachesTheTitle()
         {
@@ -69,7 +69,7 @@ namespace Game.Tests
             }
         }
 
-        // J2: tapping play goes through the loading scene to the saved chapter, which is unlocked.
+        // Tapping play goes through the loading scene to the saved chapter, which is unlocked.
         [Fact]
         public void TappingPlayOpensTheSavedChapter()
         {

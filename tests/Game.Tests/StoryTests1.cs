@@ -105,7 +105,7 @@ namespace Game.Tests
             Engine.Step();
         }
 
-        // J23: the intro's three shots and dialogues 1, 2 and 0, then event 0 opens the hospital.
+        // The intro's three shots and dialogues 1, 2 and 0, then event 0 opens the hospital.
         [Fact]
         public void TheOpeningCutsceneLeadsToTheHospital()
         {
@@ -172,7 +172,7 @@ namespace Game.Tests
             return room;
         }
 
-        // J24: the pan saves HSPOpeningDone, the sonogram gives Info 1918, the gel is taken, then babyroom 1.
+        // The pan saves HSPOpeningDone, the sonogram gives Info 1918, the gel is taken, then babyroom 1.
         [Fact]
         public void TheHospitalPickupsLeadToTheBabyroom()
         {
@@ -287,7 +287,7 @@ namespace Game.Tests
             });
         }
 
-        // J25: babyroom 1 from the first dialogue through Anna, the chew, the toy, the crib and the portal to the arrival.
+        // Babyroom 1 from the first dialogue through Anna, the chew, the toy, the crib and the portal to the arrival.
         [Fact]
         public void TheBabyroomPuzzleSendsKyleThroughThePortal()
         {
@@ -372,7 +372,7 @@ namespace Game.Tests
             Assert.True(Anim("Portal", "activate"));
         }
 
-        // J25: babyroom 2: the chew drops, Kyle leaves the portal to be with Max, then enters it for battlefield 2.
+        // Babyroom 2: the chew drops, Kyle leaves the portal to be with Max, then enters it for battlefield 2.
         [Fact]
         public void TheSecondBabyroomLeadsToTheSecondBattlefield()
         {
@@ -429,7 +429,7 @@ namespace Game.Tests
             return arrival;
         }
 
-        // J26: each tap moves the narrative on once its page is shown; the last one leads to the forest.
+        // Each tap moves the narrative on once its page is shown; the last one leads to the forest.
         [Fact]
         public void TapsTurnTheArrivalPagesOnToTheForest()
         {
@@ -531,7 +531,7 @@ namespace Game.Tests
             });
         }
 
-        // J27: the acorns for the matchbox, the deer bring the grenade, the grenade frees the metal bar, then advance.
+        // The acorns for the matchbox, the deer bring the grenade, the grenade frees the metal bar, then advance.
         [Fact]
         public void TheForestPuzzleEndsWithTheMetalBar()
         {

@@ -123,7 +123,7 @@ namespace Game.Tests
             return fire;
         }
 
-        // J28: leaves and twigs light the fire, the wet matches give a dry match and the rain, the
+        // Leaves and twigs light the fire, the wet matches give a dry match and the rain, the
         // canteen fills and is picked up, and chapter 8 follows.
         [Fact]
         public void AdvanceFireRainAndCanteenLeadToTheLandmark()
@@ -208,7 +208,7 @@ namespace Game.Tests
             });
         }
 
-        // J29: the story start, the soldier, Jikyle's flashback, the signal, the knife and the radio
+        // The story start, the soldier, Jikyle's flashback, the signal, the knife and the radio
         // fixed with tape and metal, then chapter 9.
         [Fact]
         public void LandmarkSoldierFlashbackKnifeAndRadioLeadToBattlefield()
@@ -387,7 +387,7 @@ namespace Game.Tests
             });
         }
 
-        // J30: the opening walk, the columns, the mine and the mortar, the knife, the sandbags and
+        // The opening walk, the columns, the mine and the mortar, the knife, the sandbags and
         // the shovel for the ditch, the rescues, the water and the killer bullet, then chapter 10.
         [Fact]
         public void BattlefieldMineDitchRescuesAndTheKillerBulletLeadToChapter10()

@@ -116,7 +116,7 @@ namespace Game.Tests
             return shown.Trim();
         }
 
-        // J31: the radio, tank 3 and the mortar, Gournami's and Jikyle's final acts, the aircraft, then chapter 12.
+        // The radio, tank 3 and the mortar, Gournami's and Jikyle's final acts, the aircraft, then chapter 12.
         [Fact]
         public void Battlefield2RunsFromTheRadioToTheReconcile()
         {
@@ -256,7 +256,7 @@ namespace Game.Tests
             e.speed = 20;
         }
 
-        // J32: cigar, then matches, the talks, the last part and the soul, then chapter 13.
+        // Cigar, then matches, the talks, the last part and the soul, then chapter 13.
         [Fact]
         public void ReconcileRunsFromTheCigarToThePark()
         {
@@ -319,7 +319,7 @@ namespace Game.Tests
             Assert.True(Saved("RCNAreYouThereDone"));
         }
 
-        // J33: the music stops, the finale's two parts, the ending song, then the ending scene, which is not saved.
+        // The music stops, the finale's two parts, the ending song, then the ending scene, which is not saved.
         [Fact]
         public void ParkRunsTheFinaleIntoTheEnding()
         {
