@@ -24,8 +24,7 @@ public enum CheckPoints
     // 安娜离开
     BBRAnnaIsGone, // =7
     /// <summary>
-    /// From 100 up is a second range, written as offsets from here. It runs 100 to 116 without gaps
-    /// or repeats.
+    /// From 100 up is a second range. It runs 100 to 116 without gaps or repeats.
     /// </summary>
     BBRMaxHasCome = 100,
     /// <summary>
@@ -36,7 +35,7 @@ public enum CheckPoints
     BBRGelApplied,
     BBRBirdToyFixed,
     BBRYearChanged,
-    BBRAnnaIsTapped = BBRMaxHasCome + 6, // 安娜被点击过一次
+    BBRAnnaIsTapped = 106, // 安娜被点击过一次
 
     /* FST */
     FSTWoodSticksPickedup = 13,
@@ -52,10 +51,10 @@ public enum CheckPoints
     /* ADV */
     ADVDryLeavesUsed,
     ADVWoodSticksUsed,
-    ADVFireOn = BBRMaxHasCome + 5,
+    ADVFireOn = 105,
     ADVDryMatchesObtained = 24,
     ADVCanteenPickedup,
-    ADVCanteenIsReady = BBRMaxHasCome + 9,
+    ADVCanteenIsReady = 109,
 
     /* LMK */
     LMKEnemyAppeared = 26,
@@ -68,8 +67,8 @@ public enum CheckPoints
     LMKKnifeCanBePickup,
     LMKKnifePickup,
     // Extern CheckPoint
-    LMKSoldierSignaled = BBRMaxHasCome + 13,
-    LMKJikyleClicked = BBRMaxHasCome + 15,
+    LMKSoldierSignaled = 113,
+    LMKJikyleClicked = 115,
     /// <summary>
     /// This is 116, one after LMKJikyleClicked, so the next free extern value is 117.
     /// </summary>
@@ -91,28 +90,28 @@ public enum CheckPoints
     BFDTankFireExtinguished,
     // Extern CheckPoint
     BFDJikyleHit = 101,
-    BFDJikyle2Done = BFDJikyleHit + 3,
-    BFDJikyle01Clicked = BFDJikyleHit + 9,
-    BFDJikyle2Activated = BFDJikyleHit + 6,
+    BFDJikyle2Done = 104,
+    BFDJikyle01Clicked = 110,
+    BFDJikyle2Activated = 107,
 
     /* BFD 02 */
-    BFD02RadioNotWorking = BFDJikyleHit + 2,
+    BFD02RadioNotWorking = 103,
     BFD02RadioWorked = 48,
     BFD02FinishedUsingRadio,
     BFD02DelanaDead,
     BFD02FinalActStarted,
     // Extern CheckPoint
-    BFD02GournaomiHit = BFDJikyleHit + 1,
-    BFD02BothDead = BFDJikyleHit + 13,
-    BFD02Tank3Activated = BFDJikyleHit + 7,
+    BFD02GournaomiHit = 102,
+    BFD02BothDead = 114,
+    BFD02Tank3Activated = 108,
 
     /* RCN */
     RCNCigarGiven = 52,
     RCNMatchGiven,
     RCNCigarComplete,
     // Extern CheckPoint
-    RCNLoveCigarDone = BFDJikyleHit + 10,
-    RCNAreYouThereDone = BFDJikyleHit + 11,
+    RCNLoveCigarDone = 111,
+    RCNAreYouThereDone = 112,
 
     /* PRK */
     RCNLastPartStarted = 55,
