@@ -181,8 +181,7 @@ public class AudioPlayer : MonoBehaviour
             {
                 decreaseVol1 = false;
             }
-            WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime;
+            yield return new WaitForSecondsRealtime(0.01f);
         }
         sfxLoopSource1.volume = 0f;
         sfxLoopSource2.volume = 0f;
@@ -226,8 +225,7 @@ public class AudioPlayer : MonoBehaviour
             {
                 increaseVol1 = false;
             }
-            WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime;
+            yield return new WaitForSecondsRealtime(0.01f);
         }
         // The 0.01 steps can stop just past the setting, so the volume is set to the exact value
         // here.
@@ -258,8 +256,7 @@ public class AudioPlayer : MonoBehaviour
             {
                 decreaseVol2 = false;
             }
-            WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime;
+            yield return new WaitForSecondsRealtime(0.01f);
         }
         // Only soundtrackSource is set to 0 here. soundtrackSource2 keeps whatever level the steps
         // left it at.
@@ -285,8 +282,7 @@ public class AudioPlayer : MonoBehaviour
             {
                 increaseVol2 = false;
             }
-            WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime;
+            yield return new WaitForSecondsRealtime(0.01f);
         }
         soundtrackSource.volume = GameManager.instance.volume["bgmVol"];
         soundtrackSource2.volume = GameManager.instance.volume["bgmVol"];
@@ -319,8 +315,7 @@ public class AudioPlayer : MonoBehaviour
             {
                 decreaseVol1 = false;
             }
-            WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime;
+            yield return new WaitForSecondsRealtime(0.01f);
         }
         // Everything is stopped first and the volumes are restored afterwards. This way the next
         // Play call is heard at the saved SFX level.

@@ -77,8 +77,7 @@ public class BGMControl : MonoBehaviour
         while (AudioPlayer.instance.soundtrackSource.volume < GameManager.instance.volume["bgmVol"] && fadeIn)
         {
             AudioPlayer.instance.soundtrackSource.volume = AudioPlayer.instance.soundtrackSource.volume + 0.005f;
-            WaitForSeconds waitTime = new WaitForSeconds(0.01f);
-            yield return waitTime;
+            yield return new WaitForSeconds(0.01f);
         }
         fadeIn = false;
         AudioPlayer.instance.soundtrackSource.volume = GameManager.instance.volume["bgmVol"];
@@ -94,8 +93,7 @@ public class BGMControl : MonoBehaviour
         {
             AudioPlayer.instance.soundtrackSource.volume = AudioPlayer.instance.soundtrackSource.volume - 0.01f;
             AudioPlayer.instance.soundtrackSource2.volume = AudioPlayer.instance.soundtrackSource2.volume - 0.01f;
-            WaitForSeconds waitTime = new WaitForSeconds(0.01f);
-            yield return waitTime;
+            yield return new WaitForSeconds(0.01f);
         }
         fadeOut = false;
         AudioPlayer.instance.soundtrackSource.volume = 0;
@@ -117,8 +115,7 @@ public class BGMControl : MonoBehaviour
         {
             AudioPlayer.instance.soundtrackSource.volume = AudioPlayer.instance.soundtrackSource.volume - 0.005f;
             AudioPlayer.instance.soundtrackSource2.volume = AudioPlayer.instance.soundtrackSource2.volume - 0.005f;
-            WaitForSeconds waitTime = new WaitForSeconds(0.01f);
-            yield return waitTime;
+            yield return new WaitForSeconds(0.01f);
         }
         fadeOut = false;
         fadeIn = true;
@@ -137,8 +134,7 @@ public class BGMControl : MonoBehaviour
         {
             AudioPlayer.instance.soundtrackSource.volume = AudioPlayer.instance.soundtrackSource.volume + 0.01f;
             AudioPlayer.instance.soundtrackSource2.volume = AudioPlayer.instance.soundtrackSource2.volume + 0.01f;
-            WaitForSeconds waitTime = new WaitForSeconds(0.01f);
-            yield return waitTime;
+            yield return new WaitForSeconds(0.01f);
         }
         fadeIn = false;
         AudioPlayer.instance.soundtrackSource.volume = GameManager.instance.volume["bgmVol"];
@@ -159,11 +155,9 @@ public class BGMControl : MonoBehaviour
         {
             AudioPlayer.instance.soundtrackSource.pitch = Random.Range(lowPitchRange, highPitchRange);
             AudioPlayer.instance.PlaySoundTrack(bgmClip);
-            WaitForSeconds waitTime = new WaitForSeconds(42f);
-            yield return waitTime;
+            yield return new WaitForSeconds(42f);
             AudioPlayer.instance.StopSoundTrack();
-            waitTime = new WaitForSeconds(Random.Range(5f, 10f));
-            yield return waitTime;
+            yield return new WaitForSeconds(Random.Range(5f, 10f));
         }
     }
 
@@ -174,14 +168,12 @@ public class BGMControl : MonoBehaviour
     {
         while (playBGM)
         {
-            WaitForSeconds waitTime = new WaitForSeconds(Random.Range(10f, 20f));
-            yield return waitTime;
+            yield return new WaitForSeconds(Random.Range(10f, 20f));
             // droneClips needs at least one entry. The integer Random.Range excludes its upper
             // bound, so every index it returns is valid.
             AudioClip clip = droneClips[Random.Range(0, droneClips.Length)];
             AudioPlayer.instance.PlaySoundTrack2(clip);
-            waitTime = new WaitForSeconds(22f);
-            yield return waitTime;
+            yield return new WaitForSeconds(22f);
             AudioPlayer.instance.StopSoundTrack2();
         }
     }

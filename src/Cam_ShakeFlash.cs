@@ -42,8 +42,7 @@ public class Cam_ShakeFlash : MonoBehaviour
     IEnumerator StopShake()
     {
         // The shake lasts one real second. Realtime waits keep it working at timeScale 0.
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(1f);
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(1f);
         shake = false;
     }
 
@@ -54,8 +53,7 @@ public class Cam_ShakeFlash : MonoBehaviour
             // Each step the camera is offset up to 0.03 units in any direction, and z is kept.
             shakePos = Random.insideUnitCircle * shakeAmount;
             transform.position = new Vector3(originalPos.x + shakePos.x, originalPos.y + shakePos.y, transform.position.z); //move cam
-            WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime;
+            yield return new WaitForSecondsRealtime(0.01f);
         }
         transform.position = originalPos;
     }
@@ -67,11 +65,9 @@ public class Cam_ShakeFlash : MonoBehaviour
         while (flashRepeatCount <= 5)
         {
             flashImage.enabled = true;
-            WaitForSecondsRealtime realWaitTime1 = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime1;
+            yield return new WaitForSecondsRealtime(0.01f);
             flashImage.enabled = false;
-            WaitForSecondsRealtime realWaitTime2 = new WaitForSecondsRealtime(0.01f);
-            yield return realWaitTime2;
+            yield return new WaitForSecondsRealtime(0.01f);
             flashRepeatCount++;
         }
     }

@@ -73,8 +73,7 @@ public class Cam_Zoom : MonoBehaviour
         }
         // This extra second is scaled time, so it stalls while paused, although the zoom lerp
         // itself does not.
-        WaitForSeconds waitTime = new WaitForSeconds(1f);
-        yield return waitTime;
+        yield return new WaitForSeconds(1f);
         // Following and parallax are switched off so they can't move the camera during the lerp.
         PrepareForZoom();
         currentLerpTime = 0.0f;

@@ -129,8 +129,7 @@ public class Canvas_Base : MonoBehaviour {
 
 		// A realtime wait, because a scaled wait would never end while a panel holds the time
 		// scale at zero. The delay lets the button sound start before leaving the app.
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.25f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(0.25f);
 	
 		if(website){
 		

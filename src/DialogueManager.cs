@@ -137,9 +137,9 @@ public class DialogueManager : DialogueManager_Base
             DeactivateDialogue();
 
             // 체크포인트를 저장해야할 경우 4초 후 수행
-            if (dList.dialogueUnits[dialogueListID].checkpointToSave != 0)
+            if (dList.dialogueUnits[dialogueListID].checkpointToSave != CheckPoints.SelectCheckpoint)
             {
-                // A checkpointToSave of 0 means this unit records nothing.
+                // A checkpointToSave of SelectCheckpoint means this unit records nothing.
                 StartCoroutine(SaveCheckPoint());
             }
         }
@@ -161,7 +161,7 @@ public class DialogueManager : DialogueManager_Base
             DeactivateDialogue();                           // 마지막 대사 출력 시 창 닫기
 
             // 체크포인트를 저장해야할 경우 4초 후 수행
-            if (dList.dialogueUnits[dialogueListID].checkpointToSave != 0)
+            if (dList.dialogueUnits[dialogueListID].checkpointToSave != CheckPoints.SelectCheckpoint)
             {
                 StartCoroutine(SaveCheckPoint());
             }
@@ -187,8 +187,7 @@ public class DialogueManager : DialogueManager_Base
         CheckPoints checkpoint = dList.dialogueUnits[dialogueListID].checkpointToSave;
         // The real-time wait ignores Time.timeScale. The 4 s matches the time CloseDialogue waits
         // before the window fades.
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(4.0f);
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(4.0f);
 
         // 스택에 등록되지 않은 체크포인트라면
         if (!GameManager.instance.checkPoints.Contains(checkpoint.ToString()))

@@ -113,12 +113,10 @@ public class DialogueManager_Base : MonoBehaviour
             // fades ignore time scale, so blinking continues while the game is paused. The loop
             // checks cursorActive only between waits.
             nextBtn.CrossFadeAlpha(0.7f, 1.0f, true);
-            WaitForSecondsRealtime realWaitTime1 = new WaitForSecondsRealtime(1.3f);
-            yield return realWaitTime1;
+            yield return new WaitForSecondsRealtime(1.3f);
 
             nextBtn.CrossFadeAlpha(0.0f, 1.0f, true);
-            WaitForSecondsRealtime realWaitTime2 = new WaitForSecondsRealtime(1.0f);
-            yield return realWaitTime2;
+            yield return new WaitForSecondsRealtime(1.0f);
         }
     }
 
@@ -135,13 +133,11 @@ public class DialogueManager_Base : MonoBehaviour
     {
         // The window stays 4 s on screen, then the fade-out plays for 0.25 s before the canvas
         // restores the other windows. That is 4.25 s in total after DeactivateDialogue.
-        WaitForSecondsRealtime realWaitTime1 = new WaitForSecondsRealtime(4.0f);
-        yield return realWaitTime1;
+        yield return new WaitForSecondsRealtime(4.0f);
 
         anim.SetBool("fadeIn", false);
 
-        WaitForSecondsRealtime realWaitTime2 = new WaitForSecondsRealtime(0.25f);
-        yield return realWaitTime2;
+        yield return new WaitForSecondsRealtime(0.25f);
 
         // 대사 종료 시 기존 창 재출력
         canvasS.DialogueClose();

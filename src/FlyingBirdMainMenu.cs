@@ -23,14 +23,12 @@ public class FlyingBirdMainMenu : MonoBehaviour
     {
         while (fly)
         {
-            WaitForSeconds waitTime1 = new WaitForSeconds(Random.Range(10f, 30f));
-            yield return waitTime1;
+            yield return new WaitForSeconds(Random.Range(10f, 30f));
             startPos = new Vector3(-12f, Random.Range(0f, 4.5f), 0f);
             transform.position = startPos;
             // Before the first pass the bird moves at the Inspector value of moveSpeed.
             moveSpeed = Random.Range(0.45f, 0.6f);
-            WaitForSeconds waitTime2 = new WaitForSeconds(55f);
-            yield return waitTime2;
+            yield return new WaitForSeconds(55f);
             moveSpeed = 0f;
         }
     }

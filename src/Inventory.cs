@@ -242,8 +242,7 @@ public class Inventory : MonoBehaviour
     // 출력, 재생 관련 코드 중복 방지 딜레이
     System.Collections.IEnumerator SelectionDelay()
     {
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(0.5f);
         selectionClicked = false;
     }
 

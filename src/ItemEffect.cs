@@ -32,8 +32,7 @@ public class ItemEffect : MonoBehaviour
 		iName.CrossFadeAlpha(1, 1, true);
 
 		// Realtime wait, so the name still fades out while Time.timeScale is 0.
-		WaitForSecondsRealtime waitTime = new WaitForSecondsRealtime(1);
-		yield return waitTime;
+		yield return new WaitForSecondsRealtime(1);
 
 		//fade out the name of the item
 		iName.CrossFadeAlpha(0, 1, true);
@@ -50,8 +49,7 @@ public class ItemEffect : MonoBehaviour
 	IEnumerator ItemDeletion()
 	{
 		// Waits out the 0.25 s fade before the sprite is cleared.
-		WaitForSecondsRealtime waitTime = new WaitForSecondsRealtime(0.25f);
-		yield return waitTime;
+		yield return new WaitForSecondsRealtime(0.25f);
 
 		iImage.sprite = null;
 		iImage.enabled = false;

@@ -33,14 +33,12 @@ public class LevelManager_Base : MonoBehaviour
 	/// </summary>
 	IEnumerator FadeOut()
 	{
-		WaitForSecondsRealtime realWaitTime1 = new WaitForSecondsRealtime(2);
-		yield return realWaitTime1;
+		yield return new WaitForSecondsRealtime(2);
 
 		AudioPlayer.instance.ResetAllAudio();
 		splashS.FadeOut();
 
-		WaitForSecondsRealtime realWaitTime2 = new WaitForSecondsRealtime(2);
-		yield return realWaitTime2;
+		yield return new WaitForSecondsRealtime(2);
 
 		UnityEngine.SceneManagement.SceneManager.LoadScene(15);
 	}

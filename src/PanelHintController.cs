@@ -70,16 +70,14 @@ public class PanelHintController : Canvas_Base {
 	IEnumerator NoAdAndShowHintDelay(){
 
 		// A realtime wait, because the main menu has zeroed the time scale before calling here.
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(0.5f);
 		hintManagerS.ShowHint ();
 
 	}
 
 	IEnumerator DisplayHintPanelDelay(){
 
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(0.5f);
 		clicked = false;
 
 	}

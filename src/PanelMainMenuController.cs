@@ -78,8 +78,7 @@ public class PanelMainMenuController : Canvas_Base {
 
 	IEnumerator ActivateMainMenuDelay(){
 	
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(0.5f);
 		clicked = false;
 
 	}

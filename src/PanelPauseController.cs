@@ -45,8 +45,7 @@ public class PanelPauseController : Canvas_Base {
 
 	IEnumerator DisplayPausePanelDelay(){
 
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(0.5f);
 		clicked = false;
 
 	}
@@ -115,8 +114,7 @@ public class PanelPauseController : Canvas_Base {
 	IEnumerator SceneTransit(){
 
 		splashS.FadeOut ();
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(2f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(2f);
 		GameManager.instance.sceneToOpen = sceneToLoad;
 		SceneManager.LoadScene (15);
 

@@ -99,8 +99,7 @@ public class PanelProgressController : Canvas_Base {
 
 	IEnumerator OpenProgressPanelDelay(){
 		
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(0.5f);
 		clicked = false;
 		
 	}
@@ -211,8 +210,7 @@ public class PanelProgressController : Canvas_Base {
 		// reset.
 		GameManager.instance.ResetInventory = true;
 		GameManager.instance.sceneToOpen = sceneToLoad;
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(2f);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(2f);
 		SceneManager.LoadScene (15);
 
 	}

@@ -59,9 +59,8 @@ public class PanelSettingsController : Canvas_Base
     private IEnumerator OpenProgressPanelDelay()
     {
         // This is a realtime wait, so the lock still clears when Time.timeScale is 0.
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
 
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(0.5f);
 
         clicked = false;
     }
@@ -148,9 +147,8 @@ public class PanelSettingsController : Canvas_Base
 
     private IEnumerator OpenHowToPlayDelay()
     {
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.25f);
 
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(0.25f);
 
         clicked = false;
     }
@@ -170,9 +168,8 @@ public class PanelSettingsController : Canvas_Base
 
     private IEnumerator CloseHowToPlayDelay()
     {
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.25f);
 
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(0.25f);
 
         clicked = false;
     }
@@ -342,9 +339,8 @@ public class PanelSettingsController : Canvas_Base
 
     private IEnumerator OpenLinkDelay()
     {
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(0.5f);
 
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(0.5f);
 
         clicked = false;
     }
@@ -393,9 +389,8 @@ public class PanelSettingsController : Canvas_Base
     {
         // The "deleted" text stays on screen for three real seconds before quitting.
         // Application.Quit does nothing in the Unity Editor.
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(3f);
 
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(3f);
         Application.Quit();
     }
 

@@ -102,13 +102,11 @@ public class PreloadControl : Canvas_Base
 
     IEnumerator DisclaimerFadeIn()
     {
-        WaitForSeconds waitTime1 = new WaitForSeconds(0.6f);
-        yield return waitTime1;
+        yield return new WaitForSeconds(0.6f);
         anim.SetBool("disclaimer", true);
         // Timeout path: the disclaimer moves on 7 s after it shows, 7.6 s after the coroutine
         // starts.
-        WaitForSeconds waitTime2 = new WaitForSeconds(7.0f);
-        yield return waitTime2;
+        yield return new WaitForSeconds(7.0f);
         // Skipped if a tap on the disclaimer has already started HeadphonesFadeIn.
         if (!disclaimerClicked)
         {
@@ -120,8 +118,7 @@ public class PreloadControl : Canvas_Base
     IEnumerator HeadphonesFadeIn()
     {
         anim.SetBool("disclaimer", false);
-        WaitForSeconds waitTime = new WaitForSeconds(8.0f);
-        yield return waitTime;
+        yield return new WaitForSeconds(8.0f);
         // Same pattern: the headphones notice leaves after 8 s unless it was already tapped.
         if (!headphonesClicked)
         {
@@ -158,8 +155,7 @@ public class PreloadControl : Canvas_Base
     {
         splashS.FadeOut();
         // Scene 1 loads only after 2 s, giving the splash fade time to run.
-        WaitForSeconds waitTime = new WaitForSeconds(2.0f);
-        yield return waitTime;
+        yield return new WaitForSeconds(2.0f);
         SceneManager.LoadScene(1);
     }
 }

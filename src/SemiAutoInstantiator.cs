@@ -46,9 +46,8 @@ public class SemiAutoInstantiator : MonoBehaviour
             }
 
             // A new random gap of 0.5 to 2 s is drawn before each shot.
-            var instantiationTimer = new WaitForSeconds(Random.Range(0.5f, 2f));
 
-            yield return instantiationTimer;
+            yield return new WaitForSeconds(Random.Range(0.5f, 2f));
         }
     }
 }

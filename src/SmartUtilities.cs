@@ -247,9 +247,8 @@ public class SmartUtilities : MonoBehaviour {
     IEnumerator SplashFadeIn()
     {
         // Real-time wait, so the 2 s still pass when timeScale is 0 or slowed.
-        WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(2);
         //WAIT FOR TEXT TO BE VISIBLE
-        yield return realWaitTime;
+        yield return new WaitForSecondsRealtime(2);
 
         mainMenuS.ActivateMainMenu();
 

@@ -28,8 +28,7 @@ public class TimeManager : MonoBehaviour
 	IEnumerator SlowMotion()
 	{
 		// Scaled wait: 1 s of game time, then the game runs at one fifth speed.
-		WaitForSeconds waitTime = new WaitForSeconds(1);
-		yield return waitTime;
+		yield return new WaitForSeconds(1);
 
 		Time.timeScale = 0.2f;
 	}
@@ -41,8 +40,7 @@ public class TimeManager : MonoBehaviour
 	IEnumerator SlowMotionOff()
 	{
 		// Realtime wait, because a scaled 1 s wait would last 5 s at 0.2.
-		WaitForSecondsRealtime realWaitTime = new WaitForSecondsRealtime(1);
-		yield return realWaitTime;
+		yield return new WaitForSecondsRealtime(1);
 
 		Time.timeScale = 1;
 		canvasS.SlowMotionOff();

@@ -27,8 +27,7 @@ public class TurretInstantiator : MonoBehaviour
                 tBullet.transform.rotation = transform.rotation;
                 tBullet.SetActive(true);
             }
-            WaitForSeconds instantiationTimer = new WaitForSeconds(Random.Range(2f, 4f));
-            yield return instantiationTimer;
+            yield return new WaitForSeconds(Random.Range(2f, 4f));
         }
     }
 }
