@@ -33,7 +33,6 @@ public class ArrivalTextControl : MonoBehaviour
 
         for (int i = 0; i < arrivalTexts.Length; ++i)
         {
-            Text text = arrivalTexts[i].GetComponent<Text>();
             arrivalTexts[i].canvasRenderer.SetAlpha(0);
         }
 

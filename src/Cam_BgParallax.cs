@@ -16,7 +16,7 @@ public class Cam_BgParallax : MonoBehaviour
         {
             // The factor equals the layer's z. A layer at z 0 stays put, larger z moves it
             // further, and the sign of z sets the direction.
-            parallaxFactors[i] = backgrounds[i].position.z * 1f;
+            parallaxFactors[i] = backgrounds[i].position.z;
         }
     }
 

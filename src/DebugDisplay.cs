@@ -46,32 +46,29 @@ public class DebugDisplay : MonoBehaviour {
 
             foreach (KeyValuePair<string, int> keyValue in GameManager.instance.systemInfo)
             {
-                string entry = keyValue.Key + " is " + keyValue.Value;
-                display0 = display0.ToString() + entry.ToString() + "\n";
+                display0 += keyValue.Key + " is " + keyValue.Value + "\n";
             }
             text0.text = display0;
 
             foreach (KeyValuePair<string, float> keyValue in GameManager.instance.volume)
             {
-                string entry = keyValue.Key + " is " + keyValue.Value;
-                display1 = display1.ToString() + entry.ToString() + "\n";
+                display1 += keyValue.Key + " is " + keyValue.Value + "\n";
             }
             text1.text = display1;
 
             foreach (KeyValuePair<int, int> keyValue in GameManager.instance.inventory)
             {
-                string entry = keyValue.Key + " is " + keyValue.Value;
-                display2 = display2.ToString() + entry.ToString() + "\n";
+                display2 += keyValue.Key + " is " + keyValue.Value + "\n";
             }
             text2.text = display2;
 
             foreach (string line in GameManager.instance.checkPoints)
             {
-                display3 = display3.ToString() + line.ToString() + "\n";
+                display3 += line + "\n";
             }
             text3.text = display3;
 
-            display4 = display4.ToString() + "Hint ID is " + GameManager.instance.hintID.ToString();
+            display4 += "Hint ID is " + GameManager.instance.hintID;
             text4.text = display4;
 
             // Scaled wait: with timeScale 0 the display stops refreshing. Clearing showSystemInfo

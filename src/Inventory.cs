@@ -240,7 +240,7 @@ public class Inventory : MonoBehaviour
     }
 
     // 출력, 재생 관련 코드 중복 방지 딜레이
-    System.Collections.IEnumerator SelectionDelay()
+    IEnumerator SelectionDelay()
     {
         yield return new WaitForSecondsRealtime(0.5f);
         selectionClicked = false;

@@ -25,7 +25,7 @@ public class LastSceneControl : MonoBehaviour
         smartS.MasterInitiateParticles(2);
         smartS.MasterInitiateParticles(3);
         // Start position for camera move 0, which FirstPart runs after the opening dialogue.
-        Camera.main.transform.position = new Vector3(-20, 20, -10); ;
+        Camera.main.transform.position = new Vector3(-20, 20, -10);
         StartCoroutine("FirstPart");
     }
 

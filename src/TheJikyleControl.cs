@@ -217,14 +217,14 @@ public class TheJikyleControl : MonoBehaviour
     /// </summary>
     public void JikyleDoneHelper()
     {
-        base.gameObject.GetComponent<Collider2D>().enabled = false;
+        gameObject.GetComponent<Collider2D>().enabled = false;
         smartS.MasterDeactivateObject(0);
         smartS.MasterDeactivateObject(1);
     }
 
     public void JikyleHasBeenCalledByMapSol()
     {
-        base.gameObject.GetComponent<Collider2D>().enabled = false;
+        gameObject.GetComponent<Collider2D>().enabled = false;
         smartS.MasterDeactivateObject(0);
         smartS.MasterDeactivateObject(1);
         GoHelpMapSoldier();
