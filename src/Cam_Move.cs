@@ -10,10 +10,10 @@ public class Cam_Move : MonoBehaviour
 
     public bool move;
 
-    public void StartCameraMove(int target)
+    public void StartCameraMove(int targetID)
     {
-        // target must be a valid index into the target array, or FixedUpdate throws every step.
-        targetIndex = target;
+        // targetID must be a valid index into the target array, or FixedUpdate throws every step.
+        targetIndex = targetID;
         move = true;
     }
 

@@ -12,12 +12,12 @@ public class Initiator_EventCallBack : MonoBehaviour
 	void Awake()
 	{
 		//if no event is set, auto crate one so that no error will trigger
-		for (int outerCounter = 0; outerCounter < eventCallBacks.Length; outerCounter++)
+		for (int i = 0; i < eventCallBacks.Length; i++)
 		{
 			// Empty slots get an empty UnityEvent, so invoking them does nothing. eventID must
 			// still be in range.
-			if (eventCallBacks[outerCounter] == null)
-			eventCallBacks[outerCounter] = new UnityEvent();
+			if (eventCallBacks[i] == null)
+			eventCallBacks[i] = new UnityEvent();
 		}
 	}
 

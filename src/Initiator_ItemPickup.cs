@@ -57,12 +57,12 @@ public class Initiator_ItemPickup : MonoBehaviour
 		rends = new SpriteRenderer[objToDisappear.Length];
 		objOriginalSize = new Vector3[objToDisappear.Length];
 
-		for (int outerCounter = 0; outerCounter < objToDisappear.Length; outerCounter++)
-		rends[outerCounter] = objToDisappear[outerCounter].GetComponent<SpriteRenderer>();
+		for (int i = 0; i < objToDisappear.Length; i++)
+		rends[i] = objToDisappear[i].GetComponent<SpriteRenderer>();
 
 		// Scales are captured once, so the grow animation starts from the size set in the scene.
-		for (int outerCounter = 0; outerCounter < objToDisappear.Length; outerCounter++)
-		objOriginalSize[outerCounter] = objToDisappear[outerCounter].transform.localScale;
+		for (int i = 0; i < objToDisappear.Length; i++)
+		objOriginalSize[i] = objToDisappear[i].transform.localScale;
 
 		// Without a Player, eventTrigger is never fetched and the distance check in Update is
 		// skipped.
@@ -170,17 +170,17 @@ public class Initiator_ItemPickup : MonoBehaviour
 				currentLerpTime = lerpTime;
 				disappear = false;
 
-				for (int outerCounter = 0; outerCounter < objToDisappear.Length; outerCounter++)
-				objToDisappear[outerCounter].SetActive(false);
+				for (int i = 0; i < objToDisappear.Length; i++)
+				objToDisappear[i].SetActive(false);
 			}
 
-			for (int outerCounter = 0; outerCounter < objToDisappear.Length; outerCounter++)
+			for (int i = 0; i < objToDisappear.Length; i++)
 			{
 				// Grows to 1.5 times the original size. At 0.5 s the scale is 1.25 times.
-				objToDisappear[outerCounter].transform.localScale = Vector3.Lerp(objOriginalSize[outerCounter], objOriginalSize[outerCounter] * 1.5f, lerp);
+				objToDisappear[i].transform.localScale = Vector3.Lerp(objOriginalSize[i], objOriginalSize[i] * 1.5f, lerp);
 				// Each frame lerps from the current alpha, so the fade is faster than linear and
 				// reaches 0 when lerp hits 1.
-				rends[outerCounter].color = new Color(rends[outerCounter].color.r, rends[outerCounter].color.g, rends[outerCounter].color.b, Mathf.Lerp(rends[outerCounter].color.a, 0, lerp));
+				rends[i].color = new Color(rends[i].color.r, rends[i].color.g, rends[i].color.b, Mathf.Lerp(rends[i].color.a, 0, lerp));
 			}
 		}
 

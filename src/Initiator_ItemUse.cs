@@ -77,7 +77,7 @@ public class Initiator_ItemUse : MonoBehaviour {
         itemUseParticles.transform.position = gameObject.transform.position;
         // itemID indexes itemsToBeUsed, not the inventory. The checkpoint is stored by its enum
         // name, so renaming an enum member loses saved progress.
-        string id = itemsToBeUsed[itemID].checkpointToSave.ToString();
+        string checkpointName = itemsToBeUsed[itemID].checkpointToSave.ToString();
 
         systemSoundS.PlayItemUseSound();
 
@@ -90,10 +90,10 @@ public class Initiator_ItemUse : MonoBehaviour {
         if (itemsToBeUsed[itemID].checkpointToSave != CheckPoints.SelectCheckpoint)
         {
             //IF THE CHECKPOINT DOESNT CONTAIN WHAT WE TRIED TO SAVE
-            if (!GameManager.instance.checkPoints.Contains(id))
+            if (!GameManager.instance.checkPoints.Contains(checkpointName))
             {
                 //SAVE THE CHECKPOINT
-                GameManager.instance.checkPoints.Add(id);
+                GameManager.instance.checkPoints.Add(checkpointName);
                 // Save and hint update run only the first time a checkpoint is added, so reusing
                 // an item never saves it twice.
                 GameManager.instance.Save();

@@ -215,7 +215,7 @@ public class PanelProgressController : Canvas_Base {
 
 	}
 
-	void AllInvivible(){
+	void AllInvisible(){
 
 		currentSceneText.canvasRenderer.SetAlpha (0);
 		unlockedText.canvasRenderer.SetAlpha (0);
