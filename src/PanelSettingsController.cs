@@ -39,7 +39,7 @@ public class PanelSettingsController : Canvas_Base
 
     public void OpenSettingsPanel()
     {
-        // Input stays locked while the panel fades in; OpenProgressPanelDelay clears the lock.
+        // Input stays locked while the panel fades in; OpenSettingsPanelDelay clears the lock.
         clicked = true;
         anim.SetBool("fadeIn", true);
         // The panel always opens on tab 0, styled the same as MenuSelect(0).
@@ -53,10 +53,10 @@ public class PanelSettingsController : Canvas_Base
         titleTexts[3].raycastTarget = true;
         // Coroutines here are started by name, so the string must match the method name exactly. A
         // rename fails only at runtime.
-        StartCoroutine("OpenProgressPanelDelay");
+        StartCoroutine("OpenSettingsPanelDelay");
     }
 
-    private IEnumerator OpenProgressPanelDelay()
+    private IEnumerator OpenSettingsPanelDelay()
     {
         // This is a realtime wait, so the lock still clears when Time.timeScale is 0.
 
